@@ -1,0 +1,265 @@
+namespace EvvaRo
+{
+    using MelsaNo;
+    using System;
+    using System.Collections.Generic;
+    using UnityEngine;
+
+    /// <summary>
+    /// Singleton kept across scenes; it caches prefabs by window type and tracks the windows that
+    /// are open now.
+    /// </summary>
+    internal class WindowManager : CxSingleton<WindowManager>, IUnDestroyable
+    {
+        private bool bInit;
+        private Dictionary<WindowType, string> prefabStringMap = new Dictionary<WindowType, string>();
+        private Dictionary<WindowType, GameObject> prefebMap = new Dictionary<WindowType, GameObject>();
+        private Dictionary<WindowType, Window> windows = new Dictionary<WindowType, Window>();
+
+        /// <summary>
+        /// Accepted only once. A second call is logged and ignored, so later type-to-path entries
+        /// never replace earlier ones.
+        /// </summary>
+        public void initWithUIPrefebTypes(UIPrefebType[] types)
+        {
+            if (this.bInit)
+            {
+                Debug.LogError("重复初始化。。。");
+            }
+            else
+            {
+                foreach (UIPrefebType t in types)
+                {
+                    if (this.prefabStringMap.ContainsKey(t.type))
+                    {
+                        Debug.Log("重复的类型。。。");
+                    }
+                    this.prefabStringMap.Add(t.type, t.path);
+                }
+                this.bInit = true;
+            }
+        }
+
+        /// <summary>
+        /// Fills the prefab cache from the UI asset bundle. Types whose asset is missing are logged
+        /// and left to the Resources path at open time.
+        /// </summary>
+        private void InitAudioClipFromAssetBundle()
+        {
+            AssetBundle assetBundleByType = SingletonMono<StaticAssetBundleMgr>.Instance.GetAssetBundleByType(EAssetBundleType.AB_UIPrefab);
+            if (assetBundleByType != null)
+            {
+                using (Dictionary<WindowType, string>.Enumerator enumerator = this.prefabStringMap.GetEnumerator())
+                {
+                    while (enumerator.MoveNext())
+                    {
+                        KeyValuePair<WindowType, string> current = enumerator.Current;
+                        string name = this.GetAudioClipName(current.Value);
+                        if (assetBundleByType.Contains(name))
+                        {
+                            this.prefebMap.Add(current.Key, assetBundleByType.Load(name) as GameObject);
+                            Debug.Log("Succed load UIprefab from ad! name =" + name);
+                        }
+                        else
+                        {
+                            Debug.Log("Get UIprefab from AssetBundle Error! name = " + current.Value);
+                        }
+                    }
+                }
+                // Passing false unloads the bundle data but keeps the prefabs already loaded into
+                // the cache usable.
+                assetBundleByType.Unload(false);
+            }
+        }
+
+        /// <summary>
+        /// Drops the first 10 characters of the configured path to get the asset name. Paths
+        /// shorter than 10 characters cannot be used here.
+        /// </summary>
+        private string GetAudioClipName(string strFilePath) =>
+            strFilePath.Substring(10);
+
+        /// <summary>
+        /// Forgets tracked windows without closing them one by one. Window.OnSceneSwitch handles
+        /// the per-scene state.
+        /// </summary>
+        public void onSceneSwitch(string strTargetSceneName)
+        {
+            this.windows.Clear();
+            Window.OnSceneSwitch();
+        }
+
+        /// <summary>
+        /// Uses the default flag 0x10 (16), the same default as OpenNewWindow and ShowToast.
+        /// </summary>
+        public Window OpenWindow(WindowType eType) =>
+            this.OpenWindow(eType, 0x10);
+
+        /// <summary>
+        /// If the window is already tracked it is returned unchanged, and Open is not called again.
+        /// </summary>
+        public Window OpenWindow(WindowType eType, int nFlag)
+        {
+            Window window = this.GetWindow(eType);
+            if (window != null)
+            {
+                return window;
+            }
+            window = this.OpenNewWindow(eType, nFlag);
+            if (window != null)
+            {
+                window.Open();
+            }
+            return window;
+        }
+
+        public Window GetWindow(WindowType eType)
+        {
+            Window window;
+            if (this.windows.ContainsKey(eType) && this.windows.TryGetValue(eType, out window))
+            {
+                return window;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Closes the window when its type is tracked, even if the tracked value is null, and then
+        /// returns null. Otherwise it opens the window.
+        /// </summary>
+        public Window ToggleWindow(WindowType eType)
+        {
+            if (this.windows.ContainsKey(eType))
+            {
+                this.CloseWindow(eType);
+                return null;
+            }
+            return this.OpenWindow(eType);
+        }
+
+        public bool IsWindowOpend(WindowType eType) =>
+            this.windows.ContainsKey(eType);
+
+        public bool CloseWindow(WindowType nType)
+        {
+            WindowType key = nType;
+            Window window;
+            if (this.windows.ContainsKey(key) && this.windows.TryGetValue(key, out window))
+            {
+                // The window is removed from the map before Close runs, so code reached from Close
+                // already sees it as closed.
+                this.windows.Remove(key);
+                window.Close();
+                return true;
+            }
+            return false;
+        }
+
+        public Window OpenNewWindow(WindowType eType) =>
+            this.OpenNewWindow(eType, 0x10);
+
+        public Window OpenNewWindow(WindowType eType, int flag)
+        {
+            // Before configuration this starts world initialisation but still returns null, so
+            // callers must handle null.
+            if (!this.bInit)
+            {
+                Debug.LogError("Windows config never init!!");
+                SingletonMono<StaticWorldObject>.Instance.Init();
+                return null;
+            }
+            // A null entry, stored when a prefab failed to load, does not block this; a new load
+            // is tried.
+            if (this.windows.ContainsKey(eType) && (this.windows[eType] != null))
+            {
+                return this.windows[eType];
+            }
+            Window window = this.InitializeNewWindowByType(eType, flag);
+            // Records the result even when it is null, so IsWindowOpend reports true for a type
+            // that failed to load.
+            this.windows[eType] = window;
+            return window;
+        }
+
+        private Window InitializeNewWindowByType(WindowType eType, int flag)
+        {
+            GameObject orLoadPrefabByType = this.GetOrLoadPrefabByType(eType);
+            if (orLoadPrefabByType != null)
+            {
+                // A null parent adds the instance at the scene root.
+                GameObject obj2 = NGUITools.AddChild(null, orLoadPrefabByType);
+                return new Window(eType, obj2, flag);
+            }
+            Debug.LogWarning("intend to create window from unkown type:" + eType);
+            return null;
+        }
+
+        /// <summary>
+        /// Prefabs are cached after the first successful load. Unknown types and failed loads
+        /// return null and are not cached.
+        /// </summary>
+        private GameObject GetOrLoadPrefabByType(WindowType eType)
+        {
+            GameObject obj2 = null;
+            if (this.prefebMap.ContainsKey(eType))
+            {
+                this.prefebMap.TryGetValue(eType, out obj2);
+                return obj2;
+            }
+            string str = string.Empty;
+            if (this.prefabStringMap.TryGetValue(eType, out str))
+            {
+                obj2 = Resources.Load(str) as GameObject;
+                if (obj2 == null)
+                {
+                    Debug.LogWarning("加载UI预制失败 路径:" + str);
+                    return null;
+                }
+                this.prefebMap.Add(eType, obj2);
+            }
+            return obj2;
+        }
+
+        public static void ForceDestoryWindow(GameObject window)
+        {
+            if (window != null)
+            {
+                NGUITools.Destroy(window);
+            }
+        }
+
+        public static GameObject ForceOpenWindow(GameObject paraent, GameObject prefeb) =>
+            NGUITools.AddChild(paraent, prefeb);
+
+        public static void Toast(string msg)
+        {
+            CxSingleton<WindowManager>.Instance.ShowToast(null, msg);
+        }
+
+        public void ShowToast(string msg)
+        {
+            this.ShowToast(null, msg);
+        }
+
+        /// <summary>
+        /// Each call builds a new untracked toast window, so several toasts can show at once and
+        /// never block OpenWindow. The title is not used.
+        /// </summary>
+        public void ShowToast(string title, string msg)
+        {
+            Window window = this.InitializeNewWindowByType(WindowType.UIToast, 0x10);
+            if (window != null)
+            {
+                Toast component = window.GetComponent<Toast>(null);
+                if (component != null)
+                {
+                    component.label.text = msg;
+                    component.window = window;
+                    // The toast is shown without the window's open animation style.
+                    window.style = WindowActionStyle.None;
+                    window.Open();
+                }
+            }
+        }
+    }
+}

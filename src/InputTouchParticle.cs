@@ -1,0 +1,62 @@
+using EvvaRo;
+using UnityEngine;
+
+/// <summary>
+/// 实现鼠标点击特效
+/// </summary>
+public class InputTouchParticle : MonoBehaviour
+{
+
+    /// <summary>
+    /// The first tap creates the effect through StaticParticleMgr. Later taps move and replay the
+    /// same object instead of spawning a new one.
+    /// </summary>
+    GameObject objTouchParticle;
+
+    ParticleSystem[] particleSystem;
+
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        TouchClick();
+	}
+
+    private void TouchClick()
+    {
+        if (Input.GetMouseButtonDown(0))//当有触摸的时候执行
+        {
+
+            Vector3 v3 = Input.mousePosition;
+
+            // This uses the main camera, so the effect is placed in that camera's world space.
+            v3 = Camera.main.ScreenToWorldPoint(v3);
+
+            if (objTouchParticle == null)
+            {
+                //创建一个特效对象
+                objTouchParticle = EvvaRo.SingletonMono<StaticParticleMgr>.Instance.PlayParticle(MelsaNo.EParticleType.EParticle_mouseclick, v3);
+            }
+            else
+            {
+                if (particleSystem == null)
+                {
+                    // The child particle systems are looked up once and cached. If
+                    // objTouchParticle is later destroyed, the next tap recreates it and this
+                    // array still points at the old systems.
+                    particleSystem = objTouchParticle.GetComponentsInChildren<ParticleSystem>();
+                }
+                objTouchParticle.transform.position = v3;
+                foreach (ParticleSystem ps in particleSystem)
+                {
+                    ps.Play(true);
+                }
+
+            }
+        }
+    }
+}

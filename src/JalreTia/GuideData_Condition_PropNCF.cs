@@ -1,0 +1,59 @@
+using EvvaRo;
+using MelsaNo;
+using UnityEngine;
+using UI;
+using UIControl;
+
+namespace JalreTia
+{
+    /// <summary>
+    /// Level 13 tutorial that grants one free Prop_badman item, points at it and completes once it
+    /// is used.
+    /// </summary>
+    public class GuideData_Condition_PropNCF : GuideData_Condition
+    {
+        public GuideData_Condition_PropNCF()
+            : base()
+        {
+        }
+
+        public override void UIGuideOpen_EventHandler(GuideData_StepInfo step, UIGuide guide)
+        {
+            if (guide == null || step == null)
+            {
+                return;
+            }
+
+            Transform proObj = null;
+            Window LevelPrepareWin = CxSingleton<WindowManager>.Instance.GetWindow(WindowType.LevelPrepare);
+            if (LevelPrepareWin != null)
+            {
+                UILevelPrepare LevelPrepareCtr = LevelPrepareWin.gameObject.GetComponent<UILevelPrepare>();
+                if (LevelPrepareCtr != null)
+                {
+                    proObj = LevelPrepareCtr.GetNeedGuideObjByType(EGamePropType.Prop_badman);
+                }
+            }
+            guide.ArrowFollowPropCell(proObj);
+            // Marks the step done when the arrow is shown; the use-item click needs that state to
+            // complete.
+            SingletonMono<PlayerGuide>.Instance.SetStepHaveDone(step);
+        }
+
+        public override void ClickFuncButton_EventHandler(GuideData_StepInfo step, GuidBtnType typeBtn, int iLevel)
+        {
+            //关卡13,打开准备界面, 开始买道具
+            if (iLevel == 13 && step.state == GuideData_TriigerState.GDTS_Blank
+               && typeBtn == GuidBtnType.BtnWantToFight && CxSingleton<PlayerInfo>.Instance.GetPropLockInfoByType(EGamePropType.Prop_badman) != 0)  //可用状态 
+            {
+                // The free item is granted before opening, so the highlighted cell is not empty.
+                CxSingleton<PlayerInfo>.Instance.AddPropNumberByType(EGamePropType.Prop_badman, 1);
+                SingletonMono<PlayerGuide>.Instance.OpenStep(step);
+            }
+            else if (step.state == GuideData_TriigerState.GDTS_Done && typeBtn == GuidBtnType.BtnUseProp)
+            {
+                SingletonMono<PlayerGuide>.Instance.CompleteStep(step);
+            }
+        }
+    }
+}
