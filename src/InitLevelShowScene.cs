@@ -102,7 +102,7 @@ public class InitLevelShowScene : MonoBehaviour
         levelInfo.InitLevelInfo();
 
         //初始化第三方支付
-        SingletonMono<BcnetLocalPayCtrl>.Instance.InitData();
+        SingletonMono<BridavexLocalPayCtrl>.Instance.InitData();
 	}
 	
 	void OnGUI () 

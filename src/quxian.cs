@@ -1,7 +1,6 @@
 using UnityEngine;
 using EvvaRo;
 using MelsaNo;
-using CyvaVex;
 using JalreTia;
 using Jaltalia.SDK;
 using Jaltalia.Common;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BCNet;
-using BCUI;
 using EvvaRo;
 using MelsaNo;
 using System;

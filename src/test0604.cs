@@ -1,7 +1,6 @@
 using UnityEngine;
 using EvvaRo;
 using MelsaNo;
-using BCUI;
 using JalreTia;
 
 public class test0604 : MonoBehaviour
@@ -32,7 +31,7 @@ public class test0604 : MonoBehaviour
 		SingletonMono<BCNet.BCGameHttp>.Instance.RequestSubdiamond(4, "2", "10030521433402004694");
 
 		EGamePropType type = PublicFunction.ThirdPropType2LocalPropType("04");
-		if(type != EGamePropType.ANil)
+		if(type != EGamePropType.Prop_null)
 		{	
 			CxSingleton<JalreTia.PlayerInfo>.Instance.ChangeFirstChargeTag(type);
 

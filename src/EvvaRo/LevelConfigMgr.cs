@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BCConfig;
-using BCData;
 namespace EvvaRo
 {
     /// <summary>

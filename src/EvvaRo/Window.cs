@@ -3,12 +3,6 @@ using System.Collections.Generic;
 
 namespace EvvaRo
 {
-    public enum WindowActionStyle
-    {
-        Scale,
-        LeftToRight
-    }
-
     class UIAdjustPos
     {
         public UIAdjustPos(float f)

@@ -93,9 +93,9 @@ namespace JalreTia {
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            // Opens only while this step is hidden and right after the step named "1and1"
+            // Opens only while this step waits (GDTS_Open) and right after the step named "1and1"
             // completes. This chains it to GuideData_Condition_1and1.
-            if (step.state == EGuideState.EGuideState_Hide && stepname == "1and1")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "1and1")
             {
                 PlayerGuide.Instance.OpenStep(step);
                 BattleMgr.Instance.SetGameState(EGameState.EGameState_guiding);

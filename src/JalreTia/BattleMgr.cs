@@ -248,7 +248,7 @@ namespace JalreTia {
             // 如果是继续天梯挑战 则显示上次战绩
             if (BattleMgr.Instance.bRankBattle) 
             {
-                SingletonMono<BridaVex.BCGameHttp>.Instance.RequestTrackResult(this.iTotalScore);
+                SingletonMono<BCNet.BCGameHttp>.Instance.RequestTrackResult(this.iTotalScore);
                 BattleAwardMgr.Instance.bShowAfterBattle = false;
 
                 PlayerInfo.Instance.iLastRankScore = this.iTotalScore;

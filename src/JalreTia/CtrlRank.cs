@@ -244,7 +244,7 @@ namespace JalreTia
 
             // The role name is reported to the SDK before the server has accepted it, so a
             // rejected name has still been reported.
-            Jaltalia.SDK.BcnetAndroidUtils.getInstance().role(inputName.value.Trim());
+            Jaltalia.SDK.BridavexAndroidUtils.getInstance().role(inputName.value.Trim());
 
             //发送消息到服务器
             SingletonMono<BCNet.BCGameHttp>.Instance.RequestChangeName(inputName.value.Trim(), iNameGroup);

@@ -27,7 +27,7 @@ namespace JalreTia
         {
             // Opens only from the blank state, so a later completion of "2and2" cannot reopen this
             // step.
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "2and2")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "2and2")
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 // Puts the battle into the guiding state while the player is led through the

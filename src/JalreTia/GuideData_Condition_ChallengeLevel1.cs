@@ -1,6 +1,5 @@
 using EvvaRo;
 using MelsaNo;
-using UI;
 using UnityEngine;
 using UIControl;
 
@@ -19,7 +18,7 @@ namespace JalreTia
 
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.LevelShow)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.LevelShow)
             {
                 // iMaxLvOpen of 0 means a brand-new player; anyone past that never sees this step.
                 if (CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen == 0)

@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -19,7 +18,7 @@ namespace JalreTia
 
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.LevelPrepare)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.LevelPrepare)
             {
                 // Opens only after "challengelevel1" has closed, so the two steps run in order.
                 GuideData_TriigerState state = SingletonMono<PlayerGuide>.Instance.GetStepState("challengelevel1");

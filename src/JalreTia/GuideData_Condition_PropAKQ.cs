@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -45,7 +44,7 @@ namespace JalreTia
         {
             //关卡6,打开准备界面, 开始买道具
 
-            if (iLevel == 6 && step.state == GuideData_TriigerState.GDTS_Blank
+            if (iLevel == 6 && step.state == GuideData_TriigerState.GDTS_Open
                && typeBtn == GuidBtnType.BtnWantToFight && CxSingleton<PlayerInfo>.Instance.GetPropLockInfoByType(EGamePropType.Prop_addtime) != 0)  //可用状态 
             {
                 // The free item is added before the step opens, so the arrow points at an item the

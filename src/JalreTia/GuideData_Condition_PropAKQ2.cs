@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -19,7 +18,7 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "usepropAKQ")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "usepropAKQ")
             {
                 // Selects the item before opening the step, so the prepare screen shows it chosen
                 // when the arrow appears.

@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -43,7 +42,7 @@ namespace JalreTia
         public override void ClickFuncButton_EventHandler(GuideData_StepInfo step, GuidBtnType typeBtn, int iLevel)
         {
             //关卡13,打开准备界面, 开始买道具
-            if (iLevel == 13 && step.state == GuideData_TriigerState.GDTS_Blank
+            if (iLevel == 13 && step.state == GuideData_TriigerState.GDTS_Open
                && typeBtn == GuidBtnType.BtnWantToFight && CxSingleton<PlayerInfo>.Instance.GetPropLockInfoByType(EGamePropType.Prop_badman) != 0)  //可用状态 
             {
                 // The free item is granted before opening, so the highlighted cell is not empty.

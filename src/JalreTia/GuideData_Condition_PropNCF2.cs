@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -18,7 +17,7 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "usepropNCF")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "usepropNCF")
             {
                 // The item is selected before the step opens, so the screen already shows it
                 // chosen under the arrow.

@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 
@@ -44,7 +43,7 @@ namespace JalreTia
         public override void ClickFuncButton_EventHandler(GuideData_StepInfo step, GuidBtnType typeBtn, int iLevel)
         {
             //关卡11,打开准备界面, 开始买道具
-            if (iLevel == 11 && step.state == GuideData_TriigerState.GDTS_Blank
+            if (iLevel == 11 && step.state == GuideData_TriigerState.GDTS_Open
                && typeBtn == GuidBtnType.BtnWantToFight && CxSingleton<PlayerInfo>.Instance.GetPropLockInfoByType(EGamePropType.Prop_warmplace) != 0)  //可用状态 
             {
                 // The item is granted before the step opens, so the arrow targets something the

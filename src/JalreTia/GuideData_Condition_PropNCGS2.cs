@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -19,7 +18,7 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "usepropNCGS")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "usepropNCGS")
             {
                 // Selection happens before opening, so the arrow appears over a prepare screen
                 // with the item already chosen.

@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 namespace JalreTia
@@ -42,7 +41,7 @@ namespace JalreTia
         public override void ClickFuncButton_EventHandler(GuideData_StepInfo step, GuidBtnType typeBtn, int iLevel)
         {
             //关卡7,打开准备界面, 开始买道具
-            if (iLevel == 7 && step.state == GuideData_TriigerState.GDTS_Blank
+            if (iLevel == 7 && step.state == GuideData_TriigerState.GDTS_Open
                && typeBtn == GuidBtnType.BtnWantToFight && CxSingleton<PlayerInfo>.Instance.GetPropLockInfoByType(EGamePropType.Prop_perfectend) != 0)  //可用状态 
             {
                 // One item is granted before opening, so the arrow points at a usable item.

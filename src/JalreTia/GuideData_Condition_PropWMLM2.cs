@@ -1,7 +1,6 @@
 using EvvaRo;
 using MelsaNo;
 using UnityEngine;
-using UI;
 using UIControl;
 
 
@@ -20,7 +19,7 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "usepropWMLM")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "usepropWMLM")
             {
                 // Selection runs before opening, so the arrow shows over an item already chosen.
                 RefreshSelectedInfo();

@@ -1,6 +1,5 @@
 using EvvaRo;
 using MelsaNo;
-using UI;
 using UIControl;
 using UnityEngine;
 
@@ -17,7 +16,7 @@ namespace JalreTia
 
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.Ranklist)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.Ranklist)
             {
                 // Waits for "rankopenprepare" to close, so the rank-list window cannot open both
                 // steps at once.

@@ -1,6 +1,5 @@
 using EvvaRo;
 using MelsaNo;
-using UI;
 using UIControl;
 using UnityEngine;
 
@@ -18,7 +17,7 @@ namespace JalreTia
 
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.RankAwardLocalGroup)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.RankAwardLocalGroup)
             {
                 // Opens only after "ranklocalaward" has closed.
                 GuideData_TriigerState state = SingletonMono<PlayerGuide>.Instance.GetStepState("ranklocalaward");

@@ -1,6 +1,5 @@
 using EvvaRo;
 using MelsaNo;
-using UI;
 using UIControl;
 using UnityEngine;
 
@@ -18,7 +17,7 @@ namespace JalreTia
 
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.Ranklist)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.Ranklist)
             {
                 // Opens unconditionally on that window; the later rank steps wait on this one
                 // closing.

@@ -1,6 +1,5 @@
 using EvvaRo;
 using MelsaNo;
-using UI;
 using UIControl;
 using UnityEngine;
 
@@ -18,7 +17,7 @@ namespace JalreTia
 
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.LevelPrepare)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.LevelPrepare)
             {
                 // Depends on the rank flow, so ordinary level preparation does not trigger it
                 // before that step is done.

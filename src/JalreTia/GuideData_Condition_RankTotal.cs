@@ -17,7 +17,7 @@ namespace JalreTia
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
             //使用第3关通过之后
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.LevelShow_bottom && CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen >= 3)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.LevelShow_bottom && CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen >= 3)
             {
                 // Fires on any bottom-bar load at iMaxLvOpen 3 or more, so players already past
                 // level 3 get it as well.

@@ -1,6 +1,5 @@
 using EvvaRo;
 using MelsaNo;
-using UI;
 using UIControl;
 using UnityEngine;
 
@@ -53,7 +52,7 @@ namespace JalreTia
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
             // Opens only when "scienceex2" completes, and only from blank.
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "scienceex2")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "scienceex2")
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
             }

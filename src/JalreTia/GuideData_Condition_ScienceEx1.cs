@@ -16,7 +16,7 @@ namespace JalreTia
         public override void UIViewLoadEnd_EventHandler(GuideData_StepInfo step, WindowType typeView)
         {
             //使用第4关通过之后
-            if (step.state == GuideData_TriigerState.GDTS_Blank && typeView == WindowType.LevelShow_bottom && CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen >= 4)
+            if (step.state == GuideData_TriigerState.GDTS_Open && typeView == WindowType.LevelShow_bottom && CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen >= 4)
             {
                 // Any bottom-bar load at iMaxLvOpen 4 or more opens it, including for players well
                 // past level 4.

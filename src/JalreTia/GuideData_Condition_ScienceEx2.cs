@@ -16,9 +16,9 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "scienceex1")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "scienceex1")
             {
-                // Blank check keeps a repeated "scienceex1" completion from reopening it.
+                // The Open check keeps a repeated "scienceex1" completion from reopening it.
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
             }
         }

@@ -16,7 +16,7 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            if (step.state == GuideData_TriigerState.GDTS_Blank && stepname == "3and3")
+            if (step.state == GuideData_TriigerState.GDTS_Open && stepname == "3and3")
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 CxSingleton<BattleMgr>.Instance.SetGameState(EGameState.EGameState_guiding);

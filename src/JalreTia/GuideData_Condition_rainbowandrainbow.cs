@@ -58,9 +58,9 @@ namespace JalreTia
         /// </summary>
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            // The Untrigger check stops the step from reopening once it has already been opened or
+            // The Open check stops the step from reopening once it has already been opened or
             // finished.
-            if ((step.state == GuideData_TriigerState.GDTS_Untrigger) && (stepname == "rainbowand1"))
+            if ((step.state == GuideData_TriigerState.GDTS_Open) && (stepname == "rainbowand1"))
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_guiding);

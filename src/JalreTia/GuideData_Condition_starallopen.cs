@@ -18,9 +18,9 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            // The step opens only from the Untrigger state, so completing "starblue" again does
+            // The step opens only from the Open state, so completing "starblue" again does
             // not reopen it.
-            if ((step.state == GuideData_TriigerState.GDTS_Untrigger) && (stepname == "starblue"))
+            if ((step.state == GuideData_TriigerState.GDTS_Open) && (stepname == "starblue"))
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_guiding);

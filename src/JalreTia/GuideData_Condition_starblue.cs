@@ -50,8 +50,8 @@ namespace JalreTia
 
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
-            // The step opens only when "starred" completes while this step is still Untrigger.
-            if ((step.state == GuideData_TriigerState.GDTS_Untrigger) && (stepname == "starred"))
+            // The step opens only when "starred" completes while this step is still Open.
+            if ((step.state == GuideData_TriigerState.GDTS_Open) && (stepname == "starred"))
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_guiding);

@@ -56,8 +56,8 @@ namespace JalreTia
         public override void CompleteStep_EventHandler(GuideData_StepInfo step, string stepname)
         {
             // The step is linked to "stargreen" by name and opens only while it is still
-            // Untrigger.
-            if ((step.state == GuideData_TriigerState.GDTS_Untrigger) && (stepname == "stargreen"))
+            // Open.
+            if ((step.state == GuideData_TriigerState.GDTS_Open) && (stepname == "stargreen"))
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_guiding);

@@ -3,6 +3,7 @@ using Jaltalia.Common;
 using BCConfig;
 using MelsaNo;
 using JalreTia;
+using EvvaRo;
 
 namespace JalreTia
 {

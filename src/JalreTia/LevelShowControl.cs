@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MelsaNo;
 using EvvaRo;
-using BCData;
 
 namespace JalreTia
 {

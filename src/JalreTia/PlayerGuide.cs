@@ -4,7 +4,6 @@ using System.Collections;
 using CodeStage.AntiCheat.ObscuredTypes;
 using EvvaRo;
 
-using BCData;
 
 using UnityEngine;
 

@@ -638,7 +638,7 @@ namespace JalreTia
 				{
 					TDGAItem.OnPurchase(PublicFunction.GameTypeToGameName(MelsaNo.EGamePropType.Prop_battle_full), 1, 50.0);
 					TDGAItem.OnUse(PublicFunction.GameTypeToGameName(MelsaNo.EGamePropType.Prop_battle_full), 1);
-					Jaltalia.SDK.BcnetAndroidUtils.getInstance().buy(PublicFunction.GameTypeToGameName(MelsaNo.EGamePropType.Prop_battle_full), 1, 50);
+					Jaltalia.SDK.BridavexAndroidUtils.getInstance().buy(PublicFunction.GameTypeToGameName(MelsaNo.EGamePropType.Prop_battle_full), 1, 50);
 				}
 			}
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BCData;
 using EvvaRo;
 using BCConfig;
 using MelsaNo;
@@ -763,10 +762,10 @@ namespace JalreTia
         //播放连击音效
         void PlayLianjiSound(int iLianji)
         {
-            // The combo sounds are assumed to run in order from ESound_Combo_1, which is used for
-            // a combo of 2. A combo of 13 (the cap used by FuseUpGrade) maps to ESound_Combo_1 +
+            // The combo sounds are assumed to run in order from ESound_cell_fuse_1, which is used for
+            // a combo of 2. A combo of 13 (the cap used by FuseUpGrade) maps to ESound_cell_fuse_1 +
             // 11.
-            ESoundType soundtype = (ESoundType)(ESoundType.ESound_Combo_1 + iLianji-2);
+            ESoundType soundtype = (ESoundType)(ESoundType.ESound_cell_fuse_1 + iLianji-2);
 
             SingletonMono<StaticSoundMgr>.Instance.PlaySoundEffect(soundtype);
         }

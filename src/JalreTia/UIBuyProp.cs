@@ -1,7 +1,5 @@
 using UnityEngine;
 using EvvaRo;
-using BCCallBack;
-using BCData;
 using MelsaNo;
 
 namespace JalreTia
@@ -110,7 +108,7 @@ namespace JalreTia
 			if(baseinfo != null)
 			{
 				//先请求服务器,服务器返回后再进行付款处理
-				SingletonMono<BridaVex.BCGameHttp>.Instance.RequestBuyItem((int)baseinfo.type, 3);
+				SingletonMono<BCNet.BCGameHttp>.Instance.RequestBuyItem((int)baseinfo.type, 3);
 			}
 		}
 		

@@ -66,7 +66,7 @@ namespace JalreTia
                 monther.curCell = this;
 
                 //发送等待请求，以等待回包
-                SingletonMono<BridaVex.CyroRa>.Instance.RequestBuyItem((int)(baseinfo.type), 1);
+                SingletonMono<BCNet.BCGameHttp>.Instance.RequestBuyItem((int)(baseinfo.type), 1);
             }
         }
 

@@ -26,7 +26,7 @@ namespace JalreTia
         // Use this for initialization
         void Start()
         {
-            SingletonMono<BridaVex.CyroRa>.Instance.RequestServerTimeNow_new();
+            SingletonMono<BCNet.BCGameHttp>.Instance.RequestServerTimeNow_new();
             //埋点：启动任务
             BridavexAndroidUtils.getInstance().startTask("钻石购买", "充值");
 

@@ -145,7 +145,7 @@ namespace JalreTia
         /// </summary>
         public void BtnClickChangeHeadImg_tuzi()
         {
-            if (!SingletonMono<BridaVex.CyroRa>.Instance.bNetCont)
+            if (!SingletonMono<BCNet.BCGameHttp>.Instance.bNetCont)
             {
                 CxSingleton<PlayerInfo>.Instance.SetHeadType(MelsaNo.EHeadType.EHeadType_tuzi);
                 RefreshPlayerHeadImg();
@@ -153,33 +153,33 @@ namespace JalreTia
             else
             {
                 // Server ids are 1 rabbit, 2 deer, 3 hedgehog, matching the three buttons.
-                SingletonMono<BridaVex.CyroRa>.Instance.RequestChangeheadtype(1);
+                SingletonMono<BCNet.BCGameHttp>.Instance.RequestChangeheadtype(1);
             }
         }
 
         public void BtnClickChangeHeadImg_lu()
         {
-            if (!SingletonMono<BridaVex.CyroRa>.Instance.bNetCont)
+            if (!SingletonMono<BCNet.BCGameHttp>.Instance.bNetCont)
             {
                 CxSingleton<PlayerInfo>.Instance.SetHeadType(MelsaNo.EHeadType.EHeadType_lu);
                 RefreshPlayerHeadImg();
             }
             else
             {
-                SingletonMono<BridaVex.CyroRa>.Instance.RequestChangeheadtype(2);
+                SingletonMono<BCNet.BCGameHttp>.Instance.RequestChangeheadtype(2);
             }
         }
 
         public void BtnClickChangeHeadImg_ciwei()
         {
-            if (!SingletonMono<BridaVex.CyroRa>.Instance.bNetCont)
+            if (!SingletonMono<BCNet.BCGameHttp>.Instance.bNetCont)
             {
                 CxSingleton<PlayerInfo>.Instance.SetHeadType(MelsaNo.EHeadType.EHeadType_ciwei);
                 RefreshPlayerHeadImg();
             }
             else
             {
-                SingletonMono<BridaVex.CyroRa>.Instance.RequestChangeheadtype(3);
+                SingletonMono<BCNet.BCGameHttp>.Instance.RequestChangeheadtype(3);
             }
         }
 

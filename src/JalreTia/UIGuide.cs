@@ -417,7 +417,7 @@ namespace JalreTia
                     LevelCellControl guidePropCellCtrl = teamPropCell[0].GetComponent<LevelCellControl>();
                     if (levelCellCtrl != null)
                     {
-                        JalreTia.LevelInfocell levelInfoCell = levelCellCtrl.infocell;
+                        LevelInfocell levelInfoCell = levelCellCtrl.infocell;
                         // The clone is given the original's level data so it shows the same cell
                         // content.
                         guidePropCellCtrl.infocell = levelInfoCell;

@@ -3,7 +3,7 @@ using EvvaRo;
 using JalreTia;
 using MelsaNo;
 using Jaltalia.SDK;
-using BridaVex;
+using BCNet;
 
 
 

@@ -108,7 +108,7 @@ namespace EvvaRo.Pay
         {
             int iPrice = ConvertToInt(price);
             double iRMBPrice = iPrice;
-            string chargeId = (SingletonMono<BridaVex.BCGameHttp>.Instance.iMsgId).ToString() + DateTime.Now.Millisecond.ToString();
+            string chargeId = (SingletonMono<BCNet.BCGameHttp>.Instance.iMsgId).ToString() + DateTime.Now.Millisecond.ToString();
             TDGAVirtualCurrency.OnChargeRequest(chargeId, PublicFunction.GameTypeToGameName(type), iRMBPrice, "CNY", Proptype2Diamonld(type), "AiYouxi");
             TDGAVirtualCurrency.OnChargeSuccess(chargeId);
         }
@@ -183,7 +183,7 @@ namespace EvvaRo.Pay
         public void SendPayMsg(string strPayPoint)
         {
             ORDERDATE = System.DateTime.Now.ToString();
-            string strSesession = SingletonMono<BridaVex.BCGameHttp>.Instance.strSession;
+            string strSesession = SingletonMono<BCNet.BCGameHttp>.Instance.strSession;
             strSesession = strSesession.Substring(6, 7);
             ORDERID = PublicFunction.GetTimeStamp(false);
             ORDERID = strSesession + ORDERID;

@@ -3,7 +3,7 @@ using EvvaRo;
 using System.Collections.Generic;
 using MelsaNo;
 using JalreTia;
-using BridaVex;
+using BCNet;
 using Jaltalia.SDK;
 
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -136,7 +136,7 @@ namespace EvvaRo.Pay
 			EGamePropType type = PublicFunction.ThirdPropType2LocalPropType(charge_point);
 			if (type != EGamePropType.Prop_null)
 			{
-				SingletonMono<BCGameHttp>.Instance.RequestSubdiamond(ConvertToInt(charge_point), ((int)SF_SDKType.AndroidSDK).ToString(),order_id );
+				SingletonMono<BCGameHttp>.Instance.RequestSubdiamond(ConvertToInt(charge_point), ((int)SF_SDKType.SDK_CAIKEYIFU).ToString(),order_id );
 				FirstChargeCheck();
 				CollectNeedData(type, price);
 				CxSingleton<PlayerInfo>.Instance.ChangeFirstChargeTag(type);

@@ -4,8 +4,7 @@ using System;
 using EvvaRo;
 using MelsaNo;
 using JalreTia;
-using CyvaVex;
-using BridaVex;
+using BCNet;
 using Jaltalia.SDK;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -152,7 +151,7 @@ namespace Jaltalia.Common
 			if (null != sender)
 			{
 				curOrder = sender.orderData;
-				SingletonMono<BCGameHttp>.Instance.RequestSubdiamond(ConvertToInt(sender.charge_point), ((int)SF_SDKType.SDK).ToString(), sender.orderData);
+				SingletonMono<BCGameHttp>.Instance.RequestSubdiamond(ConvertToInt(sender.charge_point), ((int)SF_SDKType.SDK_IGAME).ToString(), sender.orderData);
 			}
 		}
 
@@ -163,7 +162,7 @@ namespace Jaltalia.Common
 				//one time one order
 				curOrder = order_id;
 				InsertNewOrder(charge_point, order_id, price);
-				SingletonMono<BCGameHttp>.Instance.RequestSubdiamond(ConvertToInt(charge_point), ((int)SF_SDKType.SDK).ToString(), order_id);
+				SingletonMono<BCGameHttp>.Instance.RequestSubdiamond(ConvertToInt(charge_point), ((int)SF_SDKType.SDK_IGAME).ToString(), order_id);
 			}
 		}
 

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Globalization;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The text player: runs frames and reads commands (wait, click, tap, key, focus, show, quit).
+    /// </summary>
+    public class Player
+    {
+        public const float fFrame = 1f / 30f;
+        readonly TextWriter output;
+
+        public Player(TextWriter output) { this.output = output; }
+
+        public void Frames(float seconds)
+        {
+            for (float t = 0; t < seconds && !Engine.bQuitRequested; t += fFrame)
+            {
+                Engine.Step(fFrame);
+                Input.EndFrame();
+                System.Threading.Thread.Sleep(1);
+            }
+        }
+
+        /// <summary>Runs one command line; false when the player should stop.</summary>
+        public bool Run(string line)
+        {
+            string[] a = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length == 0 || a[0].StartsWith("#")) return true;
+            string arg = a.Length > 1 ? a[1].Trim() : "";
+            switch (a[0])
+            {
+                case "wait":
+                    Frames(arg == "" ? 1f : float.Parse(arg, CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    GameObject go = Find(arg);
+                    if (go == null) output.WriteLine("no active object " + arg);
+                    else { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); Frames(fFrame); }
+                    break;
+                case "tap":
+                    float[] p = arg.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                    Vector3 pos = new Vector3(p[0], p[1], 0);
+                    Input.Press(pos);
+                    Input.touches.Add(new Touch { position = pos, phase = TouchPhase.Began, tapCount = 1 });
+                    Frames(fFrame);
+                    Input.Release(pos);
+                    Frames(fFrame);
+                    break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    Frames(fFrame);
+                    break;
+                case "focus":
+                    Engine.SetFocus(arg != "off");
+                    Frames(fFrame);
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    output.WriteLine("commands: wait <s> | click <path> | tap <x> <y> | key <KeyCode> | focus on|off | show | quit");
+                    break;
+            }
+            return !Engine.bQuitRequested;
+        }
+
+        /// <summary>An active object by its path from a root object (a/b/c), or by name alone.</summary>
+        public static GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go != null) return go;
+            string name = path.Split('/').Last();
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(g => g.name == name && PathOf(g.transform).EndsWith(path));
+        }
+
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>The screen: each active window (root object with widgets) and its visible labels, sprites and buttons.</summary>
+        public void Show()
+        {
+            output.WriteLine("== scene " + Application.loadedLevelName + "  time " + Time.time.ToString("F1") + (Time.timeScale == 0 ? " (paused)" : ""));
+            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+            {
+                UIWidget[] widgets = root.GetComponentsInChildren<UIWidget>();
+                UIButton[] buttons = root.GetComponentsInChildren<UIButton>();
+                if (widgets.Length == 0 && buttons.Length == 0) continue;
+                output.WriteLine("[" + root.name + "]");
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                {
+                    string s = "";
+                    UILabel label = t.GetComponent<UILabel>();
+                    if (label != null && label.text != "") s += " \"" + label.text.Replace("\n", "\\n") + "\"";
+                    UISprite sprite = t.GetComponent<UISprite>();
+                    if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) s += " sprite:" + sprite.spriteName;
+                    if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) s += " [button]";
+                    if (s != "") output.WriteLine("  " + PathOf(t) + s);
+                }
+            }
+        }
+    }
+}
