@@ -71,19 +71,24 @@ namespace Example
             return !Engine.bQuitRequested;
         }
 
-        /// <summary>An active object by its path from a root object (a/b/c), or by name alone.</summary>
+        /// <summary>An active object by its path as `show` prints it (a/b/c, "#2" for the second of a name), or by the path's end.</summary>
         public static GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path);
-            if (go != null) return go;
-            string name = path.Split('/').Last();
             return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-                .FirstOrDefault(g => g.name == name && PathOf(g.transform).EndsWith(path));
+                .FirstOrDefault(g => PathOf(g.transform) == path) ??
+                UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path));
         }
 
         public static string PathOf(Transform t)
         {
-            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+            string name = t.name;
+            if (t.parent != null)
+            {
+                int n = t.parent.Cast<Transform>().TakeWhile(s => s != t).Count(s => s.name == t.name && s.gameObject.activeInHierarchy);
+                if (n > 0) name += "#" + (n + 1);
+            }
+            return t.parent == null ? name : PathOf(t.parent) + "/" + name;
         }
 
         /// <summary>The screen: each active window (root object with widgets) and its visible labels, sprites and buttons.</summary>

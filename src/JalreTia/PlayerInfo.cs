@@ -449,11 +449,11 @@ namespace JalreTia {
         EvvaRo.CxSingleton<PlayerInfo>.Instance.InitInfo();
         this.AddPlayerHealth(iAddHealth, false);
         // The timestamp moves back by the seconds already spent toward the next point, so partial
-        // progress survives. With 1000 seconds elapsed it is set 200 seconds before timeNet.
+        // progress survives. With 1000 seconds elapsed it is set 100 seconds before timeNet.
         if (iAddHealth >= 1)
         {
           DateTime newTime = timeNet;
-          newTime = newTime.AddSeconds((double) -this.iAddHealthLeftTime);
+          newTime = newTime.AddSeconds((double) -(iSeconds % 300));
           this.SetPlayerAutoHealthTime(newTime);
         }
       }

@@ -42,7 +42,8 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-	public string text = "";
+	string mText = "";
+	public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
 public class UISprite : UIWidget

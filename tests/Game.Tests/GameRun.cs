@@ -47,12 +47,38 @@ namespace Game.Tests
 
         public static void Wait(float seconds) { player.Frames(seconds); }
 
+        /// <summary>Runs frames until the condition holds (for replies from the server), at most the given seconds.</summary>
+        public static bool WaitFor(Func<bool> done, float seconds = 10f)
+        {
+            for (float t = 0; t < seconds && !done(); t += Player.fFrame) player.Frames(Player.fFrame);
+            return done();
+        }
+
         /// <summary>Runs the player's commands, one a line.</summary>
         public static string Do(params string[] lines)
         {
             log.GetStringBuilder().Clear();
             foreach (string l in lines) player.Run(l);
             return log.ToString();
+        }
+
+        /// <summary>The server stand-in on a free loopback port, one process per test; Dispose stops it.</summary>
+        public sealed class Server : IDisposable
+        {
+            readonly System.Diagnostics.Process process;
+            public readonly string url;
+            public Server()
+            {
+                var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                l.Start();
+                int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+                l.Stop();
+                url = "http://127.0.0.1:" + port + "/";
+                process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet",
+                    Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port) { RedirectStandardOutput = true });
+                process.StandardOutput.ReadLine();
+            }
+            public void Dispose() { process.Kill(); process.WaitForExit(); }
         }
 
         public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
