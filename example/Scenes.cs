@@ -38,7 +38,7 @@ namespace Example
                     LoadStory();
                     break;
                 case "levelshow":
-                    MainCamera(typeof(InitLevelShowScene), typeof(AYXduandai), typeof(AppSwitchFocus_main), typeof(ApplicationQuit));
+                    MainCamera(typeof(InitLevelShowScene), typeof(AYXduandai), typeof(AppSwitchFocus_main), typeof(ApplicationQuit)).SetActive(true);
                     break;
                 default:
                     Debug.LogWarning("[Example] no start classes known for scene " + level);

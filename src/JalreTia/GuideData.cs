@@ -154,6 +154,14 @@ namespace JalreTia
             {
                 this.condition = new GuideData_Condition_RankPlay();
             }
+            else if (this.condition_type == "GuideData_Condition_RankLocalAward")
+            {
+                this.condition = new GuideData_Condition_RankLocalAward();
+            }
+            else if (this.condition_type == "GuideData_Condition_RankLocalAward2")
+            {
+                this.condition = new GuideData_Condition_RankLocalAward2();
+            }
             else if (this.condition_type == "GuideData_Condition_Targetbox")
             {
                 this.condition = new GuideData_Condition_Targetbox();
@@ -329,6 +337,8 @@ namespace JalreTia
             this.type2nameDic.Add(GuideData_stepType.Type_ranktotal, new HeroGuideDataHelp("ranktotal", "GuideData_Condition_RankTotal"));
             this.type2nameDic.Add(GuideData_stepType.Type_rankopenprepare, new HeroGuideDataHelp("rankopenprepare", "GuideData_Condition_RankOpenPrepare"));
             this.type2nameDic.Add(GuideData_stepType.Type_rankplay, new HeroGuideDataHelp("rankplay", "GuideData_Condition_RankPlay"));
+            this.type2nameDic.Add(GuideData_stepType.Type_ranklocalaward, new HeroGuideDataHelp("ranklocalaward", "GuideData_Condition_RankLocalAward"));
+            this.type2nameDic.Add(GuideData_stepType.Type_ranklocalaward2, new HeroGuideDataHelp("ranklocalaward2", "GuideData_Condition_RankLocalAward2"));
             this.type2nameDic.Add(GuideData_stepType.Type_rainbowand1, new HeroGuideDataHelp("rainbowand1", "GuideData_Condition_rainbowand1"));
             this.type2nameDic.Add(GuideData_stepType.Type_rainbowandrainbow, new HeroGuideDataHelp("rainbowandrainbow", "GuideData_Condition_rainbowandrainbow"));
             this.type2nameDic.Add(GuideData_stepType.Type_scienceex1, new HeroGuideDataHelp("scienceex1", "GuideData_Condition_ScienceEx1"));

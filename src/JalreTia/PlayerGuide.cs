@@ -80,7 +80,7 @@ namespace JalreTia
         //打开引导步骤
         public void OpenStep(GuideData_StepInfo info)
         {
-            if (info.state == GuideData_TriigerState.GDTS_Close 
+            if (info.state == GuideData_TriigerState.GDTS_Open 
                 && NeedOpenStep == null)
             {
                 currentStep = info;
@@ -264,7 +264,7 @@ namespace JalreTia
 
         public void OnClickButton()
         {
-            // With a current step, only that step gets the event. Otherwise closed steps are
+            // With a current step, only that step gets the event. Otherwise waiting steps are
             // offered it in list order, and the loop stops once one of them sets currentStep
             // through OpenStep.
             if (heroguidedata != null && heroguidedata.list_info != null && heroguidedata.list_info.Count > 0)
@@ -277,7 +277,7 @@ namespace JalreTia
                 {
                     foreach(GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
                             info.condition.ClickButton_EventHandler(info);
                         }
@@ -302,7 +302,7 @@ namespace JalreTia
                 {
                     foreach (GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
                             info.condition.BattleStart_EventHandler(info, iLevel);
                         }
@@ -328,7 +328,7 @@ namespace JalreTia
                 {
                     foreach (GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
                             info.condition.UIGuideOpen_EventHandler(info, scptUIGuide);
                         }
@@ -354,11 +354,10 @@ namespace JalreTia
                 {
                     foreach (GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
-                            // This loop passes currentStep rather than info, and it has no early
-                            // break, unlike the other dispatchers.
-                            info.condition.BattleCellClick_EventHandler(currentStep, iIndex, bSelected);
+                            // This loop has no early break, unlike the other dispatchers.
+                            info.condition.BattleCellClick_EventHandler(info, iIndex, bSelected);
                         }
                     }
                 }
@@ -375,11 +374,11 @@ namespace JalreTia
                 }
                 else
                 {
-                    // There is no break here, so every closed step sees the completion name, even
+                    // There is no break here, so every waiting step sees the completion name, even
                     // after one of them opens.
                     foreach (GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
                             info.condition.CompleteStep_EventHandler(info, name);
                         }
@@ -400,7 +399,7 @@ namespace JalreTia
                 {
                     foreach (GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
                             info.condition.ClickFuncButton_EventHandler(info, eType, iLevel);
                         }
@@ -433,7 +432,7 @@ namespace JalreTia
                 {
                     foreach (GuideData_StepInfo info in heroguidedata.list_info)
                     {
-                        if (info.state == GuideData_TriigerState.GDTS_Close)
+                        if (info.state == GuideData_TriigerState.GDTS_Open)
                         {
                             info.condition.UIViewLoadEnd_EventHandler(info, type);
                         }

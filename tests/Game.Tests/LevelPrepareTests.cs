@@ -65,7 +65,7 @@ namespace Game.Tests
             Assert.Equal("关卡 1", prepare.lable_level.text);
             Assert.Equal(CxSingleton<BattleMgr>.Instance.levelconfig.strPassContent, prepare.lable_passcontent.text);
 
-            PropCell(EGamePropType.Prop_addtime).gameObject.SendMessage("OnClick");
+            PropCell(EGamePropType.Prop_addtime).BtnClkUseProp();
             Assert.True(CxSingleton<BattleMgr>.Instance.IfUsedPropByType(EGamePropType.Prop_addtime));
 
             GameObject.FindGameObjectWithTag("ObjStartBattle").SendMessage("OnClick");
