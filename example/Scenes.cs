@@ -52,6 +52,7 @@ namespace Example
             cam.tag = "MainCamera";
             cam.SetActive(false);
             cam.AddComponent<Camera>();
+            cam.AddComponent<AudioSource>();
             foreach (System.Type t in starts) cam.AddComponent(t);
             return cam;
         }

@@ -37,8 +37,8 @@ namespace GameServer
         // Action codes (MelsaNo.EHttp_Action) and status codes (MelsaNo.EStatusCode) shared with the game.
         const int Success = 10, ParameterError = 11, SessionIdIsKick = 13;
         const int GroupSize = 20, BattleTimes = 5;
-        // Diamonds credited per charge point 01..05 (the five diamond packs); other points credit none.
-        static readonly int[] packDiamonds = { 0, 53, 275, 1150, 3000, 6250 };
+        // Diamonds credited per charge point 01..04 (the four diamond packs); the gift packs 05..07 and other points credit none (the game gives their goods itself).
+        static readonly int[] packDiamonds = { 0, 53, 275, 1150, 3000 };
         static readonly string[][] namePrefix = {
             new[] { "快手", "闪电", "疾风", "飞速", "灵巧" },
             new[] { "小", "阿", "大", "老", "酷" },
