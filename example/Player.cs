@@ -99,7 +99,8 @@ namespace Example
             {
                 UIWidget[] widgets = root.GetComponentsInChildren<UIWidget>();
                 UIButton[] buttons = root.GetComponentsInChildren<UIButton>();
-                if (widgets.Length == 0 && buttons.Length == 0) continue;
+                Collider2D[] cells = root.GetComponentsInChildren<Collider2D>();
+                if (widgets.Length == 0 && buttons.Length == 0 && cells.Length == 0) continue;
                 output.WriteLine("[" + root.name + "]");
                 foreach (Transform t in root.GetComponentsInChildren<Transform>())
                 {
@@ -110,6 +111,13 @@ namespace Example
                     if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) s += " sprite:" + sprite.spriteName;
                     if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) s += " [button]";
                     if (s != "") output.WriteLine("  " + PathOf(t) + s);
+                }
+                foreach (Collider2D c in cells)
+                {
+                    Vector3 p = Camera.main == null ? Vector3.zero : Camera.main.WorldToScreenPoint(c.transform.position);
+                    string look = string.Join(" ", c.GetComponentsInChildren<SpriteRenderer>()
+                        .Select(r => r.sprite != null ? r.sprite.name : r.name));
+                    output.WriteLine("  " + PathOf(c.transform) + " tap " + (int)p.x + " " + (int)p.y + " : " + look);
                 }
             }
         }

@@ -536,8 +536,7 @@ namespace JalreTia
 				this.buttonLocal.normalSprite = "UI_Button_TvOff";
 				this.buttonGloble.normalSprite = "UI_Button_TvOn";
 			}
-			// bDoneReqGloble is not set here, so this request repeats on each visit until set
-			// elsewhere.
+			// The list reply sets bDoneReqGloble, so only visits before it has come ask again.
 			if (!this.bDoneReqGloble)
 			{
 				SingletonMono<BCNet.BCGameHttp>.Instance.RequestRankList();

@@ -36,7 +36,7 @@ namespace GameServer
     {
         // Action codes (MelsaNo.EHttp_Action) and status codes (MelsaNo.EStatusCode) shared with the game.
         const int Success = 10, ParameterError = 11, SessionIdIsKick = 13;
-        const int GroupSize = 20, BattleTimes = 5;
+        const int GroupSize = 15, BattleTimes = 5;
         // Diamonds credited per charge point 01..04 (the four diamond packs); the gift packs 05..07 and other points credit none (the game gives their goods itself).
         static readonly int[] packDiamonds = { 0, 53, 275, 1150, 3000 };
         static readonly string[][] namePrefix = {
@@ -340,15 +340,15 @@ namespace GameServer
                     if (globle > 0 && p.weekclaimed != last)
                     {
                         p.weekclaimed = last;
-                        int gold = 0, dia = 0;
-                        if (local == 1) dia = 50;
-                        else if (local == 2) dia = 30;
-                        else if (local == 3) dia = 20;
-                        else if (local <= 10) gold = 5000;
-                        else gold = 2000;
+                        int[] award = LocalAward(local);
+                        int gold = award[0] == 2 ? award[1] : 0, dia = award[0] == 1 ? award[1] : 0;
                         p.diamond += dia;
-                        int cup = globle == 1 ? 1 : globle <= 10 ? 2 : globle <= 100 ? 3 : globle <= 1000 ? 4 : globle <= 10000 ? 5 : 6;
-                        p.cups[cup - 1]++;
+                        // The cups of PublicFunction.SetGlobleAward; past 2000th none.
+                        int cup = globle <= 3 ? 1 : globle <= 10 ? 2 : globle <= 100 ? 3 : globle <= 500 ? 4 : globle <= 1000 ? 5 : globle <= 2000 ? 6 : 0;
+                        if (cup > 0)
+                        {
+                            p.cups[cup - 1]++;
+                        }
                         r["award"] = 1;
                         r["localrank"] = local;
                         r["globlerank"] = globle;
@@ -479,11 +479,19 @@ namespace GameServer
             {
                 return null;
             }
-            if (rank == 1) return new[] { 1, 10, rank };
-            if (rank == 2) return new[] { 1, 5, rank };
-            if (rank == 3) return new[] { 1, 3, rank };
-            if (rank <= 10) return new[] { 2, 1000, rank };
-            return new[] { 2, 500, rank };
+            int[] award = LocalAward(rank);
+            return new[] { award[0], award[1], rank };
+        }
+
+        // {type (1 diamond, 2 gold), number} for a group rank: the table of PublicFunction.SetLocalAward.
+        static int[] LocalAward(int rank)
+        {
+            if (rank == 1) return new[] { 1, 30 };
+            if (rank == 2) return new[] { 1, 20 };
+            if (rank == 3) return new[] { 1, 10 };
+            if (rank <= 5) return new[] { 2, 5000 };
+            if (rank <= 10) return new[] { 2, 3000 };
+            return new[] { 2, 1000 };
         }
 
         static int LocalRank(Player p, int week) { return RankIn(Scores(weekScores, week), p, true); }
