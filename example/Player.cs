@@ -22,7 +22,6 @@ namespace Example
             {
                 Engine.Step(fFrame);
                 Input.EndFrame();
-                System.Threading.Thread.Sleep(1);
             }
         }
 

@@ -6,6 +6,8 @@ using System.IO;
 public class testsavefile : MonoBehaviour
 {
 	public const string strModelName_normal = "Capsule.assetbundle"; 
+	//模型下载地址
+	public string strAssetUrl = "http://127.0.0.1:8765/";
 
 	private ArrayList infoall = null;
 	public GUISkin skin;
@@ -19,7 +21,7 @@ public class testsavefile : MonoBehaviour
 		CreateFile(Application.persistentDataPath, "FileName.txt", "张三");
 
 		//先模拟服务器下发的模型数据
-		StartCoroutine(loadasset("http://203.0.113.10:8765/Capsule.assetbundle"));
+		StartCoroutine(loadasset(strAssetUrl + strModelName_normal));
 
 		infoall = LoadFile(Application.persistentDataPath, "FileName.txt");
 	}

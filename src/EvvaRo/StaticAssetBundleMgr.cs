@@ -11,6 +11,8 @@ namespace EvvaRo
 		public AssetBundleHelper[] items;
 		private bool bInit = false;
 		public bool bDeleteAllLocalAD = false;
+		//资源下载地址
+		public string strAssetUrl = "http://127.0.0.1:8765/";
 
 		public void InitAsset()
 		{
@@ -18,7 +20,7 @@ namespace EvvaRo
 				for (int i = 0; i < items.Length; i++) {
 					bool bCheckFile = CheckIfAssetExist (items[i].filename, bDeleteAllLocalAD);
 					if (!bCheckFile) {
-						StartCoroutine (this.loadasset ("http://203.0.113.10:8765/" + items[i].filename, items[i].filename));
+						StartCoroutine (this.loadasset (strAssetUrl + items[i].filename, items[i].filename));
 					} else {
 						Debug.Log ("Checking local asset..." + items[i].assetBundleName);
 					}

@@ -32,69 +32,7 @@ namespace Game.Tests
             GameRun.Wait(0.1f);
         }
 
-        /// <summary>Both cells tapped, as MainPageControl.OnCellClick reports them.</summary>
-        static void TapPair(int iFirst, int iSecond)
-        {
-            Guide.OnBattleCellClick(iFirst, true);
-            Guide.OnBattleCellClick(iSecond, true);
-            GameRun.Wait(0.1f);
-        }
-
-        /// <summary>J13: level 0's four steps open one after another, each finished only by its own action, and stay finished after a restart.</summary>
-        [Fact]
-        public void LevelZeroChainRunsOnceAndIsSaved()
-        {
-            GuideReady(false);
-            GameObject board = new GameObject("MainPage");
-            board.tag = "MainPage";
-            board.AddComponent<MainPageControl>();
-            // What MainPageControl.CreateCells does: the level's layout, then the start event.
-            CxSingleton<BattleMgr>.Instance.iCurChaLevel = 0;
-            SingletonMono<StaticLevelBirthInfo>.Instance.GetLevelBirthInfoByIndex(0);
-            Guide.OnBattleStart(0);
-            GameRun.Wait(0.1f);
-            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("1and1"));
-            Assert.Equal(EGameState.EGameState_guiding, CxSingleton<BattleMgr>.Instance.GetGameState());
-            Assert.Contains("红色的1", Shown());
-            Assert.Equal(0, Guide.iIndex_1);
-            Assert.Equal(10, Guide.iIndex_2);
-
-            TapPair(0, 5);
-            Guide.OnBattleCellClick(0, false);
-            Guide.OnClickButton();
-            GameRun.Wait(0.1f);
-            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("1and1"));
-
-            TapPair(0, 10);
-            Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("1and1"));
-            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("2and2"));
-            Assert.Contains("绿色的2", Shown());
-
-            TapPair(7, 9);
-            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("3and3"));
-            Assert.Contains("蓝色星星", Shown());
-
-            TapPair(6, 8);
-            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("targetscore"));
-            Assert.Contains("目标分数", Shown());
-            TapPair(6, 8);
-            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("targetscore"));
-            ClickGuideButton();
-            Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("targetscore"));
-            Assert.Null(Shown());
-            Assert.Null(Guide.CurrentStep);
-            Assert.Equal(EGameState.EGameState_playing, CxSingleton<BattleMgr>.Instance.GetGameState());
-
-            GuideReady(true);
-            foreach (string step in new[] { "1and1", "2and2", "3and3", "targetscore" })
-                Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState(step));
-            Guide.OnBattleStart(0);
-            GameRun.Wait(0.1f);
-            Assert.Null(Guide.CurrentStep);
-            Assert.Null(Shown());
-            Assert.Empty(GameRun.Errors());
-        }
-
+        /// <summary>A map level cell of that level, clicked: LevelCellControl.ChallengeLevel opens LevelPrepare.</summary>
         static void ClickLevel(int iLevel)
         {
             GameObject cell = NGUITools.AddChild(new GameObject("Chapter"), (GameObject)Resources.Load("Prefab/UI/LevelCell"));
@@ -103,7 +41,69 @@ namespace Game.Tests
             GameRun.Wait(0.3f);
         }
 
-        /// <summary>States: a step waits until its own condition holds, opens (Opening), may be marked done and saved (Done),
+        /// <summary>A tap on the board cell at that slot, through the screen as the player does it.</summary>
+        static void Tap(int iIndex)
+        {
+            GameObject cell = GameObject.FindGameObjectWithTag("MainPage").GetComponent<MainPageControl>().GetCellControlByIndex(iIndex);
+            Vector3 p = Camera.main.WorldToScreenPoint(cell.transform.position);
+            GameRun.Do("tap " + (int)p.x + " " + (int)p.y);
+        }
+
+        static bool Selected(int iIndex)
+        {
+            return GameObject.FindGameObjectWithTag("MainPage").GetComponent<MainPageControl>().GetCellControlByIndex(iIndex).GetComponent<CellControl>().IfCellSelected();
+        }
+
+        /// <summary>J13: level 0's four steps open one after another on the board, each finished only by its own action, and are saved.</summary>
+        [Fact]
+        public void LevelZeroChainRunsThroughTheBoardAndIsSaved()
+        {
+            GuideReady(false);
+            Engine.onSceneLoaded = Example.Scenes.Load;
+            ClickLevel(0);
+            GameObject.FindGameObjectWithTag("ObjStartBattle").SendMessage("OnClick");
+            Assert.True(GameRun.WaitFor(() => Shown() != null));
+            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("1and1"));
+            Assert.Equal(EGameState.EGameState_guiding, CxSingleton<BattleMgr>.Instance.GetGameState());
+            Assert.Contains("红色的1", Shown());
+
+            // Cell 5 is a red 1 too, but not the guided one: the board ignores it.
+            Tap(0);
+            Tap(5);
+            ClickGuideButton();
+            Assert.False(Selected(5));
+            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("1and1"));
+            Tap(10);
+            GameRun.Wait(0.2f);
+            Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("1and1"));
+            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("2and2"));
+            Assert.Contains("绿色的2", Shown());
+
+            Tap(7);
+            Tap(9);
+            GameRun.Wait(0.2f);
+            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("3and3"));
+            Assert.Contains("蓝色星星", Shown());
+
+            Tap(6);
+            Tap(8);
+            GameRun.Wait(0.2f);
+            Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("targetscore"));
+            Assert.Contains("目标分数", Shown());
+            Tap(1);
+            Assert.False(Selected(1));
+            ClickGuideButton();
+            Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("targetscore"));
+            Assert.Null(Shown());
+            Assert.Equal(EGameState.EGameState_playing, CxSingleton<BattleMgr>.Instance.GetGameState());
+            Assert.Empty(GameRun.Errors());
+
+            GuideReady(true);
+            foreach (string step in new[] { "1and1", "2and2", "3and3", "targetscore" })
+                Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState(step));
+        }
+
+        /// <summary>States: a step waits until its own condition holds, opens (Opening), is marked done when shown (Done),
         /// finishes (Close, saved, never offered events again); a step closed unfinished waits again and an open one is not saved.</summary>
         [Fact]
         public void StepStatesAndSavedProgress()

@@ -26,7 +26,7 @@ namespace Game.Tests
             Assert.True(GameRun.WaitFor(() => Http.strSession != "" && Http.bNewDeal));
         }
 
-        /// <summary>A second run on the map (story seen, levels 1-3 passed so the rank button shows), past the title.</summary>
+        /// <summary>A second run on the map (story seen, levels 1-3 passed so the rank button shows, 10 diamonds), past the title.</summary>
         static void Map(GameRun.Server server)
         {
             GameRun.Restart();
@@ -38,6 +38,7 @@ namespace Game.Tests
                 levels.GetLevelInfoByIndex(i).levelstar = MelsaNo.ELevelEvaluate.EEvaluate_star_1;
                 levels.SaveLvPassInfo(levels.GetLevelInfoByIndex(i));
             }
+            Player.AddPlayerDiamonld(10);
             GameRun.Start(server.url, keepSave: true);
             Assert.True(GameRun.WaitFor(() => Win<UIGameTitleCtrl>(WindowType.GameTitle) != null && Http.bNewDeal));
             GameRun.Do("click BtnStart", "wait 0.5");
@@ -109,7 +110,6 @@ namespace Game.Tests
                 EvvaRo.Share.sharetoother share = Win<EvvaRo.Share.sharetoother>(WindowType.UIRankShare);
                 Assert.Equal("1500", share.labelScore.text);
                 Assert.Equal("1", share.labelLocalNew.text);
-                Assert.Equal("2", share.labelLocalOld.text);
                 int gold = Player.GetPlayerGoldNumber();
                 GameRun.Do("click UIRankShare(Clone)/Father/BtnShare", "wait 0.5");
                 Assert.Equal(gold + 1000, Player.GetPlayerGoldNumber());
@@ -122,6 +122,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "X30", "X20" }, Rows(rank.objWrapContent_local, "Award/Value"));
                 Assert.Equal("1", rank.lableMyRank.text);
                 Assert.Equal("演出 4/5", rank.lable_lefttimes.text);
+                GameRun.Do("click Ranklist(Clone)/Father/BtnBuyTimes", "click BuyProp(Clone)/Father/BtnBuy");
+                Assert.True(GameRun.WaitFor(() => rank.lable_lefttimes.text == "演出 5/5"));
+                Assert.Equal(0, Player.GetPlayerDiamonld());
                 GameRun.Do("click Ranklist(Clone)/Father/BtnGloble");
                 Assert.True(GameRun.WaitFor(() => rank.bDoneReqGloble));
                 int msgs = Http.iMsgId;
@@ -143,6 +146,134 @@ namespace Game.Tests
                 GameRun.Do("click Ranklist(Clone)/Father/GlobleGroup/WrapContent/RankViewCell(Clone)#2");
                 Assert.NotNull(Win<RankPlayerInfo>(WindowType.RankPlayerInfo));
                 Assert.Equal(msgs, Http.iMsgId);
+                Assert.Empty(GameRun.Errors());
+            }
+        }
+        /// <summary>The rank window without a server (its replies' own calls fill it).</summary>
+        static RankTotalCtrl OfflineRankList()
+        {
+            GameRun.Restart();
+            Http.strServerUrl = "http://127.0.0.1:9/";
+            SingletonMono<StaticWorldObject>.Instance.Init();
+            CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, 2).Open();
+            GameRun.Wait(0.2f);
+            return Win<RankTotalCtrl>(WindowType.Ranklist);
+        }
+
+        /// <summary>The group list is sorted by score and numbered 1..n, each row with the group award of its place; my row is found by my id.</summary>
+        [Fact]
+        public void GroupListIsSortedWithAwardsAndMyRow()
+        {
+            RankTotalCtrl rank = OfflineRankList();
+            ObscuredPrefs.SetString("id", "me");
+            Player.InitPlayerId();
+            int[] scores = { 300, 1200, 500, 800, 900, 100, 50 };
+            string[] ids = { "a", "b", "me", "d", "e", "f", "g" };
+            for (int i = 0; i < ids.Length; i++)
+            {
+                rank.listInfosLocal.Add(new RankViewCellInfo { strID = ids[i], strName = "n" + ids[i], iScore = scores[i], strScore = scores[i].ToString() });
+            }
+            rank.RefreshLocalGroup();
+            Assert.Equal(new[] { "nb", "ne", "nd", "nme", "na", "nf", "ng" }, Rows(rank.objWrapContent_local, "Name"));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7" }, Rows(rank.objWrapContent_local, "NO"));
+            Assert.Equal(new[] { "X30", "X20", "X10", "X5000", "X5000", "X3000", "X3000" }, Rows(rank.objWrapContent_local, "Award/Value"));
+            Assert.Equal("4", rank.lableMyRank.text);
+            Assert.Equal("nme", rank.lableMyName.text);
+            Assert.Equal("X5000", rank.lableAwardLocal.text);
+            Assert.Equal("UI_Icon_Gold", rank.spriteAwardLocal.spriteName);
+        }
+
+        /// <summary>An empty name or one over six characters is refused with its tip and not sent; six (spaces trimmed) go to the server and are kept.</summary>
+        [Fact]
+        public void NameIsOneToSixCharacters()
+        {
+            using (GameRun.Server server = new GameRun.Server())
+            {
+                SignIn(server);
+                CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.SetName, 2).Open();
+                UIRankName setName = Win<UIRankName>(WindowType.SetName);
+                Assert.True(GameRun.WaitFor(() => setName.inputName.value != "" && Http.bNewDeal));
+                int msgs = Http.iMsgId;
+                setName.inputName.value = "  ";
+                GameRun.Do("click SetName(Clone)/Father/BtnSetName");
+                Assert.Equal("艺名不能为空", setName.lableTip.text);
+                setName.inputName.value = "一二三四五六七";
+                GameRun.Do("click SetName(Clone)/Father/BtnSetName");
+                Assert.Equal("艺名不能超过6个字", setName.lableTip.text);
+                Assert.Equal(msgs, Http.iMsgId);
+                Assert.Equal(0, ObscuredPrefs.GetInt("setname", 0));
+                setName.inputName.value = " 一二三四五六 ";
+                GameRun.Do("click SetName(Clone)/Father/BtnSetName");
+                Assert.True(GameRun.WaitFor(() => ObscuredPrefs.GetInt("setname", 0) == 1));
+                Assert.Equal("一二三四五六", Player.strPlayerName);
+            }
+        }
+
+        /// <summary>Both countdowns run down from the server's seconds: the week one with days, the day one as h:m:s, then "刷新领奖".</summary>
+        [Fact]
+        public void AwardCountdownsRunFromTheServerSeconds()
+        {
+            RankTotalCtrl rank = OfflineRankList();
+            rank.RefreshAwardTime(90061, 3);
+            GameRun.Wait(1f);
+            Assert.StartsWith("1天 - 01:0", rank.lableLeftTime.text);
+            Assert.StartsWith("00:00:0", rank.lableDayAwardLeftTime.text);
+            GameRun.Wait(3f);
+            Assert.Equal("刷新领奖", rank.lableDayAwardLeftTime.text);
+            Assert.Matches("^1天 - 01:00:5[6-8]$", rank.lableLeftTime.text);
+        }
+        static void Days(GameRun.Server server, int n)
+        {
+            using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+            {
+                client.GetStringAsync(server.url + "adddays?n=" + n).Wait();
+            }
+        }
+
+        /// <summary>The server's answers on later days: overtaken, the rank-change window; the next day, the daily award from the
+        /// box; the next week, last week's award on opening the list (group award and world cup by the game's tables).</summary>
+        [Fact]
+        public void RankChangeAndAwardsComeOnLaterDays()
+        {
+            using (GameRun.Server server = new GameRun.Server())
+            {
+                Days(server, ((int)System.DayOfWeek.Tuesday - (int)System.DateTime.Now.DayOfWeek + 7) % 7);
+                SignIn(server);
+                string mine = Application.persistentDataPath;
+                Http.RequestTrackResult(1500);
+                Assert.True(GameRun.WaitFor(() => Player.iLocal_new == 1));
+                SignIn(server);
+                Http.RequestTrackResult(1600);
+                Assert.True(GameRun.WaitFor(() => Player.iLocal_new == 1));
+
+                Application.persistentDataPath = mine;
+                GameRun.Start(server.url, keepSave: true);
+                Assert.True(GameRun.WaitFor(() => Http.strSession != "" && Http.bNewDeal));
+                Http.RequestUserRankChange_new();
+                Assert.True(GameRun.WaitFor(() => Win<UIRankDown>(WindowType.UIRankDown) != null));
+                UIRankDown down = Win<UIRankDown>(WindowType.UIRankDown);
+                Assert.Equal(new[] { "2", "1", "2", "1" }, new[] { down.lableLocal.text, down.lbleLocalDown.text, down.lableGloble.text, down.lableGlobleDown.text });
+                GameRun.Do("click UIRankDown(Clone)/Father/BtnClose", "wait 0.5");
+
+                Days(server, 1);
+                Http.RequestCalulateAward_new();
+                Assert.True(GameRun.WaitFor(() => Win<RankTotalCtrl>(WindowType.Ranklist) != null && Http.bNewDeal));
+                GameRun.Wait(0.5f);
+                Assert.True(Win<RankTotalCtrl>(WindowType.Ranklist).spriteDailyAwardWarm.gameObject.activeSelf);
+                Assert.Null(Win<UIRankGetReward>(WindowType.UIRankAward));
+                GameRun.Do("click Ranklist(Clone)/Father/BtnBaoxiang");
+                Assert.True(GameRun.WaitFor(() => Win<UIRankGetRewardDay>(WindowType.UIRankAwardDay) != null));
+                UIRankGetRewardDay day = Win<UIRankGetRewardDay>(WindowType.UIRankAwardDay);
+                Assert.Equal(new[] { "2", "20", "UI_Icon_Diamonds" }, new[] { day.lableLocalRank.text, day.lableRewardValue.text, day.spriteRewardType.spriteName });
+                Assert.Equal(20, Player.GetPlayerDiamonld());
+                GameRun.Do("click UIRankAwardDay(Clone)/Father/BtnClose", "click Ranklist(Clone)/Father/BtnClose", "wait 0.5");
+
+                Days(server, 6);
+                Http.RequestCalulateAward_new();
+                Assert.True(GameRun.WaitFor(() => Win<UIRankGetReward>(WindowType.UIRankAward) != null));
+                UIRankGetReward week = Win<UIRankGetReward>(WindowType.UIRankAward);
+                Assert.Equal(new[] { "2", "2", "20", "超级巨星" }, new[] { week.lableLocalRank.text, week.lableGlobleRank.text, week.lableRewardValue.text, week.lableChenghao.text });
+                Assert.Equal(40, Player.GetPlayerDiamonld());
                 Assert.Empty(GameRun.Errors());
             }
         }

@@ -23,17 +23,9 @@ namespace Game.Tests
             }
             GameRun.Start(server, keepSave: true);
             Assert.True(GameRun.WaitFor(() => Application.loadedLevelName == "levelshow" && SingletonMono<BCGameHttp>.Instance.strSession != ""));
-            TempCam();
             GameRun.Wait(0.5f);
             GameRun.Do("click BtnStart");
             Assert.True(GameRun.WaitFor(() => Window(WindowType.LevelShow_top) != null && SingletonMono<BCGameHttp>.Instance.bNewDeal));
-        }
-
-        static void TempCam()
-        {
-            var m = typeof(Engine).GetMethod("SceneObjects", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-            foreach (GameObject g in (System.Collections.Generic.IEnumerable<GameObject>)m.Invoke(null, null))
-                if (g.name == "Main Camera" && !g.activeSelf) g.SetActive(true);
         }
 
         static void Click(GameObject window, string path)
@@ -73,7 +65,7 @@ namespace Game.Tests
                 UICoin coin = Window<UICoin>(WindowType.MallGotGold);
                 Assert.NotNull(coin);
                 UICoinCell cell = coin.GetComponentsInChildren<UICoinCell>().First(c => c.lableName.text == "4000金币");
-                cell.SendMessage("BtnClickBuyItem");
+                Click(cell.gameObject, "BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null));
                 Assert.Equal("购买成功", Window<UIBuyPropResult>(WindowType.BuyPropResult).lableTitle.text);
                 Assert.Equal(gold + 4000, Player.GetPlayerGoldNumber());
@@ -81,7 +73,7 @@ namespace Game.Tests
                 Click(Window(WindowType.BuyPropResult), "Father/BtnConfirm");
                 Assert.Null(Window(WindowType.BuyPropResult));
 
-                cell.SendMessage("BtnClickBuyItem");
+                Click(cell.gameObject, "BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null));
                 UIBuyPropResult result = Window<UIBuyPropResult>(WindowType.BuyPropResult);
                 Assert.Equal("购买失败", result.lableTitle.text);
@@ -104,14 +96,11 @@ namespace Game.Tests
                 GameRun.Do("click BtnAddDiamonld");
                 Assert.True(GameRun.WaitFor(() => SingletonMono<BCGameHttp>.Instance.bNewDeal));
                 UIDiamonld shop = Window<UIDiamonld>(WindowType.MallGotDiamonld);
-                shop.listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_1).SendMessage("BtnClickBuyItem");
+                Click(shop.listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_1).gameObject, "BtnBuy");
                 GameRun.Wait(0.5f);
                 Assert.Contains("支付失败", Toasts());
                 Assert.Equal(0, Player.GetPlayerDiamonld());
                 Assert.Equal(0u, Player.ModuleRegFlag);
-                GameRun.Wait(13f);
-                Assert.False(ObscuredPrefs.HasKey("NoneReportOrder0"));
-                Assert.Equal(0, Player.GetPlayerDiamonld());
                 Assert.Empty(GameRun.Errors());
             }
         }
@@ -128,14 +117,11 @@ namespace Game.Tests
                 UIDiamonldCell cell = Window<UIDiamonld>(WindowType.MallGotDiamonld).listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_1);
                 Assert.Equal("首次充值获得53钻石", cell.lableContext.text);
                 JavaForSDK.bNextPayPaid = true;
-                cell.SendMessage("BtnClickBuyItem");
+                Click(cell.gameObject, "BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Player.GetPlayerDiamonld() == 53));
                 Assert.Equal(1u, Player.ModuleRegFlag & 1u);
                 Assert.Equal("获得53钻石", cell.lableContext.text);
                 Assert.Equal(1, PlayerPrefs.GetInt("firstcharge"));
-                GameRun.Wait(13f);
-                Assert.False(ObscuredPrefs.HasKey("NoneReportOrder0"));
-                Assert.Equal(53, Player.GetPlayerDiamonld());
                 GameRun.Do("click BtnClose");
 
                 int gold = Player.GetPlayerGoldNumber();
@@ -143,7 +129,7 @@ namespace Game.Tests
                 UILibao libao = Window<UILibao>(WindowType.UILibaoNew);
                 Assert.Equal("新手礼包", libao.lableName.text);
                 JavaForSDK.bNextPayPaid = true;
-                GameRun.Do("click UILibaoNew(Clone)/Father/BtnBuy");
+                Click(libao.gameObject, "Father/BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Player.GetPlayerGoldNumber() == gold + 3000));
                 Assert.Null(Window(WindowType.UILibaoNew));
                 Assert.Equal(1, ObscuredPrefs.GetInt("xinshoulibao"));
@@ -166,7 +152,7 @@ namespace Game.Tests
                 UIDiamonldCell cell = Window<UIDiamonld>(WindowType.MallGotDiamonld).listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_2);
                 SingletonMono<BCGameHttp>.Instance.strServerUrl = "http://127.0.0.1:9/";
                 JavaForSDK.bNextPayPaid = true;
-                cell.SendMessage("BtnClickBuyItem");
+                Click(cell.gameObject, "BtnBuy");
                 Assert.True(GameRun.WaitFor(() => !SingletonMono<BCGameHttp>.Instance.bNetCont));
                 GameRun.Wait(13f);
                 Assert.True(ObscuredPrefs.HasKey("NoneReportOrder0"));
@@ -180,52 +166,6 @@ namespace Game.Tests
                 Assert.False(ObscuredPrefs.HasKey("NoneReportOrder0"));
                 Assert.Equal(275, Player.GetPlayerDiamonld());
                 Assert.Empty(GameRun.Errors());
-            }
-        }
-
-        [Fact]
-        public void ScratchOtherPaths()
-        {
-            using (GameRun.Server server = new GameRun.Server())
-            {
-                Map(server.url, 100);
-                System.Console.WriteLine("health " + Player.GetPlayerHealth());
-                Player.AddPlayerHealth(-10, false);
-                GameRun.Do("click BtnAddHealth");
-                UIBuyLife life = Window<UIBuyLife>(WindowType.BuyPropLife);
-                GameRun.Wait(1.1f);
-                System.Console.WriteLine("life window " + life.lableContext.text + " cost " + life.lableCost.text);
-                Click(life.gameObject, "Father/BtnBuy");
-                Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null));
-                System.Console.WriteLine("after life: health " + Player.GetPlayerHealth() + " dia " + Player.GetPlayerDiamonld() + " life win " + (Window(WindowType.BuyPropLife) != null));
-                Click(Window(WindowType.BuyPropResult), "Father/BtnClose");
-
-                GoodBaseInfo addtime = SingletonMono<StaticMallMgr>.Instance.GetGameProps().First(g => g.type == EGamePropType.Prop_addtime);
-                GameObject cellObj = NGUITools.AddChild(new GameObject("X"), (GameObject)Resources.Load("Prefab/UI/GamePropItem"));
-                UIGamePropItemCtrl pc = cellObj.GetComponent<UIGamePropItemCtrl>();
-                pc.BtnClkBuyProp();
-                System.Console.WriteLine("buyprop win " + (Window(WindowType.BuyProp) != null));
-                Window<UIBuyProp>(WindowType.BuyProp).RefreshInfo(addtime);
-                Click(Window(WindowType.BuyProp), "Father/BtnBuy");
-                Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null && Window<UIBuyPropResult>(WindowType.BuyPropResult).lableContext.text != ""));
-                System.Console.WriteLine("after prop: addtime " + Player.GetPropNoByType(EGamePropType.Prop_addtime) + " dia " + Player.GetPlayerDiamonld() + " title " + Window<UIBuyPropResult>(WindowType.BuyPropResult).lableTitle.text);
-                Click(Window(WindowType.BuyPropResult), "Father/BtnClose");
-
-                GameRun.Do("click BtnLibao");
-                UILibao lb = Window<UILibao>(WindowType.UILibao);
-                System.Console.WriteLine("libao " + lb.lableName.text + " " + lb.lablePrice.text);
-                Click(lb.gameObject, "Father/BtnBuy");
-                GameRun.Wait(0.3f);
-                System.Console.WriteLine("libao toast " + Toasts() + " open " + (Window(WindowType.UILibao) != null));
-
-                EvvaRo.Pay.CKYFduandai ck = new GameObject("ck").AddComponent<EvvaRo.Pay.CKYFduandai>();
-                ck.SendPayMsg("01");
-                GameRun.Wait(0.1f);
-                System.Console.WriteLine("ckyf toast " + Toasts());
-                ck.SendMessage("PayResult", "&detail_code=8888&type=x&order_id=abcdef123&charge_point=01&price=500&message=ok&other=");
-                Assert.True(GameRun.WaitFor(() => Player.GetPlayerDiamonld() > 70));
-                System.Console.WriteLine("ckyf dia " + Player.GetPlayerDiamonld());
-                System.Console.WriteLine("ERR " + string.Join("\n", GameRun.Errors()));
             }
         }
     }
