@@ -13,15 +13,22 @@ namespace Example
     {
         public const float fFrame = 1f / 30f;
         readonly TextWriter output;
+        /// <summary>Frames keep pace with the clock (the example); tests run them as fast as they go.</summary>
+        public bool bRealTime;
 
         public Player(TextWriter output) { this.output = output; }
 
         public void Frames(float seconds)
         {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            int n = 0;
             for (float t = 0; t < seconds && !Engine.bQuitRequested; t += fFrame)
             {
                 Engine.Step(fFrame);
                 Input.EndFrame();
+                n++;
+                int ahead = (int)(n * fFrame * 1000 - clock.ElapsedMilliseconds);
+                if (bRealTime && ahead > 0) System.Threading.Thread.Sleep(ahead);
             }
         }
 

@@ -19,7 +19,7 @@ namespace Example
                 if (args[i] == "--server") strServer = args[i + 1];
                 if (args[i] == "--data") Application.persistentDataPath = System.IO.Path.GetFullPath(args[i + 1]);
             }
-            Player player = new Player(Console.Out);
+            Player player = new Player(Console.Out) { bRealTime = true };
             Scenes.Start(strServer);
             string line;
             while ((line = Console.ReadLine()) != null)

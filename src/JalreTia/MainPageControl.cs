@@ -146,13 +146,13 @@ namespace JalreTia{
 				}
 				
 			}else{
-				// starBirthArray is filled only when the birth prop is active. IfEqualCellIndex
-				// reads it without a null check.
+				// starBirthArray is filled only when the birth prop is active, and only then is it
+				// read: the cells at its six slots start as stars.
 				RomdomStarCell();
 
 				for(int i=0;i<iMax;i++){
 					ECellNumber number = ECellNumber.ECell_Number_one;
-					if(bUseBirthProp)
+					if(bUseBirthProp && IfEqualCellIndex(i))
 					{	
 						number = ECellNumber.ECell_Number_star;
 					}

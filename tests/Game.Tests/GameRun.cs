@@ -47,10 +47,15 @@ namespace Game.Tests
 
         public static void Wait(float seconds) { player.Frames(seconds); }
 
-        /// <summary>Runs frames until the condition holds (for replies from the server), at most the given seconds.</summary>
+        /// <summary>Runs frames until the condition holds (for replies from the server), at most the given real seconds.</summary>
         public static bool WaitFor(Func<bool> done, float seconds = 10f)
         {
-            for (float t = 0; t < seconds && !done(); t += Player.fFrame) player.Frames(Player.fFrame);
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                player.Frames(Player.fFrame);
+                System.Threading.Thread.Sleep(2);
+            }
             return done();
         }
 

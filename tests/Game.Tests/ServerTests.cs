@@ -15,8 +15,7 @@ namespace Game.Tests
             {
                 GameRun.Start(server.url);
                 BCGameHttp http = SingletonMono<BCGameHttp>.Instance;
-                bool ok = GameRun.WaitFor(() => http.strSession != "");
-                Assert.True(ok, "quit " + UnityEngine.Engine.bQuitRequested + " " + GameRun.log + string.Join("|", UnityEngine.Debug.errors));
+                Assert.True(GameRun.WaitFor(() => http.strSession != ""));
                 Assert.True(http.bNetCont);
                 Assert.NotEqual("", CxSingleton<PlayerInfo>.Instance.strPlayerID);
                 int health = CxSingleton<PlayerInfo>.Instance.GetPlayerHealth();

@@ -22,10 +22,10 @@ namespace Game.Tests
                 ObscuredPrefs.SetInt("PlayerDiamonld", iDiamonds);
             }
             GameRun.Start(server, keepSave: true);
-            Assert.True(GameRun.WaitFor(() => Application.loadedLevelName == "levelshow" && SingletonMono<BCGameHttp>.Instance.strSession != ""));
+            Assert.True(GameRun.WaitFor(() => Application.loadedLevelName == "levelshow" && SingletonMono<BCGameHttp>.Instance.strSession != "", 60f));
             GameRun.Wait(0.5f);
             GameRun.Do("click BtnStart");
-            Assert.True(GameRun.WaitFor(() => Window(WindowType.LevelShow_top) != null && SingletonMono<BCGameHttp>.Instance.bNewDeal));
+            Assert.True(GameRun.WaitFor(() => Window(WindowType.LevelShow_top) != null && SingletonMono<BCGameHttp>.Instance.bNewDeal, 30f));
         }
 
         static void Click(GameObject window, string path)
@@ -66,7 +66,7 @@ namespace Game.Tests
                 Assert.NotNull(coin);
                 UICoinCell cell = coin.GetComponentsInChildren<UICoinCell>().First(c => c.lableName.text == "4000金币");
                 Click(cell.gameObject, "BtnBuy");
-                Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null));
+                Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null, 30f));
                 Assert.Equal("购买成功", Window<UIBuyPropResult>(WindowType.BuyPropResult).lableTitle.text);
                 Assert.Equal(gold + 4000, Player.GetPlayerGoldNumber());
                 Assert.Equal(5, Player.GetPlayerDiamonld());
@@ -74,7 +74,7 @@ namespace Game.Tests
                 Assert.Null(Window(WindowType.BuyPropResult));
 
                 Click(cell.gameObject, "BtnBuy");
-                Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null));
+                Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null, 30f));
                 UIBuyPropResult result = Window<UIBuyPropResult>(WindowType.BuyPropResult);
                 Assert.Equal("购买失败", result.lableTitle.text);
                 Assert.Equal("钻石不足，可前往兑换商店获得钻石", result.lableContext.text);
@@ -118,7 +118,7 @@ namespace Game.Tests
                 Assert.Equal("首次充值获得53钻石", cell.lableContext.text);
                 JavaForSDK.bNextPayPaid = true;
                 Click(cell.gameObject, "BtnBuy");
-                Assert.True(GameRun.WaitFor(() => Player.GetPlayerDiamonld() == 53));
+                Assert.True(GameRun.WaitFor(() => Player.GetPlayerDiamonld() == 53, 30f));
                 Assert.Equal(1u, Player.ModuleRegFlag & 1u);
                 Assert.Equal("获得53钻石", cell.lableContext.text);
                 Assert.Equal(1, PlayerPrefs.GetInt("firstcharge"));
@@ -130,7 +130,7 @@ namespace Game.Tests
                 Assert.Equal("新手礼包", libao.lableName.text);
                 JavaForSDK.bNextPayPaid = true;
                 Click(libao.gameObject, "Father/BtnBuy");
-                Assert.True(GameRun.WaitFor(() => Player.GetPlayerGoldNumber() == gold + 3000));
+                Assert.True(GameRun.WaitFor(() => Player.GetPlayerGoldNumber() == gold + 3000, 30f));
                 Assert.Null(Window(WindowType.UILibaoNew));
                 Assert.Equal(1, ObscuredPrefs.GetInt("xinshoulibao"));
                 Assert.False(Window<UITopFrame>(WindowType.LevelShow_top).objXinshouLibao.activeSelf);
@@ -161,7 +161,7 @@ namespace Game.Tests
 
                 Map(server.url, 0, keepSave: true);
                 Assert.Equal(0, Player.GetPlayerDiamonld());
-                Assert.True(GameRun.WaitFor(() => Player.GetPlayerDiamonld() == 275, 14f));
+                Assert.True(GameRun.WaitFor(() => Player.GetPlayerDiamonld() == 275, 30f));
                 GameRun.Wait(13f);
                 Assert.False(ObscuredPrefs.HasKey("NoneReportOrder0"));
                 Assert.Equal(275, Player.GetPlayerDiamonld());

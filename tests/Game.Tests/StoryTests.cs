@@ -12,8 +12,8 @@ namespace Game.Tests
         {
             GameRun.Start("http://127.0.0.1:9/");
             Assert.True(GameRun.WaitFor(() => Application.loadedLevelName == "story"));
-            Assert.Equal(1, ObscuredPrefs.GetInt("havedoneshowcg", 0));
             GameRun.Wait(1.2f);
+            Assert.Equal(1, ObscuredPrefs.GetInt("havedoneshowcg", 0));
             Assert.True(Example.Player.Find("Story/Story1").activeSelf);
             UISprite mask = Example.Player.Find("Story/Mask").GetComponent<UISprite>();
             Assert.Equal(0f, mask.alpha);
