@@ -40,13 +40,12 @@ namespace Game.Tests
                 GameRun.Restart(keepSave: true);
                 ObscuredPrefs.SetInt("havedoneshowcg", 1);
                 Scenes.Start(server.url);
-                Assert.True(GameRun.WaitFor(() => Application.loadedLevelName == "levelshow" && SingletonMono<BCNet.BCGameHttp>.Instance.bCanCheckIn && SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal));
+                Assert.True(GameRun.WaitFor(() => GameRun.Find<UIGameTitleCtrl>() != null && SingletonMono<BCNet.BCGameHttp>.Instance.bCanCheckIn && SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal));
                 GameRun.Do("click GameTitle(Clone)/BtnStart", "wait 0.2");
 
                 UICheckIn checkIn = GameRun.Find<UICheckIn>();
                 Assert.Equal("2", checkIn.lableLeft.text);
-                Assert.Equal(new[] { "AwardType_Diamond", "AwardType_Gold", "AwardType_addtime", "AwardType_badman", "AwardType_perfectend", "AwardType_warmplace" },
-                    checkIn.listItemInfo.Select(i => i.awardType.ToString()).OrderBy(s => s));
+                Assert.Equal(Enumerable.Range(1, 6).Select(i => (ECheckInAwardType)i), checkIn.listItemInfo.Select(i => i.awardType).OrderBy(t => t));
                 int[] before = Owned();
                 const string card1 = "CheckIn(Clone)/Father/Cards/Card1/CheckInItem(Clone)", card2 = "CheckIn(Clone)/Father/Cards/Card2/CheckInItem(Clone)";
                 GameRun.Do("click " + card1);
@@ -64,7 +63,7 @@ namespace Game.Tests
                 expected[second[0]] += second[1];
                 Assert.Equal(expected, Owned());
                 Assert.False(SingletonMono<BCNet.BCGameHttp>.Instance.bCanCheckIn);
-                GameRun.Wait(3.6f);
+                GameRun.Wait(4f);
                 Assert.Null(GameRun.Find<UICheckIn>());
                 Assert.Equal(expected, Owned());
                 Assert.Empty(GameRun.Errors());
@@ -90,7 +89,7 @@ namespace Game.Tests
             Assert.Equal(before[0] + 500, player.GetPlayerGoldNumber());
             Assert.Equal(before[5] + 2, player.GetPropNoByType(EGamePropType.Prop_badman));
             Assert.Equal(before[1], player.GetPlayerDiamonld());
-            GameRun.Wait(3.6f);
+            GameRun.Wait(4f);
             Assert.Null(GameRun.Find<UICheckIn>());
         }
     }

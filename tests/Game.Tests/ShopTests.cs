@@ -122,7 +122,7 @@ namespace Game.Tests
                 Assert.Equal(1u, Player.ModuleRegFlag & 1u);
                 Assert.Equal("获得53钻石", cell.lableContext.text);
                 Assert.Equal(1, PlayerPrefs.GetInt("firstcharge"));
-                GameRun.Do("click BtnClose");
+                Click(Window(WindowType.MallGotDiamonld), "Father/BtnClose");
 
                 int gold = Player.GetPlayerGoldNumber();
                 GameRun.Do("click BtnXinshouLibao");
