@@ -19,11 +19,16 @@ namespace Game.Tests
             return w == null || w.gameObject == null ? null : w.gameObject.GetComponent<T>();
         }
 
-        /// <summary>A start of the game signed in with the server (a fresh save folder: a new id).</summary>
-        static void SignIn(GameRun.Server server)
+        /// <summary>A start of the game on the map at its title, signed in with the server (unless kept, a fresh save folder: a new id).</summary>
+        static void SignIn(GameRun.Server server, bool keepSave = false)
         {
-            GameRun.Start(server.url);
-            Assert.True(GameRun.WaitFor(() => Http.strSession != "" && Http.bNewDeal));
+            if (!keepSave)
+            {
+                GameRun.Restart();
+                ObscuredPrefs.SetInt("havedoneshowcg", 1);
+            }
+            GameRun.Start(server.url, keepSave: true);
+            Assert.True(GameRun.WaitFor(() => Win<UIGameTitleCtrl>(WindowType.GameTitle) != null && Http.strSession != "" && Http.bNewDeal));
         }
 
         /// <summary>A second run on the map (story seen, levels 1-3 passed so the rank button shows, 10 diamonds), past the title.</summary>
@@ -39,8 +44,7 @@ namespace Game.Tests
                 levels.SaveLvPassInfo(levels.GetLevelInfoByIndex(i));
             }
             Player.AddPlayerDiamonld(10);
-            GameRun.Start(server.url, keepSave: true);
-            Assert.True(GameRun.WaitFor(() => Win<UIGameTitleCtrl>(WindowType.GameTitle) != null && Http.bNewDeal));
+            SignIn(server, keepSave: true);
             GameRun.Do("click BtnStart", "wait 0.5");
         }
 
@@ -149,6 +153,7 @@ namespace Game.Tests
                 Assert.Empty(GameRun.Errors());
             }
         }
+
         /// <summary>The rank window without a server (its replies' own calls fill it).</summary>
         static RankTotalCtrl OfflineRankList()
         {
@@ -247,8 +252,7 @@ namespace Game.Tests
                 Assert.True(GameRun.WaitFor(() => Player.iLocal_new == 1));
 
                 Application.persistentDataPath = mine;
-                GameRun.Start(server.url, keepSave: true);
-                Assert.True(GameRun.WaitFor(() => Http.strSession != "" && Http.bNewDeal));
+                SignIn(server, keepSave: true);
                 Http.RequestUserRankChange_new();
                 Assert.True(GameRun.WaitFor(() => Win<UIRankDown>(WindowType.UIRankDown) != null));
                 UIRankDown down = Win<UIRankDown>(WindowType.UIRankDown);

@@ -81,7 +81,8 @@ namespace Game.Tests
             {
                 StartOnTheMap(server.url);
                 Assert.True(SingletonMono<BCNet.BCGameHttp>.Instance.bNetCont);
-                GameRun.Do("click BtnSetting", "click Main_GameSetting(Clone)/Father/BtnHeadCiwei");
+                GameRun.Do("click BtnSetting");
+                GameRun.Find<UIGameSetting>().BtnClickChangeHeadImg_ciwei();
                 Assert.Equal(EHeadType.EHeadType_tuzi, CxSingleton<PlayerInfo>.Instance.GetHeadType());
                 Assert.True(GameRun.WaitFor(() => CxSingleton<PlayerInfo>.Instance.GetHeadType() == EHeadType.EHeadType_ciwei));
                 GameRun.Wait(0.1f);
