@@ -27,6 +27,7 @@ namespace Example
                 Console.WriteLine("> " + line);
                 if (!player.Run(line)) break;
             }
+            Application.Quit();
             return 0;
         }
     }

@@ -125,7 +125,14 @@ namespace UnityEngine
             Engine.strPendingLevel = name;
             return Engine.pendingAsync = new AsyncOperation();
         }
-        public static void Quit() { Debug.Log("[Engine] Application.Quit"); Engine.bQuitRequested = true; }
+        /// <summary>Ends the player: OnApplicationQuit goes to the live scripts once, then the host stops.</summary>
+        public static void Quit()
+        {
+            if (Engine.bQuitRequested) return;
+            Debug.Log("[Engine] Application.Quit");
+            Engine.bQuitRequested = true;
+            Engine.SendToAll("OnApplicationQuit", null);
+        }
         public static void CaptureScreenshot(string file) { Debug.Log("[Engine] CaptureScreenshot " + file); }
         public static void OpenURL(string url) { Debug.Log("[Engine] OpenURL " + url); }
     }
