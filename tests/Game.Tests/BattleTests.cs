@@ -155,8 +155,8 @@ namespace Game.Tests
         }
 
         /// <summary>J7: a passed level saves stars, best score and the next level, shows BattleSettle, and on the
-        /// map UIPassLevelAward credits its gold and stamina and opens the next level; a failed run shows
-        /// BattleSettle_failed and brings a third of the gold in four piles.</summary>
+        /// map UIPassLevelAward shows each award's tip while held, credits gold and stamina and opens the next level; a failed run shows
+        /// BattleSettle_failed (science, retry) and brings a third of the gold in four piles, then the level again.</summary>
         [Fact]
         public void ResultIsSavedShownAndCreditedOnTheMap()
         {
@@ -188,6 +188,12 @@ namespace Game.Tests
             Assert.Equal(4, awards.Count);
             Assert.Equal(awards.Count, GameRun.Find<UIPassLevelReward>().GetComponentsInChildren<UIPassLevelRewardItem>().Length);
             Assert.Equal(0, player.GetPlayerGoldNumber());
+            GameObject slot = GameRun.Find<UIPassLevelReward>().GetComponentsInChildren<UIPassLevelRewardItem>()[0].gameObject;
+            slot.SendMessage("OnPress", true);
+            Assert.Equal("金币奖励可以用于科技升级", GameRun.Find<UIRewardItem>().lableContext.text);
+            slot.SendMessage("OnPress", false);
+            GameRun.Wait(0.1f);
+            Assert.Null(GameRun.Find<UIRewardItem>());
             Click("UIPassLevelAward(Clone)/BtnGet");
             Assert.True(GameRun.WaitFor(() => Open(WindowType.LevelPrepare)));
             GameRun.Wait(0.1f);
@@ -206,12 +212,16 @@ namespace Game.Tests
             Assert.Equal(33, Mgr.iAwardGold);
             Assert.Equal(stars, CxSingleton<PlayerLevelInfo>.Instance.GetLevelInfoByIndex(0).levelstar);
             Assert.Equal(new[] { 12, 9, 6, 6 }, CxSingleton<BattleAwardMgr>.Instance.GetPassLevelAwards().Select(a => a.goldnumber));
-            Click("BattleSettle_failed(Clone)/Father/BtnClose");
+            Click("BattleSettle_failed(Clone)/Father/BtnScience");
+            Assert.True(Open(WindowType.ScienceShow));
+            CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.ScienceShow);
+            Click("BattleSettle_failed(Clone)/Father/BtnRetry");
             GameRun.Wait(0.5f);
             Click("UIPassLevelAward(Clone)/BtnGet");
-            GameRun.Wait(3.5f);
+            Assert.True(GameRun.WaitFor(() => Open(WindowType.LevelPrepare)));
+            GameRun.Wait(0.1f);
             Assert.Equal(iGold + 33, player.GetPlayerGoldNumber());
-            Assert.False(Open(WindowType.LevelPrepare));
+            Assert.Equal("关卡 1", Player.Find("LevelPrepare(Clone)/Father/Level").GetComponent<UILabel>().text);
             Assert.Empty(GameRun.Errors());
         }
 
