@@ -37,6 +37,12 @@ namespace Game.Tests
         {
             GameRun.Restart();
             SingletonMono<StaticWorldObject>.Instance.Init();
+            // What the map scene has before its windows open: the camera's audio, the level info, the stamina clock.
+            GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(AudioSource));
+            cam.tag = "MainCamera";
+            CxSingleton<JalreTia.PlayerLevelInfo>.Instance.InitLevelInfo();
+            CxSingleton<JalreTia.BattleMgr>.Instance.iCurChaLevel = 0;
+            CxSingleton<JalreTia.PlayerInfo>.Instance.CalulateHealthByLoginIn();
             GameRun.Wait(0.1f);
             List<string> wrong = new List<string>();
             UIPrefebType[] table = SingletonMono<StaticWorldObject>.Instance.items;
@@ -54,6 +60,7 @@ namespace Game.Tests
             }
             GameRun.Wait(0.1f);
             Assert.Empty(wrong);
+            Assert.Empty(GameRun.Errors());
         }
     }
 }
