@@ -27,12 +27,6 @@ namespace Game.Tests
             return Cell(i).GetCellColor().ToString().Substring(12) + " " + Cell(i).GetCellNumber().ToString().Substring(13);
         }
 
-        /// <summary>A tap on that board slot, through the screen point the example shows for it.</summary>
-        static void Tap(int i)
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(Board.GetCellPosByIndex(i).position);
-            GameRun.Do("tap " + (int)p.x + " " + (int)p.y);
-        }
 
         static void Click(string path)
         {
@@ -86,8 +80,8 @@ namespace Game.Tests
                     if (x == null || y == null || x.GetCellState() != ECellState.ECell_Normal || y.GetCellState() != ECellState.ECell_Normal) continue;
                     if (x.GetCellAttribute() == ECellAttribute.ECell_Attr_Rainbow || (x.GetCellColor() == y.GetCellColor() && x.GetCellNumber() == y.GetCellNumber()))
                     {
-                        Tap(a);
-                        Tap(b);
+                        GameRun.TapSlot(a);
+                        GameRun.TapSlot(b);
                         return true;
                     }
                 }
@@ -115,30 +109,30 @@ namespace Game.Tests
             Assert.Equal("Red one", Look(5));
             Assert.True(float.Parse(Battle.lable_lefttime.text) > 58f);
 
-            Tap(0);
+            GameRun.TapSlot(0);
             Assert.True(Cell(0).IfCellSelected());
-            Tap(0);
+            GameRun.TapSlot(0);
             Assert.False(Cell(0).IfCellSelected());
 
-            Tap(0);
-            Tap(5);
+            GameRun.TapSlot(0);
+            GameRun.TapSlot(5);
             Assert.Equal(50, Mgr.iNormalScore);
             Assert.Equal("Red two", Look(5));
             Assert.Null(Cell(0));
-            Tap(7);
-            Tap(9);
+            GameRun.TapSlot(7);
+            GameRun.TapSlot(9);
             Assert.Equal(200, Mgr.iNormalScore);
             Assert.Equal("Green star", Look(9));
-            Tap(6);
-            Tap(8);
+            GameRun.TapSlot(6);
+            GameRun.TapSlot(8);
             Assert.Equal(700, Mgr.iNormalScore);
             Assert.Null(Cell(6));
             Assert.Null(Cell(8));
             Assert.Equal(3, (int)Battle.iCurrentLianji);
             Assert.Equal("3", Battle.lable_liji.text);
 
-            Tap(1);
-            Tap(2);
+            GameRun.TapSlot(1);
+            GameRun.TapSlot(2);
             Assert.Equal(700, Mgr.iNormalScore);
             Assert.Equal("Green one", Look(1));
             Assert.Equal("Blue one", Look(2));
@@ -280,12 +274,12 @@ namespace Game.Tests
         {
             Fight(19);
             Assert.Equal(ECellAttribute.ECell_Attr_Rainbow, Cell(0).GetCellAttribute());
-            Tap(0);
-            Tap(1);
+            GameRun.TapSlot(0);
+            GameRun.TapSlot(1);
             Assert.Equal(50, Mgr.iNormalScore);
             Assert.Equal("Red two", Look(1));
-            Tap(3);
-            Tap(5);
+            GameRun.TapSlot(3);
+            GameRun.TapSlot(5);
             Assert.Equal(550, Mgr.iNormalScore);
             Assert.Null(Cell(3));
             Assert.True(Battle.animalCtl_red.bEffect && Battle.animalCtl_green.bEffect && Battle.animalCtl_blue.bEffect);
@@ -293,24 +287,24 @@ namespace Game.Tests
             GameRun.Wait(5.5f);
             Cell(6).SetCellAttribute(ECellAttribute.ECell_Attr_Upgrade);
             string[] before = Enumerable.Range(0, 16).Select(Look).ToArray();
-            Tap(6);
-            Tap(8);
+            GameRun.TapSlot(6);
+            GameRun.TapSlot(8);
             int iRaised = Enumerable.Range(0, 16).Count(i => i != 6 && i != 8 && Look(i) != before[i]);
             Assert.Equal(3, iRaised);
 
             Fight(1, true);
-            Tap(1);
-            Tap(7);
+            GameRun.TapSlot(1);
+            GameRun.TapSlot(7);
             Assert.True(Battle.animalCtl_red.bEffect);
             int iScore = Mgr.iNormalScore;
-            Tap(3);
-            Tap(9);
+            GameRun.TapSlot(3);
+            GameRun.TapSlot(9);
             Assert.Equal(iScore + 150, Mgr.iNormalScore);
-            Tap(0);
-            Tap(6);
+            GameRun.TapSlot(0);
+            GameRun.TapSlot(6);
             Assert.True(Battle.animalCtl_green.bEffect);
-            Tap(10);
-            Tap(12);
+            GameRun.TapSlot(10);
+            GameRun.TapSlot(12);
             Assert.Equal("Green two", Look(12));
             Assert.Equal(ECellState.ECell_Normal, Cell(10).GetCellState());
 

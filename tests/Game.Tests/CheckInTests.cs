@@ -37,9 +37,7 @@ namespace Game.Tests
                 GameRun.Start(server.url);
                 Assert.True(GameRun.WaitFor(() => SingletonMono<BCNet.BCGameHttp>.Instance.strSession != ""));
                 new System.Net.Http.HttpClient().GetStringAsync(server.url + "adddays?n=1").Wait();
-                GameRun.Restart(keepSave: true);
-                ObscuredPrefs.SetInt("havedoneshowcg", 1);
-                Scenes.Start(server.url);
+                GameRun.StartOnTheMap(server.url, keepSave: true);
                 Assert.True(GameRun.WaitFor(() => GameRun.Find<UIGameTitleCtrl>() != null && SingletonMono<BCNet.BCGameHttp>.Instance.bCanCheckIn && SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal));
                 GameRun.Do("click GameTitle(Clone)/BtnStart", "wait 0.2");
 

@@ -16,9 +16,7 @@ namespace Game.Tests
         [Fact]
         public void DebugScriptsAndEffectsRun()
         {
-            GameRun.Restart();
-            ObscuredPrefs.SetInt("havedoneshowcg", 1);
-            Scenes.Start("http://127.0.0.1:9/");
+            GameRun.StartOnTheMap("http://127.0.0.1:9/");
             GameRun.Wait(1.5f);
             CxSingleton<BattleMgr>.Instance.iCurChaLevel = 0;
             CxSingleton<GameSceneMgr>.Instance.LoadScreen(ESceneType.ESceneType_Fight);

@@ -45,7 +45,31 @@ namespace Game.Tests
             Scenes.Start(server);
         }
 
+        /// <summary>Starts the game as on a later run (the story seen), so it goes to the map.</summary>
+        public static void StartOnTheMap(string server, bool keepSave = false)
+        {
+            Restart(keepSave);
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("havedoneshowcg", 1);
+            Scenes.Start(server);
+        }
+
         public static void Wait(float seconds) { player.Frames(seconds); }
+
+        /// <summary>A map level cell of that level, clicked: LevelCellControl.ChallengeLevel opens LevelPrepare.</summary>
+        public static void ClickLevel(int iLevel)
+        {
+            GameObject cell = NGUITools.AddChild(new GameObject("Chapter"), (GameObject)Resources.Load("Prefab/UI/LevelCell"));
+            cell.GetComponent<JalreTia.LevelCellControl>().RefreshInfo(CxSingleton<JalreTia.PlayerLevelInfo>.Instance.GetLevelInfoByIndex(iLevel));
+            cell.SendMessage("OnClick");
+            Wait(0.3f);
+        }
+
+        /// <summary>A tap on that board slot, through the screen point the example shows for it.</summary>
+        public static void TapSlot(int i)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(GameObject.FindGameObjectWithTag("MainPage").GetComponent<JalreTia.MainPageControl>().GetCellPosByIndex(i).position);
+            Do("tap " + (int)p.x + " " + (int)p.y);
+        }
 
         /// <summary>Runs frames until the condition holds (for replies from the server), at most the given real seconds.</summary>
         public static bool WaitFor(Func<bool> done, float seconds = 10f)

@@ -32,22 +32,7 @@ namespace Game.Tests
             GameRun.Wait(0.1f);
         }
 
-        /// <summary>A map level cell of that level, clicked: LevelCellControl.ChallengeLevel opens LevelPrepare.</summary>
-        static void ClickLevel(int iLevel)
-        {
-            GameObject cell = NGUITools.AddChild(new GameObject("Chapter"), (GameObject)Resources.Load("Prefab/UI/LevelCell"));
-            cell.GetComponent<LevelCellControl>().RefreshInfo(CxSingleton<PlayerLevelInfo>.Instance.GetLevelInfoByIndex(iLevel));
-            cell.SendMessage("OnClick");
-            GameRun.Wait(0.3f);
-        }
 
-        /// <summary>A tap on the board cell at that slot, through the screen as the player does it.</summary>
-        static void Tap(int iIndex)
-        {
-            GameObject cell = GameObject.FindGameObjectWithTag("MainPage").GetComponent<MainPageControl>().GetCellControlByIndex(iIndex);
-            Vector3 p = Camera.main.WorldToScreenPoint(cell.transform.position);
-            GameRun.Do("tap " + (int)p.x + " " + (int)p.y);
-        }
 
         static bool Selected(int iIndex)
         {
@@ -60,7 +45,7 @@ namespace Game.Tests
         {
             GuideReady(false);
             Engine.onSceneLoaded = Example.Scenes.Load;
-            ClickLevel(0);
+            GameRun.ClickLevel(0);
             GameObject.FindGameObjectWithTag("ObjStartBattle").SendMessage("OnClick");
             Assert.True(GameRun.WaitFor(() => Shown() != null));
             Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("1and1"));
@@ -68,29 +53,29 @@ namespace Game.Tests
             Assert.Contains("红色的1", Shown());
 
             // Cell 5 is a red 1 too, but not the guided one: the board ignores it.
-            Tap(0);
-            Tap(5);
+            GameRun.TapSlot(0);
+            GameRun.TapSlot(5);
             ClickGuideButton();
             Assert.False(Selected(5));
             Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("1and1"));
-            Tap(10);
+            GameRun.TapSlot(10);
             GameRun.Wait(0.2f);
             Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("1and1"));
             Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("2and2"));
             Assert.Contains("绿色的2", Shown());
 
-            Tap(7);
-            Tap(9);
+            GameRun.TapSlot(7);
+            GameRun.TapSlot(9);
             GameRun.Wait(0.2f);
             Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("3and3"));
             Assert.Contains("蓝色星星", Shown());
 
-            Tap(6);
-            Tap(8);
+            GameRun.TapSlot(6);
+            GameRun.TapSlot(8);
             GameRun.Wait(0.2f);
             Assert.Equal(GuideData_TriigerState.GDTS_Opening, Guide.GetStepState("targetscore"));
             Assert.Contains("目标分数", Shown());
-            Tap(1);
+            GameRun.TapSlot(1);
             Assert.False(Selected(1));
             ClickGuideButton();
             Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("targetscore"));
@@ -109,7 +94,7 @@ namespace Game.Tests
         public void StepStatesAndSavedProgress()
         {
             GuideReady(false);
-            ClickLevel(0);
+            GameRun.ClickLevel(0);
             Assert.Equal(GuideData_TriigerState.GDTS_Open, Guide.GetStepState("usepropAKQ"));
             Assert.Null(Guide.CurrentStep);
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
@@ -122,7 +107,7 @@ namespace Game.Tests
             }
 
             int iHave = CxSingleton<PlayerInfo>.Instance.GetPropNoByType(EGamePropType.Prop_addtime);
-            ClickLevel(6);
+            GameRun.ClickLevel(6);
             Assert.Equal(iHave + 1, CxSingleton<PlayerInfo>.Instance.GetPropNoByType(EGamePropType.Prop_addtime));
             Assert.Equal(GuideData_TriigerState.GDTS_Done, Guide.GetStepState("usepropAKQ"));
             Assert.Contains("安可曲", Shown());
@@ -146,7 +131,7 @@ namespace Game.Tests
             GuideReady(true);
             Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("usepropAKQ"));
             Assert.Equal(GuideData_TriigerState.GDTS_Open, Guide.GetStepState("usepropAKQ2"));
-            ClickLevel(6);
+            GameRun.ClickLevel(6);
             Assert.Null(Guide.CurrentStep);
             Assert.Empty(GameRun.Errors());
         }

@@ -18,14 +18,6 @@ namespace Game.Tests
             GameRun.Wait(0.1f);
         }
 
-        /// <summary>A map level cell of that level, clicked: LevelCellControl.ChallengeLevel.</summary>
-        static void ClickLevel(int iLevel)
-        {
-            GameObject cell = NGUITools.AddChild(new GameObject("Chapter"), (GameObject)Resources.Load("Prefab/UI/LevelCell"));
-            cell.GetComponent<LevelCellControl>().RefreshInfo(CxSingleton<PlayerLevelInfo>.Instance.GetLevelInfoByIndex(iLevel));
-            cell.SendMessage("OnClick");
-            GameRun.Wait(0.2f);
-        }
 
         static UILevelPrepare Prepare()
         {
@@ -53,13 +45,13 @@ namespace Game.Tests
             PlayerInfo player = CxSingleton<PlayerInfo>.Instance;
             Assert.Equal(30, player.GetPlayerHealth());
 
-            ClickLevel(1);
+            GameRun.ClickLevel(1);
             Assert.Null(Prepare());
 
             player.GetPropLockInfoByType(EGamePropType.Prop_addtime);
             player.SetPropLockInfo(EGamePropType.Prop_addtime, true);
             player.AddPropNumberByType(EGamePropType.Prop_addtime, 1);
-            ClickLevel(0);
+            GameRun.ClickLevel(0);
             UILevelPrepare prepare = Prepare();
             Assert.NotNull(prepare);
             Assert.Equal("关卡 1", prepare.lable_level.text);
@@ -101,13 +93,13 @@ namespace Game.Tests
         public void PropsUnlockWithTheLevelsOpened()
         {
             MapReady();
-            ClickLevel(0);
+            GameRun.ClickLevel(0);
             Assert.True(PropCell(EGamePropType.Prop_addtime).spriteLocked.gameObject.activeSelf);
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
 
             for (int i = 0; i < 6; i++) PassLevel(i);
             GameRun.Wait(0.1f);
-            ClickLevel(6);
+            GameRun.ClickLevel(6);
             Assert.False(PropCell(EGamePropType.Prop_addtime).spriteLocked.gameObject.activeSelf);
             Assert.True(PropCell(EGamePropType.Prop_perfectend).spriteLocked.gameObject.activeSelf);
         }

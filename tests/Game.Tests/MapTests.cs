@@ -12,9 +12,7 @@ namespace Game.Tests
     {
         static void StartOnTheMap(string server)
         {
-            GameRun.Restart();
-            ObscuredPrefs.SetInt("havedoneshowcg", 1);
-            Scenes.Start(server);
+            GameRun.StartOnTheMap(server);
             GameRun.Wait(1.5f);
         }
 

@@ -13,9 +13,7 @@ namespace Game.Tests
     {
         static void StartOnTheMap(string server)
         {
-            GameRun.Restart();
-            ObscuredPrefs.SetInt("havedoneshowcg", 1);
-            Scenes.Start(server);
+            GameRun.StartOnTheMap(server);
             Assert.True(GameRun.WaitFor(() => GameRun.Find<UIGameTitleCtrl>() != null && SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal));
             GameRun.Do("click GameTitle(Clone)/BtnStart", "wait 0.5");
         }
