@@ -219,7 +219,7 @@ namespace Game.Tests
             Assert.Empty(GameRun.Errors());
         }
 
-        /// <summary>J8: pause stops time (timeScale 0) and the clock, sound toggles, continue resumes; going to
+        /// <summary>J8: pause stops time (timeScale 0) and the clock, sound toggles, continue resumes; the back key pauses too; going to
         /// the background pauses the battle; restart reopens the level's LevelPrepare on the map, quit goes to
         /// the map with no result.</summary>
         [Fact]
@@ -242,6 +242,10 @@ namespace Game.Tests
             Assert.False(Open(WindowType.Main_GamePause));
             GameRun.Wait(1f);
             Assert.NotEqual(strLeft, Battle.lable_lefttime.text);
+            GameRun.Do("key Escape");
+            Assert.Equal(EGameState.EGameState_pause, Mgr.GetGameState());
+            Assert.True(Open(WindowType.Main_GamePause));
+            Click("Main_GamePause(Clone)/Father/BtnContinue");
 
             GameRun.Do("focus off");
             Assert.Equal(EGameState.EGameState_pause, Mgr.GetGameState());

@@ -20,7 +20,7 @@ namespace Game.Tests
 
         static string Sprite(string path) { return Player.Find(path).GetComponent<UISprite>().spriteName; }
 
-        /// <summary>J14 offline: sound toggle, avatar saved, back closes; about closes; the back key on a desktop player does nothing and the quit message asks the SDK's exit dialog; watch the story again and clear data quit the game.</summary>
+        /// <summary>J14 offline: sound toggle, avatar saved, back closes; about closes; the back key asks the SDK's exit dialog; watch the story again and clear data quit the game.</summary>
         [Fact]
         public void SettingsAboutAndQuitOffline()
         {
@@ -48,8 +48,6 @@ namespace Game.Tests
             System.Action<string> output = Debug.output;
             Debug.output = s => { lines.Add(s); output(s); };
             GameRun.Do("key Escape");
-            Assert.DoesNotContain(lines, s => s.Contains("AYXExitGame"));
-            GameRun.Find<ApplicationQuit>().SendMessage("OnApplicationQuit");
             Debug.output = output;
             Assert.Contains(lines, s => s.Contains("JavaForSDK.AYXExitGame"));
             Assert.False(Engine.bQuitRequested);
