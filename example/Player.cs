@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// The text player: runs frames and reads commands (wait, click, tap, key, focus, show, quit).
+    /// The text player: runs frames and reads commands (wait, click, type, tap, key, focus, show, quit).
     /// </summary>
     public class Player
     {
@@ -48,6 +48,13 @@ namespace Example
                     if (go == null) output.WriteLine("no active object " + arg);
                     else { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); Frames(fFrame); }
                     break;
+                case "type":
+                    string[] t = arg.Split(new[] { ' ' }, 2);
+                    GameObject field = Find(t[0]);
+                    UIInput input = field == null ? null : field.GetComponentInParent<UIInput>();
+                    if (input == null) output.WriteLine("no input field " + t[0]);
+                    else { input.value = t.Length > 1 ? t[1] : ""; Frames(fFrame); }
+                    break;
                 case "tap":
                     float[] p = arg.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
                     Vector3 pos = new Vector3(p[0], p[1], 0);
@@ -71,7 +78,7 @@ namespace Example
                 case "quit":
                     return false;
                 default:
-                    output.WriteLine("commands: wait <s> | click <path> | tap <x> <y> | key <KeyCode> | focus on|off | show | quit");
+                    output.WriteLine("commands: wait <s> | click <path> | type <path> <text> | tap <x> <y> | key <KeyCode> | focus on|off | show | quit");
                     break;
             }
             return !Engine.bQuitRequested;

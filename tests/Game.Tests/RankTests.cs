@@ -62,7 +62,7 @@ namespace Game.Tests
         }
 
         /// <summary>J12 from the map's rank button through the server stand-in: another player's score, the name window,
-        /// both lists in order with my row, a player's details, a ranked round's score, the share window and its gold.</summary>
+        /// a typed name over six characters refused, both lists in order with my row, a player's details, a ranked round's score, the share window and its gold.</summary>
         [Fact]
         public void RankModeThroughTheServer()
         {
@@ -80,6 +80,10 @@ namespace Game.Tests
                 UIRankName setName = Win<UIRankName>(WindowType.SetName);
                 Assert.True(GameRun.WaitFor(() => setName.inputName.value != ""));
                 string name = setName.inputName.value;
+                int msgs = Http.iMsgId;
+                GameRun.Do("type SetName(Clone)/Father/Input 一二三四五六七", "click SetName(Clone)/Father/BtnSetName");
+                Assert.Equal("艺名不能超过6个字", setName.lableTip.text);
+                Assert.Equal(msgs, Http.iMsgId);
                 setName.inputName.value = "小鹿";
                 GameRun.Do("click SetName(Clone)/Father/BtnSetName");
                 Assert.True(GameRun.WaitFor(() => setName.lableTip.text == "该艺名已被霸占"));
@@ -131,7 +135,7 @@ namespace Game.Tests
                 Assert.Equal(0, Player.GetPlayerDiamonld());
                 GameRun.Do("click Ranklist(Clone)/Father/BtnGloble");
                 Assert.True(GameRun.WaitFor(() => rank.bDoneReqGloble));
-                int msgs = Http.iMsgId;
+                msgs = Http.iMsgId;
                 GameRun.Do("click Ranklist(Clone)/Father/BtnLocal", "click Ranklist(Clone)/Father/BtnGloble");
                 Assert.Equal(msgs, Http.iMsgId);
                 Assert.Equal(new[] { name, "小鹿" }, Rows(rank.objWrapContent_globle, "Name"));
@@ -188,7 +192,7 @@ namespace Game.Tests
             Assert.Equal("UI_Icon_Gold", rank.spriteAwardLocal.spriteName);
         }
 
-        /// <summary>An empty name or one over six characters is refused with its tip and not sent; six (spaces trimmed) go to the server and are kept.</summary>
+        /// <summary>An empty name is refused with its tip and not sent; six (spaces trimmed) go to the server and are kept.</summary>
         [Fact]
         public void NameIsOneToSixCharacters()
         {
@@ -202,9 +206,6 @@ namespace Game.Tests
                 setName.inputName.value = "  ";
                 GameRun.Do("click SetName(Clone)/Father/BtnSetName");
                 Assert.Equal("艺名不能为空", setName.lableTip.text);
-                setName.inputName.value = "一二三四五六七";
-                GameRun.Do("click SetName(Clone)/Father/BtnSetName");
-                Assert.Equal("艺名不能超过6个字", setName.lableTip.text);
                 Assert.Equal(msgs, Http.iMsgId);
                 Assert.Equal(0, ObscuredPrefs.GetInt("setname", 0));
                 setName.inputName.value = " 一二三四五六 ";
