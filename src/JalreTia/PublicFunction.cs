@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MelsaNo;
+using EvvaRo;
 
 namespace JalreTia
 {
@@ -262,39 +263,23 @@ namespace JalreTia
         }
 
         /// <summary>
-        /// Price in yuan of a pay point. The diamond packs are 10 diamonds a yuan plus a bonus
-        /// (PlayerInfo.BuyItem credits 53, 275, 1150, 3000). 0 for an unknown point.
+        /// Price in yuan of a pay point: the price of its good in StaticMallMgr. 0 for an unknown
+        /// point.
         /// </summary>
         public static int ThirdPropType2LocalPrice(string strPoint)
         {
-            int iPrice = 0;
-            switch (strPoint)
+            EGamePropType type = ThirdPropType2LocalPropType(strPoint);
+            if (type != EGamePropType.Prop_null)
             {
-                case "01":
-                    iPrice = 5;
-                    break;
-                case "02":
-                    iPrice = 25;
-                    break;
-                case "03":
-                    iPrice = 100;
-                    break;
-                case "04":
-                    iPrice = 250;
-                    break;
-                case "05":
-                    iPrice = 6;
-                    break;
-                case "06":
-                    iPrice = 20;
-                    break;
-                case "07":
-                    iPrice = 2;
-                    break;
-                default:
-                    break;
+                foreach (GoodBaseInfo info in SingletonMono<StaticMallMgr>.Instance.items)
+                {
+                    if (info != null && info.type == type)
+                    {
+                        return (int)info.fPrice;
+                    }
+                }
             }
-            return iPrice;
+            return 0;
         }
 
         /// <summary>
