@@ -112,6 +112,13 @@ namespace Game.Tests
 
         public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
+        /// <summary>The component T of the open window of that type, or null.</summary>
+        public static T Window<T>(WindowType type) where T : MonoBehaviour
+        {
+            Window w = CxSingleton<WindowManager>.Instance.GetWindow(type);
+            return w == null || w.gameObject == null ? null : w.gameObject.GetComponent<T>();
+        }
+
         /// <summary>Errors logged since the start (exceptions in callbacks among them).</summary>
         public static string[] Errors(params string[] expected)
         {

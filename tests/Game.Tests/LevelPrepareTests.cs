@@ -21,8 +21,7 @@ namespace Game.Tests
 
         static UILevelPrepare Prepare()
         {
-            Window w = CxSingleton<WindowManager>.Instance.GetWindow(WindowType.LevelPrepare);
-            return w == null ? null : w.gameObject.GetComponent<UILevelPrepare>();
+            return GameRun.Window<UILevelPrepare>(WindowType.LevelPrepare);
         }
 
         static UIGamePropItemCtrl PropCell(EGamePropType type)

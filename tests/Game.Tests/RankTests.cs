@@ -13,12 +13,6 @@ namespace Game.Tests
         static BCGameHttp Http { get { return SingletonMono<BCGameHttp>.Instance; } }
         static PlayerInfo Player { get { return CxSingleton<PlayerInfo>.Instance; } }
 
-        static T Win<T>(WindowType type) where T : MonoBehaviour
-        {
-            Window w = CxSingleton<WindowManager>.Instance.GetWindow(type);
-            return w == null || w.gameObject == null ? null : w.gameObject.GetComponent<T>();
-        }
-
         /// <summary>A start of the game on the map at its title, signed in with the server (unless kept, a fresh save folder: a new id).</summary>
         static void SignIn(GameRun.Server server, bool keepSave = false)
         {
@@ -28,7 +22,7 @@ namespace Game.Tests
                 ObscuredPrefs.SetInt("havedoneshowcg", 1);
             }
             GameRun.Start(server.url, keepSave: true);
-            Assert.True(GameRun.WaitFor(() => Win<UIGameTitleCtrl>(WindowType.GameTitle) != null && Http.strSession != "" && Http.bNewDeal));
+            Assert.True(GameRun.WaitFor(() => GameRun.Window<UIGameTitleCtrl>(WindowType.GameTitle) != null && Http.strSession != "" && Http.bNewDeal));
         }
 
         /// <summary>A second run on the map (story seen, levels 1-3 passed so the rank button shows, 10 diamonds), past the title.</summary>
@@ -52,8 +46,8 @@ namespace Game.Tests
         static RankTotalCtrl OpenRankList()
         {
             GameRun.Do("click BtnRankTotal");
-            Assert.True(GameRun.WaitFor(() => Win<RankTotalCtrl>(WindowType.Ranklist) != null && Win<RankTotalCtrl>(WindowType.Ranklist).objWrapContent_local.transform.childCount > 0 && Http.bNewDeal));
-            return Win<RankTotalCtrl>(WindowType.Ranklist);
+            Assert.True(GameRun.WaitFor(() => GameRun.Window<RankTotalCtrl>(WindowType.Ranklist) != null && GameRun.Window<RankTotalCtrl>(WindowType.Ranklist).objWrapContent_local.transform.childCount > 0 && Http.bNewDeal));
+            return GameRun.Window<RankTotalCtrl>(WindowType.Ranklist);
         }
 
         static string[] Rows(GameObject wrap, string part)
@@ -77,7 +71,7 @@ namespace Game.Tests
                 Map(server);
                 Assert.NotEqual(other, Player.strPlayerID);
                 GameRun.Do("click BtnRankTotal");
-                UIRankName setName = Win<UIRankName>(WindowType.SetName);
+                UIRankName setName = GameRun.Window<UIRankName>(WindowType.SetName);
                 Assert.True(GameRun.WaitFor(() => setName.inputName.value != ""));
                 string name = setName.inputName.value;
                 int msgs = Http.iMsgId;
@@ -113,15 +107,15 @@ namespace Game.Tests
                 GameRun.Do("click BattleSettle(Clone)/Father/BtnOK");
 
                 // Back on the map: the share window with my new ranks; a share gives 500 gold, the first of the day 500 more.
-                Assert.True(GameRun.WaitFor(() => Win<EvvaRo.Share.sharetoother>(WindowType.UIRankShare) != null));
+                Assert.True(GameRun.WaitFor(() => GameRun.Window<EvvaRo.Share.sharetoother>(WindowType.UIRankShare) != null));
                 GameRun.Wait(0.1f);
-                EvvaRo.Share.sharetoother share = Win<EvvaRo.Share.sharetoother>(WindowType.UIRankShare);
+                EvvaRo.Share.sharetoother share = GameRun.Window<EvvaRo.Share.sharetoother>(WindowType.UIRankShare);
                 Assert.Equal("1500", share.labelScore.text);
                 Assert.Equal("1", share.labelLocalNew.text);
                 int gold = Player.GetPlayerGoldNumber();
                 GameRun.Do("click UIRankShare(Clone)/Father/BtnShare", "wait 0.5");
                 Assert.Equal(gold + 1000, Player.GetPlayerGoldNumber());
-                Assert.Null(Win<EvvaRo.Share.sharetoother>(WindowType.UIRankShare));
+                Assert.Null(GameRun.Window<EvvaRo.Share.sharetoother>(WindowType.UIRankShare));
 
                 // The lists now: me first in both, with my row; the world list is asked once.
                 rank = OpenRankList();
@@ -145,14 +139,14 @@ namespace Game.Tests
 
                 // The other player's details: asked from the server, then from the window's cache.
                 GameRun.Do("click Ranklist(Clone)/Father/GlobleGroup/WrapContent/RankViewCell(Clone)#2");
-                Assert.True(GameRun.WaitFor(() => Win<RankPlayerInfo>(WindowType.RankPlayerInfo) != null));
-                RankPlayerInfo info = Win<RankPlayerInfo>(WindowType.RankPlayerInfo);
+                Assert.True(GameRun.WaitFor(() => GameRun.Window<RankPlayerInfo>(WindowType.RankPlayerInfo) != null));
+                RankPlayerInfo info = GameRun.Window<RankPlayerInfo>(WindowType.RankPlayerInfo);
                 Assert.Equal("小鹿", info.labelName.text);
                 Assert.Equal("1200", info.labelWeekMaxScore.text);
                 GameRun.Do("click RankPlayerInfo(Clone)/Father/BtnClose", "wait 0.5");
                 msgs = Http.iMsgId;
                 GameRun.Do("click Ranklist(Clone)/Father/GlobleGroup/WrapContent/RankViewCell(Clone)#2");
-                Assert.NotNull(Win<RankPlayerInfo>(WindowType.RankPlayerInfo));
+                Assert.NotNull(GameRun.Window<RankPlayerInfo>(WindowType.RankPlayerInfo));
                 Assert.Equal(msgs, Http.iMsgId);
                 Assert.Empty(GameRun.Errors());
             }
@@ -166,7 +160,7 @@ namespace Game.Tests
             SingletonMono<StaticWorldObject>.Instance.Init();
             CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, 2).Open();
             GameRun.Wait(0.2f);
-            return Win<RankTotalCtrl>(WindowType.Ranklist);
+            return GameRun.Window<RankTotalCtrl>(WindowType.Ranklist);
         }
 
         /// <summary>The group list is sorted by score and numbered 1..n, each row with the group award of its place; my row is found by my id.</summary>
@@ -200,7 +194,7 @@ namespace Game.Tests
             {
                 SignIn(server);
                 CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.SetName, 2).Open();
-                UIRankName setName = Win<UIRankName>(WindowType.SetName);
+                UIRankName setName = GameRun.Window<UIRankName>(WindowType.SetName);
                 Assert.True(GameRun.WaitFor(() => setName.inputName.value != "" && Http.bNewDeal));
                 int msgs = Http.iMsgId;
                 setName.inputName.value = "  ";
@@ -255,28 +249,28 @@ namespace Game.Tests
                 Application.persistentDataPath = mine;
                 SignIn(server, keepSave: true);
                 Http.RequestUserRankChange_new();
-                Assert.True(GameRun.WaitFor(() => Win<UIRankDown>(WindowType.UIRankDown) != null));
-                UIRankDown down = Win<UIRankDown>(WindowType.UIRankDown);
+                Assert.True(GameRun.WaitFor(() => GameRun.Window<UIRankDown>(WindowType.UIRankDown) != null));
+                UIRankDown down = GameRun.Window<UIRankDown>(WindowType.UIRankDown);
                 Assert.Equal(new[] { "2", "1", "2", "1" }, new[] { down.lableLocal.text, down.lbleLocalDown.text, down.lableGloble.text, down.lableGlobleDown.text });
                 GameRun.Do("click UIRankDown(Clone)/Father/BtnClose", "wait 0.5");
 
                 Days(server, 1);
                 Http.RequestCalulateAward_new();
-                Assert.True(GameRun.WaitFor(() => Win<RankTotalCtrl>(WindowType.Ranklist) != null && Http.bNewDeal));
+                Assert.True(GameRun.WaitFor(() => GameRun.Window<RankTotalCtrl>(WindowType.Ranklist) != null && Http.bNewDeal));
                 GameRun.Wait(0.5f);
-                Assert.True(Win<RankTotalCtrl>(WindowType.Ranklist).spriteDailyAwardWarm.gameObject.activeSelf);
-                Assert.Null(Win<UIRankGetReward>(WindowType.UIRankAward));
+                Assert.True(GameRun.Window<RankTotalCtrl>(WindowType.Ranklist).spriteDailyAwardWarm.gameObject.activeSelf);
+                Assert.Null(GameRun.Window<UIRankGetReward>(WindowType.UIRankAward));
                 GameRun.Do("click Ranklist(Clone)/Father/BtnBaoxiang");
-                Assert.True(GameRun.WaitFor(() => Win<UIRankGetRewardDay>(WindowType.UIRankAwardDay) != null));
-                UIRankGetRewardDay day = Win<UIRankGetRewardDay>(WindowType.UIRankAwardDay);
+                Assert.True(GameRun.WaitFor(() => GameRun.Window<UIRankGetRewardDay>(WindowType.UIRankAwardDay) != null));
+                UIRankGetRewardDay day = GameRun.Window<UIRankGetRewardDay>(WindowType.UIRankAwardDay);
                 Assert.Equal(new[] { "2", "20", "UI_Icon_Diamonds" }, new[] { day.lableLocalRank.text, day.lableRewardValue.text, day.spriteRewardType.spriteName });
                 Assert.Equal(20, Player.GetPlayerDiamonld());
                 GameRun.Do("click UIRankAwardDay(Clone)/Father/BtnClose", "click Ranklist(Clone)/Father/BtnClose", "wait 0.5");
 
                 Days(server, 6);
                 Http.RequestCalulateAward_new();
-                Assert.True(GameRun.WaitFor(() => Win<UIRankGetReward>(WindowType.UIRankAward) != null));
-                UIRankGetReward week = Win<UIRankGetReward>(WindowType.UIRankAward);
+                Assert.True(GameRun.WaitFor(() => GameRun.Window<UIRankGetReward>(WindowType.UIRankAward) != null));
+                UIRankGetReward week = GameRun.Window<UIRankGetReward>(WindowType.UIRankAward);
                 Assert.Equal(new[] { "2", "2", "20", "超级巨星" }, new[] { week.lableLocalRank.text, week.lableGlobleRank.text, week.lableRewardValue.text, week.lableChenghao.text });
                 Assert.Equal(40, Player.GetPlayerDiamonld());
                 Assert.Empty(GameRun.Errors());

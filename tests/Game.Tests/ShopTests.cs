@@ -34,12 +34,6 @@ namespace Game.Tests
             GameRun.Wait(0.1f);
         }
 
-        static T Window<T>(WindowType type) where T : MonoBehaviour
-        {
-            Window w = CxSingleton<WindowManager>.Instance.GetWindow(type);
-            return w == null ? null : w.gameObject.GetComponent<T>();
-        }
-
         static GameObject Window(WindowType type)
         {
             Window w = CxSingleton<WindowManager>.Instance.GetWindow(type);
@@ -62,12 +56,12 @@ namespace Game.Tests
                 Map(server.url, 25);
                 int gold = Player.GetPlayerGoldNumber();
                 GameRun.Do("click BtnAddGold");
-                UICoin coin = Window<UICoin>(WindowType.MallGotGold);
+                UICoin coin = GameRun.Window<UICoin>(WindowType.MallGotGold);
                 Assert.NotNull(coin);
                 UICoinCell cell = coin.GetComponentsInChildren<UICoinCell>().First(c => c.lableName.text == "4000金币");
                 Click(cell.gameObject, "BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null, 30f));
-                Assert.Equal("购买成功", Window<UIBuyPropResult>(WindowType.BuyPropResult).lableTitle.text);
+                Assert.Equal("购买成功", GameRun.Window<UIBuyPropResult>(WindowType.BuyPropResult).lableTitle.text);
                 Assert.Equal(gold + 4000, Player.GetPlayerGoldNumber());
                 Assert.Equal(5, Player.GetPlayerDiamonld());
                 Click(Window(WindowType.BuyPropResult), "Father/BtnConfirm");
@@ -75,7 +69,7 @@ namespace Game.Tests
 
                 Click(cell.gameObject, "BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Window(WindowType.BuyPropResult) != null, 30f));
-                UIBuyPropResult result = Window<UIBuyPropResult>(WindowType.BuyPropResult);
+                UIBuyPropResult result = GameRun.Window<UIBuyPropResult>(WindowType.BuyPropResult);
                 Assert.Equal("购买失败", result.lableTitle.text);
                 Assert.Equal("钻石不足，可前往兑换商店获得钻石", result.lableContext.text);
                 Assert.Equal(gold + 4000, Player.GetPlayerGoldNumber());
@@ -95,7 +89,7 @@ namespace Game.Tests
                 Map(server.url, 0);
                 GameRun.Do("click BtnAddDiamonld");
                 Assert.True(GameRun.WaitFor(() => SingletonMono<BCGameHttp>.Instance.bNewDeal));
-                UIDiamonld shop = Window<UIDiamonld>(WindowType.MallGotDiamonld);
+                UIDiamonld shop = GameRun.Window<UIDiamonld>(WindowType.MallGotDiamonld);
                 Click(shop.listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_1).gameObject, "BtnBuy");
                 GameRun.Wait(0.5f);
                 Assert.Contains("支付失败", Toasts());
@@ -114,7 +108,7 @@ namespace Game.Tests
                 Map(server.url, 0);
                 GameRun.Do("click BtnAddDiamonld");
                 Assert.True(GameRun.WaitFor(() => SingletonMono<BCGameHttp>.Instance.bNewDeal));
-                UIDiamonldCell cell = Window<UIDiamonld>(WindowType.MallGotDiamonld).listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_1);
+                UIDiamonldCell cell = GameRun.Window<UIDiamonld>(WindowType.MallGotDiamonld).listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_1);
                 Assert.Equal("首次充值获得53钻石", cell.lableContext.text);
                 JavaForSDK.bNextPayPaid = true;
                 Click(cell.gameObject, "BtnBuy");
@@ -126,14 +120,14 @@ namespace Game.Tests
 
                 int gold = Player.GetPlayerGoldNumber();
                 GameRun.Do("click BtnXinshouLibao");
-                UILibao libao = Window<UILibao>(WindowType.UILibaoNew);
+                UILibao libao = GameRun.Window<UILibao>(WindowType.UILibaoNew);
                 Assert.Equal("新手礼包", libao.lableName.text);
                 JavaForSDK.bNextPayPaid = true;
                 Click(libao.gameObject, "Father/BtnBuy");
                 Assert.True(GameRun.WaitFor(() => Player.GetPlayerGoldNumber() == gold + 3000, 30f));
                 Assert.Null(Window(WindowType.UILibaoNew));
                 Assert.Equal(1, ObscuredPrefs.GetInt("xinshoulibao"));
-                Assert.False(Window<UITopFrame>(WindowType.LevelShow_top).objXinshouLibao.activeSelf);
+                Assert.False(GameRun.Window<UITopFrame>(WindowType.LevelShow_top).objXinshouLibao.activeSelf);
                 Assert.True(GameRun.WaitFor(() => SingletonMono<BCGameHttp>.Instance.bNewDeal));
                 Assert.Equal(53, Player.GetPlayerDiamonld());
                 Assert.Empty(GameRun.Errors());
@@ -149,7 +143,7 @@ namespace Game.Tests
                 Map(server.url, 0);
                 GameRun.Do("click BtnAddDiamonld");
                 Assert.True(GameRun.WaitFor(() => SingletonMono<BCGameHttp>.Instance.bNewDeal));
-                UIDiamonldCell cell = Window<UIDiamonld>(WindowType.MallGotDiamonld).listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_2);
+                UIDiamonldCell cell = GameRun.Window<UIDiamonld>(WindowType.MallGotDiamonld).listCell.First(c => c.GetGoodType() == EGamePropType.Prop_diamond_2);
                 SingletonMono<BCGameHttp>.Instance.strServerUrl = "http://127.0.0.1:9/";
                 JavaForSDK.bNextPayPaid = true;
                 Click(cell.gameObject, "BtnBuy");
