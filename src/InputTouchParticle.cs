@@ -40,14 +40,14 @@ public class InputTouchParticle : MonoBehaviour
             {
                 //创建一个特效对象
                 objTouchParticle = EvvaRo.SingletonMono<StaticParticleMgr>.Instance.PlayParticle(MelsaNo.EParticleType.EParticle_mouseclick, v3);
+                particleSystem = null;
             }
             else
             {
                 if (particleSystem == null)
                 {
-                    // The child particle systems are looked up once and cached. If
-                    // objTouchParticle is later destroyed, the next tap recreates it and this
-                    // array still points at the old systems.
+                    // The child particle systems are looked up once and cached, until
+                    // objTouchParticle is destroyed and a tap recreates it.
                     particleSystem = objTouchParticle.GetComponentsInChildren<ParticleSystem>();
                 }
                 objTouchParticle.transform.position = v3;

@@ -40,7 +40,7 @@ public class quxian : MonoBehaviour
 				mainpage = mp.GetComponent<MainPageControl>();
 		}
 
-		if(iOld != iCellIndex)
+		if(iOld != iCellIndex && mainpage != null)
 		{
 			Transform posTransform = null;
 			posTransform = mainpage.GetCellPosByIndex( iCellIndex );

@@ -30,12 +30,13 @@ public class testsavefile : MonoBehaviour
 	{
 		WWW w = new WWW(url);
 		yield return w;
-		if(w.isDone)
+		if(w.isDone && w.error == null)
 		{
 			byte[] model = w.bytes;
 			int length = model.Length;
 			CreateModelFile(Application.persistentDataPath, strModelName_normal, model, length);
 		}
+		w.Dispose();
 	}
 
 	private void CreateModelFile(string path, string name, byte[] info, int length)
@@ -57,12 +58,17 @@ public class testsavefile : MonoBehaviour
 			sw = t.Create();
 		}
 
-		sw.Write(info, 0, length);
-
-		//关闭流
-		sw.Close();
-		//销毁流
-		sw.Dispose();
+		try
+		{
+			sw.Write(info, 0, length);
+		}
+		finally
+		{
+			//关闭流
+			sw.Close();
+			//销毁流
+			sw.Dispose();
+		}
 	}
 
 	private void CreateFile(string path, string name, string info)
@@ -131,7 +137,7 @@ public class testsavefile : MonoBehaviour
 	{
 		string loadpath = null;
 
-		loadpath = "jar:file://" + path + "/" + name;
+		loadpath = "file://" + path + "/" + name;
 
 		Debug.Log("LoadModelFromLocal() filepath:" + loadpath);
 
@@ -140,7 +146,9 @@ public class testsavefile : MonoBehaviour
 
 		if(w.isDone)
 		{
-			Instantiate(w.assetBundle.mainAsset);
+			AssetBundle ab = w.assetBundle;
+			Instantiate(ab.mainAsset);
+			ab.Unload(false);
 		}
 	}
 

@@ -60,12 +60,12 @@ namespace EvvaRo
 		
 		void resumeList()
 		{
-			TalkingDataGA.OnEnd();
+			TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", "AiYouXi");
 		}
 		
 		public void pauseTime()						//暂停
 		{
-			TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", "AiYouXi");
+			TalkingDataGA.OnEnd();
 			// Stamina is recalculated first so the top frame shows the new value.
 			CxSingleton<PlayerInfo>.Instance.CalulateHealthByBack();
 			RefreshTili();

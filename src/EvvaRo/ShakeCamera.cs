@@ -25,7 +25,9 @@ namespace EvvaRo
         //这个函数写屏幕抖动的方式
         void Update()
         {
-            if (isshakeCamera)
+            // A shake this camera has begun runs to its end even when another instance has
+            // already cleared the shared flag.
+            if (isshakeCamera || shakeTime < SHAKETOTALTIME)
             {
                 if (shakeTime > 0)
                 {

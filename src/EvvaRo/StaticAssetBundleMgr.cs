@@ -41,6 +41,7 @@ namespace EvvaRo
 					int length = assets.Length;
 					CreateFile(Application.persistentDataPath, strFileName, assets, length);
 			}
+			w.Dispose();
 		}
 
 		private void CreateFile(string path, string name, byte[] info, int length)
@@ -54,9 +55,12 @@ namespace EvvaRo
 				t.Delete();
 				sw = t.Create ();
 			}
-			sw.Write (info, 0, length);
-			sw.Close ();
-			sw.Dispose ();
+			try {
+				sw.Write (info, 0, length);
+			} finally {
+				sw.Close ();
+				sw.Dispose ();
+			}
 		}
 
 		private bool CheckIfAssetExist(string strFileName, bool bDelete)

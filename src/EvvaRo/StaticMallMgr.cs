@@ -23,7 +23,7 @@ namespace EvvaRo
 
 			foreach (GoodBaseInfo type in types)
 			{
-				if (prefabStringMap.ContainsKey(type.type)) { Debug.Log("重复的类型。。。"); }
+				if (prefabStringMap.ContainsKey(type.type)) { Debug.Log("重复的类型。。。"); continue; }
 				prefabStringMap.Add(type.type, type);
 			}
 			bInit = true;

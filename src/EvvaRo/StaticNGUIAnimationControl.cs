@@ -37,6 +37,7 @@ namespace EvvaRo
 		{
 			if (obj != null && durationTime > 0)
 			{
+				StopAnimation(obj);
 				NGUITools.SetActive(obj, true);
 				SetUISpriteNameByFirstFrame(obj);
                 
@@ -88,7 +89,7 @@ namespace EvvaRo
 		{
 			if (listShowingAnis != null)
 			{
-				for (int i = 0; i < listShowingAnis.Count; i ++)
+				for (int i = listShowingAnis.Count - 1; i >= 0; i --)
 				{
 					CalulateAniDuratinTime listCell = listShowingAnis[i];
 					if (listCell.IfTimeOut())

@@ -22,7 +22,7 @@ namespace EvvaRo
 
             foreach (ParticlePrefab type in types)
             {
-                if (prefabStringMap.ContainsKey(type.type)) { Debug.Log("重复的类型。。。"); }
+                if (prefabStringMap.ContainsKey(type.type)) { Debug.Log("重复的类型。。。"); continue; }
                 prefabStringMap.Add(type.type, type.path);
             }
             bInit = true;
@@ -42,7 +42,7 @@ namespace EvvaRo
 		{
 			if (listPar != null)
 			{
-				for (int i = 0; i < listPar.Count; i ++)
+				for (int i = listPar.Count - 1; i >= 0; i --)
 				{
 					if (listPar[i] != null && listPar[i].bDelete)
 					{

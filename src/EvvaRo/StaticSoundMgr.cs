@@ -31,6 +31,7 @@ namespace EvvaRo
                 if (prefabStringMap.ContainsKey(type.type))
                 {
                     Debug.Log("重复的类型。。。");
+                    continue;
                 }
                 prefabStringMap.Add(type.type,type.path);
             }
@@ -146,10 +147,14 @@ namespace EvvaRo
                 source.loop = bLoop;
                 source.Play();
                 // Only looping sources are tracked, so one-shot background clips are not affected
-                // by later muting.
+                // by later muting; a one-shot one is destroyed when its clip has played.
                 if (bLoop)
                 {
                     listBack.Add(source);
+                }
+                else
+                {
+                    Destroy(go, clip.length);
                 }
                 // Set after Play so a clip started while muted is silenced at once.
                 if(bNoSound)
@@ -164,7 +169,8 @@ namespace EvvaRo
             AudioClip clip = GetOrLoadPrefabByType(eType);
             if(clip != null)
             {
-                // The source is looked up once on the MainCamera-tagged object and then cached.
+                // The source is looked up on the MainCamera-tagged object and then cached; with none
+                // there the effect is not played.
                 if (audioSource == null)
                 {
                     GameObject tempGo = null;
@@ -174,7 +180,10 @@ namespace EvvaRo
                         audioSource = tempGo.GetComponent<AudioSource>();
                     }
                 }
-                audioSource.PlayOneShot(clip);
+                if (audioSource != null)
+                {
+                    audioSource.PlayOneShot(clip);
+                }
             }
             else
             {

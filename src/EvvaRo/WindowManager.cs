@@ -33,6 +33,7 @@ namespace EvvaRo
                     if (this.prefabStringMap.ContainsKey(t.type))
                     {
                         Debug.Log("重复的类型。。。");
+                        continue;
                     }
                     this.prefabStringMap.Add(t.type, t.path);
                 }

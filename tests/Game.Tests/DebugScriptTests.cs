@@ -12,7 +12,7 @@ namespace Game.Tests
 {
     public class DebugScriptTests
     {
-        /// <summary>J16: the debug scripts and small effects run in the fight scene without an error; the two downloads go to their address setting, on this machine.</summary>
+        /// <summary>J16: the debug scripts and small effects run in the fight scene without an error; the two downloads go to their address setting, on this machine; a failed download keeps the stored model, which the local-load button loads.</summary>
         [Fact]
         public void DebugScriptsAndEffectsRun()
         {
@@ -79,6 +79,15 @@ namespace Game.Tests
             string bundle = Path.Combine(Application.persistentDataPath, "ui.assetbundle");
             Assert.True(GameRun.WaitFor(() => File.Exists(bundle) && new FileInfo(bundle).Length == 3, 3f));
             listener.Stop();
+            save = new GameObject("Debug2").AddComponent<testsavefile>();
+            save.strAssetUrl = url;
+            GameRun.Wait(0.1f);
+            System.Threading.Thread.Sleep(500);
+            GameRun.Wait(0.2f);
+            Assert.Equal(3, new FileInfo(model).Length);
+            save.StartCoroutine((System.Collections.IEnumerator)typeof(testsavefile).GetMethod("LoadModelFromLocal", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(save, new object[] { Application.persistentDataPath, testsavefile.strModelName_normal }));
+            Assert.True(GameRun.WaitFor(() => GameObject.Find(testsavefile.strModelName_normal + "(Clone)") != null, 3f));
             Assert.NotEqual(0f, rotate.transform.localEulerAngles.z);
             Assert.Equal((int)((1136f / 640f - 1.333) * 360), cloud.topAnchor.absolute);
             Assert.Equal(curve.objStart.position, curve.objParticle.transform.position);

@@ -18,7 +18,7 @@ namespace Game.Tests
 
         static bool Open<T>() where T : Object { return GameRun.Find<T>() != null; }
 
-        /// <summary>J3: the map opens with the title; its start closes it, opens the top bar, catches stamina up and opens the check-in the server allows.</summary>
+        /// <summary>J3: the map opens with the title; its start closes it, opens the top bar, catches stamina up and opens the check-in the server allows; the background ends the analytics session and the return starts it.</summary>
         [Fact]
         public void TitleStartEntersTheMapAndOpensTheCheckIn()
         {
@@ -33,6 +33,13 @@ namespace Game.Tests
                 Assert.False(Open<UIGameTitleCtrl>());
                 Assert.True(Open<UITopFrame>() && Open<UICheckIn>());
                 Assert.True(CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle);
+
+                System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
+                System.Action<string> output = Debug.output;
+                Debug.output = s => { if (s.StartsWith("TalkingDataGA.On")) lines.Add(s); output(s); };
+                GameRun.Do("focus off", "focus on");
+                Debug.output = output;
+                Assert.Equal(new[] { "TalkingDataGA.OnEnd", "TalkingDataGA.OnStart YOUR_TALKINGDATA_APP_ID AiYouXi" }, lines);
                 Assert.Empty(GameRun.Errors());
             }
         }

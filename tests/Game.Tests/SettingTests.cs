@@ -69,6 +69,23 @@ namespace Game.Tests
             Assert.Empty(GameRun.Errors());
         }
 
+        /// <summary>J14: the sound manager keeps the entries after a repeated type in its list, and skips an effect when no main camera carries an AudioSource.</summary>
+        [Fact]
+        public void SoundManagerSkipsARepeatedTypeAndAMissingCamera()
+        {
+            GameRun.Restart();
+            GameObject go = new GameObject("StaticSoundMgr");
+            go.SetActive(false);
+            StaticSoundMgr sound = go.AddComponent<StaticSoundMgr>();
+            sound.items = new[] {
+                new SoundPrefab { type = ESoundType.ESound_cellclick_on, path = "Sound/SFX/cellclick_on" },
+                new SoundPrefab { type = ESoundType.ESound_cellclick_on, path = "Sound/SFX/cellclick_on" },
+                new SoundPrefab { type = ESoundType.ESound_cellclick_off, path = "Sound/SFX/cellclick_off" } };
+            go.SetActive(true);
+            sound.PlaySoundEffect(ESoundType.ESound_cellclick_off);
+            Assert.Empty(GameRun.Errors());
+        }
+
         /// <summary>J14 online: the avatar goes to the server, and the reply sets and shows it.</summary>
         [Fact]
         public void AvatarOnlineGoesThroughTheServer()
