@@ -48,11 +48,11 @@ a=1.65131,b=198.349 三色
 
             foreach (var type in types)
             {
-                // A duplicate type is only logged; the Add below still throws for it, so each type
-                // must appear once in items.
+                // A duplicate type is logged and skipped; the first entry of a type is kept.
                 if (prefabStringMap.ContainsKey(type.sciencetype))
                 {
                     Debug.Log("重复的类型。。。");
+                    continue;
                 }
                 prefabStringMap.Add(type.sciencetype, type);
             }
