@@ -92,11 +92,13 @@ namespace JalreTia
         //关闭引导步骤
         public void CloseStep(GuideData_StepInfo info)
         {
-            // A step still waiting in the queue is just dropped. A step already on screen is
-            // marked Open, and the window is hidden without saving.
+            // A step still waiting in the queue is dropped and marked Open again. A step already
+            // on screen is marked Open, and the window is hidden without saving.
             if (NeedOpenStep == info)
             {
                 NeedOpenStep = null;
+                info.state = GuideData_TriigerState.GDTS_Open;
+                currentStep = null;
             }
             else if(info == currentStep && info.state == GuideData_TriigerState.GDTS_Opening)
             {

@@ -411,10 +411,10 @@ namespace JalreTia
                 List<GameObject> teamPropCell = ClnSreObjAndRetDes(tranLevelItem.gameObject, vec3);
 
                 //设置模拟物品单元格显示
-                if (teamPropCell != null && teamPropCell[0] != null)
+                if (teamPropCell != null && teamPropCell[teamPropCell.Count - 1] != null)
                 {
                     LevelCellControl levelCellCtrl = tranLevelItem.gameObject.GetComponent<LevelCellControl>();
-                    LevelCellControl guidePropCellCtrl = teamPropCell[0].GetComponent<LevelCellControl>();
+                    LevelCellControl guidePropCellCtrl = teamPropCell[teamPropCell.Count - 1].GetComponent<LevelCellControl>();
                     if (levelCellCtrl != null)
                     {
                         LevelInfocell levelInfoCell = levelCellCtrl.infocell;
@@ -439,9 +439,9 @@ namespace JalreTia
                 List<GameObject> teamPropCell = ClnSreObjAndRetDes(tranRuneItem.gameObject, vec3);
 
                 //设置模拟物品单元格显示
-                if (teamPropCell != null && teamPropCell[0] != null)
+                if (teamPropCell != null && teamPropCell[teamPropCell.Count - 1] != null)
                 {
-                    UIGamePropItemCtrl guidePropCellCtrl = teamPropCell[0].GetComponent<UIGamePropItemCtrl>();
+                    UIGamePropItemCtrl guidePropCellCtrl = teamPropCell[teamPropCell.Count - 1].GetComponent<UIGamePropItemCtrl>();
                     UIGamePropItemCtrl propCellCtrl = tranRuneItem.gameObject.GetComponent<UIGamePropItemCtrl>();
                     if (guidePropCellCtrl != null && propCellCtrl != null)
                     {

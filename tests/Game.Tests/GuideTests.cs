@@ -34,6 +34,17 @@ namespace Game.Tests
 
 
 
+        static void PassUpTo(int iLevel)
+        {
+            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
+            for (int i = levels.iMaxLvOpen; i < iLevel; i++)
+            {
+                LevelInfocell info = levels.GetLevelInfoByIndex(i);
+                info.levelstar = ELevelEvaluate.EEvaluate_star_1;
+                levels.SaveLvPassInfo(info);
+            }
+        }
+
         static bool Selected(int iIndex)
         {
             return GameObject.FindGameObjectWithTag("MainPage").GetComponent<MainPageControl>().GetCellControlByIndex(iIndex).GetComponent<CellControl>().IfCellSelected();
@@ -98,13 +109,13 @@ namespace Game.Tests
             Assert.Equal(GuideData_TriigerState.GDTS_Open, Guide.GetStepState("usepropAKQ"));
             Assert.Null(Guide.CurrentStep);
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
-            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
-            for (int i = 0; i < 6; i++)
-            {
-                LevelInfocell info = levels.GetLevelInfoByIndex(i);
-                info.levelstar = ELevelEvaluate.EEvaluate_star_1;
-                levels.SaveLvPassInfo(info);
-            }
+            PassUpTo(6);
+
+            // A step closed while still queued waits again and leaves no current step behind.
+            Guide.OnClickFuncBtn(GuidBtnType.BtnWantToFight, 6);
+            Guide.CloseStep(Guide.CurrentStep);
+            Assert.Equal(GuideData_TriigerState.GDTS_Open, Guide.GetStepState("usepropAKQ"));
+            Assert.Null(Guide.CurrentStep);
 
             int iHave = CxSingleton<PlayerInfo>.Instance.GetPropNoByType(EGamePropType.Prop_addtime);
             GameRun.ClickLevel(6);
@@ -127,6 +138,13 @@ namespace Game.Tests
             Assert.Equal(GuideData_TriigerState.GDTS_Open, Guide.GetStepState("usepropAKQ2"));
             Assert.Null(Guide.CurrentStep);
             Assert.Null(Shown());
+
+            // The closed step's copy stays in the guide; the next prop step's copy still gets its item.
+            CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
+            PassUpTo(13);
+            GameRun.ClickLevel(13);
+            Assert.Contains("闹场粉", Shown());
+            Assert.Equal(EGamePropType.Prop_badman, GameRun.Find<UIGuide>().GetComponentInChildren<UIGamePropItemCtrl>().GetGoodBaseInfo().type);
 
             GuideReady(true);
             Assert.Equal(GuideData_TriigerState.GDTS_Close, Guide.GetStepState("usepropAKQ"));
