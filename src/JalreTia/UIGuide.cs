@@ -105,7 +105,7 @@ namespace JalreTia
             if (gudieShowData != null)
             {
                 // A step with no text hides the label and button and disables this component.
-                // Nothing shown here turns it back on.
+                // A later step with text shows the label again.
                 if (gudieShowData.showText != string.Empty)
                 {
                     RefreshGuideText();
@@ -197,6 +197,7 @@ namespace JalreTia
         {
             if (labelGuidText != null)
             {
+                labelGuidText.gameObject.SetActive(true);
                 labelGuidText.text = gudieShowData.showText;
             }
         }
