@@ -87,8 +87,8 @@ namespace JalreTia
 			for(int i = 0; i < arrayEarthOpen.Length; i++)
 			{	
 				// Exact equality: the animation fires only on the run where iMaxLvOpen equals a
-				// region's level, and only the first match is played.
-				if(EvvaRo.CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen == arrayEarthOpen[i].iOpendLevel)
+				// region's level and the region is not yet shown, and only the first match is played.
+				if(EvvaRo.CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen == arrayEarthOpen[i].iOpendLevel && arrayEarthOpen[i].iState == 0)
 				{
 					bNeedOpendEarth 				= true;
 					iCurDone						= i;
@@ -153,13 +153,13 @@ namespace JalreTia
 					{
 						for(int j = 0; j < arraySprites.Length; j++)
 						{
-							TweenColor tc = TweenColor.Begin(arraySprites[j].gameObject, arrayEarthOpen[iCurDone].fEarthHappyTime, new Color(255f, 255f, 255f, 1f));
+							TweenColor tc = TweenColor.Begin(arraySprites[j].gameObject, arrayEarthOpen[iCurDone].fEarthHappyTime, new Color(1f, 1f, 1f, 1f));
 						}
 					}
+					EvvaRo.SingletonMono<EvvaRo.StaticParticleMgr>.Instance.PlayParticleAsChild(MelsaNo.EParticleType.EParticle_StarDisplay, arrayEarthOpen[iCurDone].objEarth.transform, 5);
 				}
 			}
 			
-			EvvaRo.SingletonMono<EvvaRo.StaticParticleMgr>.Instance.PlayParticleAsChild(MelsaNo.EParticleType.EParticle_StarDisplay, arrayEarthOpen[iCurDone].objEarth.transform, 5);
 			EvvaRo.SingletonMono<EvvaRo.StaticSoundMgr>.Instance.PlaySoundEffect(MelsaNo.ESoundType.ESound_stardisplay);
 		}
 		
