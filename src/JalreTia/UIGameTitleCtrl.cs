@@ -110,16 +110,15 @@ namespace JalreTia
                 Window mNewWindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelShow_top);
                 mNewWindow.style = WindowActionStyle.None;
                 mNewWindow.Open();
-                // Without bNewDeal, this return also skips the health calculation and the
-                // bDoneShowGameTitle flag at the end.
-                if (!SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal)
+                // Without bNewDeal the check-in window is not opened; the health calculation and
+                // the bDoneShowGameTitle flag at the end still run.
+                if (SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal)
                 {
-                    return;
+                    Window m_checkInWnd = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.CheckIn);
+                    m_checkInWnd.style = WindowActionStyle.None;
+                    m_checkInWnd.Open();
+                    CxSingleton<PlayerInfo>.Instance.RefreshTodayRankBattleTimes();
                 }
-                Window m_checkInWnd = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.CheckIn);
-                m_checkInWnd.style = WindowActionStyle.None;
-                m_checkInWnd.Open();
-                CxSingleton<PlayerInfo>.Instance.RefreshTodayRankBattleTimes();
             }
             else
             {
@@ -138,7 +137,7 @@ namespace JalreTia
                     CxSingleton<PlayerInfo>.Instance.bHavaShowRankDown = true;
                 }
             }
-            // This runs on both branches, unless the check-in branch returned early.
+            // This runs on both branches.
             CxSingleton<PlayerInfo>.Instance.CalulateHealthByLoginIn();
             CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle = true;
         }
