@@ -44,6 +44,23 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>J3: start pressed while a request is on its way (the app just back from the background): the map opens, stamina is caught up and the title is marked shown.</summary>
+        [Fact]
+        public void TitleStartWhileARequestIsOnItsWay()
+        {
+            using (GameRun.Server server = new GameRun.Server())
+            {
+                StartOnTheMap(server.url);
+                Assert.True(GameRun.WaitFor(() => SingletonMono<BCNet.BCGameHttp>.Instance.bCanCheckIn && SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal));
+                Engine.SetFocus(false);
+                Engine.SetFocus(true);
+                GameRun.Do("click GameTitle(Clone)/BtnStart", "wait 0.5");
+                Assert.True(Open<UITopFrame>() && !Open<UIGameTitleCtrl>());
+                Assert.True(CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle);
+                Assert.Empty(GameRun.Errors());
+            }
+        }
+
         /// <summary>J4: saved stars and locks on the level cells, the current level marked, the top bar's values, the menu's science button.</summary>
         [Fact]
         public void MapShowsSavedStarsLocksAndTheTopBar()
@@ -71,6 +88,31 @@ namespace Game.Tests
 
             GameRun.Do("click LevelShow_bottom(Clone)/Father/BtnMenu", "wait 0.5", "click LevelShow_bottom(Clone)/Father/Items/BtnSetting", "wait 0.5");
             Assert.True(Open<UIGameSetting>());
+            Assert.Empty(GameRun.Errors());
+        }
+
+        /// <summary>J4: a region's unlock plays once, when its level opens; the map loaded again does not play it again.</summary>
+        [Fact]
+        public void RegionUnlockPlaysOnce()
+        {
+            GameRun.Restart();
+            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
+            levels.InitLevelInfo();
+            for (int i = 0; i < 20; i++)
+            {
+                LevelInfocell info = levels.GetLevelInfoByIndex(i);
+                info.levelstar = ELevelEvaluate.EEvaluate_star_1;
+                levels.SaveLvPassInfo(info);
+            }
+            ObscuredPrefs.SetInt("havedoneshowcg", 1);
+            Scenes.Start("http://127.0.0.1:9/");
+            GameRun.Wait(1.5f);
+            Assert.True(CxSingleton<WindowManager>.Instance.IsWindowOpend(WindowType.UIEarthOpenMask));
+            GameRun.Wait(4f);
+            Assert.False(CxSingleton<WindowManager>.Instance.IsWindowOpend(WindowType.UIEarthOpenMask));
+            CxSingleton<GameSceneMgr>.Instance.LoadScreen(ESceneType.ESceneType_Level);
+            GameRun.Wait(0.5f);
+            Assert.False(CxSingleton<WindowManager>.Instance.IsWindowOpend(WindowType.UIEarthOpenMask));
             Assert.Empty(GameRun.Errors());
         }
     }
