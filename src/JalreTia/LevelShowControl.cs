@@ -69,9 +69,8 @@ namespace JalreTia
 		}
 		
 		/// <summary>
-		/// The pos list must hold at least iChapterSize entries or the index throws. Null slots are
-		/// skipped, so the saved list can be shorter and later indexing may not line up with level
-		/// numbers.
+		/// The pos list must hold at least iChapterSize entries or the index throws. A null slot
+		/// gets no cell and is saved as null, so the saved list still lines up with level numbers.
 		/// </summary>
 		private void CreateLevelByChapterList(List<GameObject> listSender, List<GameObject> listSaveSender)
 		{
@@ -90,6 +89,10 @@ namespace JalreTia
 							
 							listSaveSender.Add(objLevelCell);
 						}
+					}
+					else
+					{
+						listSaveSender.Add(null);
 					}
 				}
 			}
