@@ -83,9 +83,10 @@ namespace JalreTia
         public void ChgBarValueSmooth(int iDesLevel,float fTime)
         {
             // A zero or negative duration jumps straight to the level, which also avoids dividing
-            // by zero in the lerp.
+            // by zero in the lerp, and stops a smooth scroll still running.
             if (fTime <= 0)
             {
+                bNeedScroll = false;
                 AdjustBarValue(iDesLevel);
                 return;
             }
