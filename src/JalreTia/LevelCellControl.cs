@@ -239,8 +239,8 @@ namespace JalreTia
                             // Earned stars are only switched on here, never hidden, since the cell
                             // is reused when its info refreshes.
                             NGUITools.SetActive(sprite_star_1.gameObject, true);
-                            SetStarBlack(sprite_star_2,true);
-                            SetStarBlack(sprite_star_3,true);
+                            SetStarBlack(sprite_star_2,bShowStar);
+                            SetStarBlack(sprite_star_3,bShowStar);
 
                             if (bAnimation)
                             {
@@ -252,7 +252,7 @@ namespace JalreTia
                         {
                             NGUITools.SetActive(sprite_star_1.gameObject, true);
                             NGUITools.SetActive(sprite_star_2.gameObject, true);
-                            SetStarBlack(sprite_star_3, true);
+                            SetStarBlack(sprite_star_3, bShowStar);
 
                             if (bAnimation)
                             {
