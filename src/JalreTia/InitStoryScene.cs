@@ -33,6 +33,11 @@ namespace JalreTia
         //按下跳过
         public void SkipStory()
         {
+            // A skip after the load has begun starts no second one.
+            if (async != null)
+            {
+                return;
+            }
             // Cancel first so a skip replaces the long timer instead of adding a second load.
             CancelInvoke("StartLoading");
             Invoke("StartLoading", 1f);
