@@ -74,8 +74,9 @@ namespace JalreTia
         //点击获取签到物品 》》》在界面中调用
         public void BtnClickGotAward()
         {
-            // Once the tile is open, clicks do nothing, so this tile never asks the server twice.
-            if (!bHaveOpen)
+            // Once the tile is open, or while a request is still waiting for its reply, clicks do
+            // nothing, so no tile asks the server twice for one flip.
+            if (!bHaveOpen && EvvaRo.SingletonMono<BCNet.BCGameHttp>.Instance.bNewDeal)
             {
                 SendCheckInMsg();
             }

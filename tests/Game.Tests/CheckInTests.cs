@@ -28,7 +28,7 @@ namespace Game.Tests
             return new[] { type - 1, n == "" ? 1 : int.Parse(n) };
         }
 
-        /// <summary>J11: on the second day in a row the server allows two flips; each tap asks the server and shows its reward, the last one credits both once and the window closes.</summary>
+        /// <summary>J11: on the second day in a row the server allows two flips; each tap asks the server once (a second tap before the reply asks nothing) and shows its reward, the last one credits both once and the window closes.</summary>
         [Fact]
         public void FlipsAskTheServerAndTheLastCreditsAllOnce()
         {
@@ -46,7 +46,9 @@ namespace Game.Tests
                 Assert.Equal(Enumerable.Range(1, 6).Select(i => (ECheckInAwardType)i), checkIn.listItemInfo.Select(i => i.awardType).OrderBy(t => t));
                 int[] before = Owned();
                 const string card1 = "CheckIn(Clone)/Father/Cards/Card1/CheckInItem(Clone)", card2 = "CheckIn(Clone)/Father/Cards/Card2/CheckInItem(Clone)";
-                GameRun.Do("click " + card1);
+                int msgs = SingletonMono<BCNet.BCGameHttp>.Instance.iMsgId;
+                GameRun.Do("click " + card1, "click " + card1);
+                Assert.Equal(msgs + 1, SingletonMono<BCNet.BCGameHttp>.Instance.iMsgId);
                 Assert.True(GameRun.WaitFor(() => checkIn.lableLeft.text == "1"));
                 int[] first = Shown(card1);
                 Assert.Equal(before, Owned());
