@@ -87,10 +87,10 @@ namespace JalreTia
 		public UILabel lableAwardGloble;
 
 		/// <summary>
-		/// Overwritten on each countdown step; it matters only relative to Time.time once
-		/// bReceiveAwardTime is set.
+		/// Set when the server's reward times arrive and on each countdown step; it matters only
+		/// relative to Time.time once bReceiveAwardTime is set.
 		/// </summary>
-		public float timeStart = Time.time;
+		public float timeStart;
 
 		public int iPerRrefresh = 20;
 
@@ -648,6 +648,7 @@ namespace JalreTia
 		public void RefreshAwardTime(int iLeftTime, int iLeftTimeDay)
 		{
 			this.bReceiveAwardTime = true;
+			this.timeStart = Time.time;
 			this.fLeftTime = (float)iLeftTime;
 			this.fLeftTime_day = (float)iLeftTimeDay;
 		}

@@ -209,11 +209,12 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Both countdowns run down from the server's seconds: the week one with days, the day one as h:m:s, then "刷新领奖".</summary>
+        /// <summary>Both countdowns run down from the server's seconds, from when they arrive: the week one with days, the day one as h:m:s, then "刷新领奖".</summary>
         [Fact]
         public void AwardCountdownsRunFromTheServerSeconds()
         {
             RankTotalCtrl rank = OfflineRankList();
+            GameRun.Wait(5f);
             rank.RefreshAwardTime(90061, 3);
             GameRun.Wait(1f);
             Assert.StartsWith("1天 - 01:0", rank.lableLeftTime.text);
