@@ -520,7 +520,7 @@ namespace JalreTia {
             // when the balance covers it. The item itself is not granted in this branch.
             if (this.iGold >= info.fPrice * iNumber)
             {
-              this.AddPlayerGoldNumber(-((int) info.fPrice) * iNumber);
+              this.AddPlayerGoldNumber(-(int) (info.fPrice * iNumber));
             }
             break;
 

@@ -49,9 +49,12 @@ namespace JalreTia
 					if(baseinfo.bGameProp && baseinfo.payType == EPaymentType.Payment_Gold)
 					{
 						lableBuyNumber.text = "x3";
-						// iBuyNumber is only ever raised to 3 here and never reset, so a dialog
-						// reused for another item keeps 3.
 						iBuyNumber			= 3;
+					}
+					else
+					{
+						lableBuyNumber.text = string.Empty;
+						iBuyNumber			= 1;
 					}
 					
 					if(baseinfo.type == EGamePropType.Prop_battle_full)
@@ -74,9 +77,7 @@ namespace JalreTia
 				{
 					if(baseinfo.bGameProp && baseinfo.payType == EPaymentType.Payment_Gold)
 					{
-						// The price is truncated to int before the multiply; for 12.9 the label
-						// shows 36.
-						lableCost.text = ((int)baseinfo.fPrice * 3).ToString();
+						lableCost.text = ((int)(baseinfo.fPrice * 3)).ToString();
 					}
 					else
 					{

@@ -57,6 +57,7 @@ namespace JalreTia
                     //刷新购买数目
                     if (baseinfo.bGameProp && baseinfo.payType == MelsaNo.EPaymentType.Payment_Gold)
                     {
+                        NGUITools.SetActive(lableBuyNumber.gameObject, true);
                         lableBuyNumber.text = "x3";
                         iBuyNumber = 3;
                     }
