@@ -86,7 +86,7 @@ namespace JalreTia
                     //数值显示
                     if (lableRewardValue != null)
                     {
-                        lableRewardValue.text = sender.iDiamonldValue.ToString();
+                        lableRewardValue.text = "X" + sender.iDiamonldValue.ToString();
                     }
                 }
                 //奖杯类型

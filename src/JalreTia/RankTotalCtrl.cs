@@ -673,10 +673,10 @@ namespace JalreTia
 				if (playerInfoById != null)
 				{
 					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, 2);
-					window2.style = WindowActionStyle.None;
-					window2.Open();
 					if (window2 != null)
 					{
+						window2.style = WindowActionStyle.None;
+						window2.Open();
 						RankPlayerInfo component = window2.gameObject.GetComponent<RankPlayerInfo>();
 						if (component != null)
 						{

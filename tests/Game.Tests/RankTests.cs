@@ -272,7 +272,7 @@ namespace Game.Tests
                 Http.RequestCalulateAward_new();
                 Assert.True(GameRun.WaitFor(() => GameRun.Window<UIRankGetReward>(WindowType.UIRankAward) != null));
                 UIRankGetReward week = GameRun.Window<UIRankGetReward>(WindowType.UIRankAward);
-                Assert.Equal(new[] { "2", "2", "20", "超级巨星" }, new[] { week.lableLocalRank.text, week.lableGlobleRank.text, week.lableRewardValue.text, week.lableChenghao.text });
+                Assert.Equal(new[] { "2", "2", "X20", "超级巨星" }, new[] { week.lableLocalRank.text, week.lableGlobleRank.text, week.lableRewardValue.text, week.lableChenghao.text });
                 Assert.Equal(40, Player.GetPlayerDiamonld());
                 Assert.Empty(GameRun.Errors());
             }
