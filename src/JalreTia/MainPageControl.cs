@@ -483,7 +483,7 @@ namespace JalreTia{
 		{
 			// While the bad-man prop is active, each new cell has about a 75 in 1000 chance to
 			// become a star. The counter stops this after the cap.
-			if(bUseBadMan && iCurBadManAct <= iMaxBadManAct)
+			if(bUseBadMan && iCurBadManAct < iMaxBadManAct)
 			{
 				int iRandom = Random.Range(1,1000);
 				if(iRandom <= iBadManPer)
@@ -643,9 +643,9 @@ namespace JalreTia{
 			//得到可以升级的格子的下标数组
 			for(int i=0 ; i < iMax ; i++)
 			{
-				// Excludes the two merging cells, stars (already top level), cells still being
-				// born and rainbows.
-				if(arrayCell[i] != cellOne && arrayCell[i] != cellTwo &&
+				// Excludes empty slots (a removed cell waiting to be born again), the two merging
+				// cells, stars (already top level), cells still being born and rainbows.
+				if(arrayCell[i] != null && arrayCell[i] != cellOne && arrayCell[i] != cellTwo &&
 				   arrayCell[i].GetCellNumber() != ECellNumber.ECell_Number_star &&
 				   arrayCell[i].GetCellState() != ECellState.ECell_Birthing && 
 				   arrayCell[i].GetCellAttribute() != ECellAttribute.ECell_Attr_Rainbow)
@@ -716,7 +716,7 @@ namespace JalreTia{
 					ReCreateCell(cellOne);
 					cellTwo.RemoveAllCellAttr();
 					cellTwo.UpGrade();
-					PlayHeChengParticle(cellTwo,false);
+					PlayHeChengParticle(cellTwo,bSenderRainbow);
 
 					battleCtrl.FuseUpGrade(true, cellOne.iIndex);
 					// Points per merge: 1 to 2 scores 50, 2 to star scores 150, and two stars
@@ -727,7 +727,7 @@ namespace JalreTia{
 					ReCreateCell(cellOne);
 					cellTwo.RemoveAllCellAttr();
 					cellTwo.UpGrade();
-					PlayHeChengParticle(cellTwo,false);
+					PlayHeChengParticle(cellTwo,bSenderRainbow);
 
 					battleCtrl.FuseUpGrade(true, cellOne.iIndex);
 					battleCtrl.AddScore(150);

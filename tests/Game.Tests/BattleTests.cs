@@ -271,8 +271,8 @@ namespace Game.Tests
         }
 
         /// <summary>Board rules: a rainbow takes its partner's colour and number, two rainbows clear both for 500
-        /// and wake all animals; an upgrade cell raises three others; the red animal triples, the green refills
-        /// at once; the warm place prop starts six stars; levels 21, 26 and 31 turn the three kinds on.</summary>
+        /// and wake all animals; an upgrade cell raises three others, two raise all but a slot waiting for its cell;
+        /// the red animal triples, the green refills at once; the warm place prop starts six stars; levels 21, 26 and 31 turn the three kinds on.</summary>
         [Fact]
         public void BoardRules()
         {
@@ -291,10 +291,23 @@ namespace Game.Tests
             GameRun.Wait(5.5f);
             Cell(6).SetCellAttribute(ECellAttribute.ECell_Attr_Upgrade);
             string[] before = Enumerable.Range(0, 16).Select(Look).ToArray();
+            CellControl gone = Cell(6);
+            ECellNumber goneNumber = gone.GetCellNumber();
             GameRun.TapSlot(6);
             GameRun.TapSlot(8);
             int iRaised = Enumerable.Range(0, 16).Count(i => i != 6 && i != 8 && Look(i) != before[i]);
             Assert.Equal(3, iRaised);
+            // Two upgrade cells raise the whole board, but not the removed cell whose slot waits to be born again.
+            Assert.Null(Cell(6));
+            Func<int, bool> plain = i => Cell(i) != null && Cell(i).GetCellState() == ECellState.ECell_Normal &&
+                Cell(i).GetCellAttribute() == ECellAttribute.ECell_Attr_Null && Cell(i).GetCellNumber() != ECellNumber.ECell_Number_star;
+            int[] pair = Enumerable.Range(0, 256).Select(k => new[] { k / 16, k % 16 })
+                .First(p => p[0] < p[1] && plain(p[0]) && plain(p[1]) && Look(p[0]) == Look(p[1]));
+            Cell(pair[0]).SetCellAttribute(ECellAttribute.ECell_Attr_Upgrade);
+            Cell(pair[1]).SetCellAttribute(ECellAttribute.ECell_Attr_Upgrade);
+            GameRun.TapSlot(pair[0]);
+            GameRun.TapSlot(pair[1]);
+            Assert.Equal(goneNumber, gone.GetCellNumber());
 
             Fight(1, true);
             GameRun.TapSlot(1);
