@@ -396,6 +396,9 @@ namespace JalreTia
         //更新小绿效果
         void UpdateAnimalEffect_Green()
         {
+            if (animalCtl_green == null)
+                return;
+
             animalCtl_green.Update();
 
             if (animalCtl_green.bEffect)
