@@ -112,7 +112,7 @@ namespace JalreTia
                 lable_scoreAddition_science.text = "+" + sciencePer.ToString() + "%";
             }
 
-			if (lable_maxscore != null) {
+			if (lable_maxscore != null && CxSingleton<BattleMgr>.Instance.infocell != null) {
 				lable_maxscore.text = string.Format ("最高分: {0}", CxSingleton<BattleMgr>.Instance.infocell.iMaxScore.ToString ());
 			}
 			if (sprite_maxscore_new != null) {

@@ -20,8 +20,7 @@ namespace JalreTia {
 		public	UISlider	slider_combo_per;
 		public	UILabel		lable_combo_per;
 		/// <summary>
-		/// Stays Classics when there is no level config. RefreshDetailInfo still reads levelconfig
-		/// in every shown case, so it must not be null.
+		/// Stays Classics when there is no level config; the Classics goal label is then left as it is.
 		/// </summary>
 		private MelsaNo.EBattleScenePassType levletype = MelsaNo.EBattleScenePassType.BSPT_Classics;
 		// Use this for initialization
@@ -67,8 +66,7 @@ namespace JalreTia {
 					break;
 			}
 
-			if (lable_maxscore != null) {
-				// infocell is used without a null check here.
+			if (lable_maxscore != null && CxSingleton<BattleMgr>.Instance.infocell != null) {
 				lable_maxscore.text = string.Format ("最高分: {0}", CxSingleton<BattleMgr>.Instance.infocell.iMaxScore.ToString ());
 			}
 			if (lable_thisturnscore != null) {
@@ -81,7 +79,7 @@ namespace JalreTia {
 		{
 			switch (levletype) {
 			case MelsaNo.EBattleScenePassType.BSPT_Classics:
-					if (lable_calssis_score != null) {
+					if (lable_calssis_score != null && CxSingleton<BattleMgr>.Instance.levelconfig != null) {
 						lable_calssis_score.text = CxSingleton<BattleMgr>.Instance.levelconfig.iClassics_passscore.ToString ();
 					}
 					break;
