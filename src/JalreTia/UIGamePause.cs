@@ -79,7 +79,10 @@ namespace JalreTia
         public void BtnClickGoOn()
         {
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.Main_GamePause);
-            CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_playing);
+            if (CxSingleton<BattleMgr>.Instance.GetGameState() != MelsaNo.EGameState.EGameState_end)
+            {
+                CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_playing);
+            }
         }
 
         public void BtnClickSoundCheck()
