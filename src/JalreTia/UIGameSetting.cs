@@ -55,6 +55,8 @@ namespace JalreTia
         public void BtnClickRestart()
         {
             CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_end);
+            CxSingleton<BattleMgr>.Instance.ClearBattleResult();
+            CxSingleton<BattleMgr>.Instance.bReOpenCurLevel_gamepause = true;
             CxSingleton<GameSceneMgr>.Instance.LoadScreen(MelsaNo.ESceneType.ESceneType_Level);
         }
 
