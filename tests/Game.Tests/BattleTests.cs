@@ -47,14 +47,8 @@ namespace Game.Tests
             SingletonMono<StaticWorldObject>.Instance.Init();
             CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle = true;
             CxSingleton<PlayerInfo>.Instance.GetPlayerHealth();
-            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
-            levels.InitLevelInfo();
-            for (int i = levels.iMaxLvOpen; i < iLevel; i++)
-            {
-                LevelInfocell info = levels.GetLevelInfoByIndex(i);
-                info.levelstar = ELevelEvaluate.EEvaluate_star_1;
-                levels.SaveLvPassInfo(info);
-            }
+            CxSingleton<PlayerLevelInfo>.Instance.InitLevelInfo();
+            GameRun.PassUpTo(iLevel);
             Engine.onSceneLoaded = Scenes.Load;
             Application.LoadLevel("levelshow");
             GameRun.Wait(0.3f);

@@ -55,6 +55,29 @@ namespace Game.Tests
 
         public static void Wait(float seconds) { player.Frames(seconds); }
 
+        /// <summary>Saves every level from the first still open up to (not including) iLevel as passed with one star.</summary>
+        public static void PassUpTo(int iLevel)
+        {
+            JalreTia.PlayerLevelInfo levels = CxSingleton<JalreTia.PlayerLevelInfo>.Instance;
+            for (int i = levels.iMaxLvOpen; i < iLevel; i++)
+            {
+                LevelInfocell info = levels.GetLevelInfoByIndex(i);
+                info.levelstar = MelsaNo.ELevelEvaluate.EEvaluate_star_1;
+                levels.SaveLvPassInfo(info);
+            }
+        }
+
+        /// <summary>Runs the player's commands and returns the lines they logged.</summary>
+        public static System.Collections.Generic.List<string> Logged(params string[] lines)
+        {
+            System.Collections.Generic.List<string> logged = new System.Collections.Generic.List<string>();
+            Action<string> output = Debug.output;
+            Debug.output = s => { logged.Add(s); output(s); };
+            try { Do(lines); }
+            finally { Debug.output = output; }
+            return logged;
+        }
+
         /// <summary>A map level cell of that level, clicked: LevelCellControl.ChallengeLevel opens LevelPrepare.</summary>
         public static void ClickLevel(int iLevel)
         {

@@ -34,17 +34,6 @@ namespace Game.Tests
 
 
 
-        static void PassUpTo(int iLevel)
-        {
-            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
-            for (int i = levels.iMaxLvOpen; i < iLevel; i++)
-            {
-                LevelInfocell info = levels.GetLevelInfoByIndex(i);
-                info.levelstar = ELevelEvaluate.EEvaluate_star_1;
-                levels.SaveLvPassInfo(info);
-            }
-        }
-
         static bool Selected(int iIndex)
         {
             return GameObject.FindGameObjectWithTag("MainPage").GetComponent<MainPageControl>().GetCellControlByIndex(iIndex).GetComponent<CellControl>().IfCellSelected();
@@ -109,7 +98,7 @@ namespace Game.Tests
             Assert.Equal(GuideData_TriigerState.GDTS_Open, Guide.GetStepState("usepropAKQ"));
             Assert.Null(Guide.CurrentStep);
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
-            PassUpTo(6);
+            GameRun.PassUpTo(6);
 
             // A step closed while still queued waits again and leaves no current step behind.
             Guide.OnClickFuncBtn(GuidBtnType.BtnWantToFight, 6);
@@ -141,7 +130,7 @@ namespace Game.Tests
 
             // The closed step's copy stays in the guide; the next prop step's copy still gets its item.
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
-            PassUpTo(13);
+            GameRun.PassUpTo(13);
             GameRun.ClickLevel(13);
             Assert.Contains("闹场粉", Shown());
             Assert.Equal(EGamePropType.Prop_badman, GameRun.Find<UIGuide>().GetComponentInChildren<UIGamePropItemCtrl>().GetGoodBaseInfo().type);

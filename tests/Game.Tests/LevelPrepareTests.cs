@@ -29,13 +29,6 @@ namespace Game.Tests
             return Prepare().GetNeedGuideObjByType(type).GetComponent<UIGamePropItemCtrl>();
         }
 
-        static void PassLevel(int iLevel)
-        {
-            LevelInfocell info = CxSingleton<PlayerLevelInfo>.Instance.GetLevelInfoByIndex(iLevel);
-            info.levelstar = ELevelEvaluate.EEvaluate_star_1;
-            CxSingleton<PlayerLevelInfo>.Instance.SaveLvPassInfo(info);
-        }
-
         /// <summary>J5: an open level opens LevelPrepare with its goal; a chosen prop goes to the battle, start spends stamina and loads the fight; a locked level opens nothing.</summary>
         [Fact]
         public void OpenLevelPreparesAndStartsTheFight()
@@ -96,7 +89,7 @@ namespace Game.Tests
             Assert.True(PropCell(EGamePropType.Prop_addtime).spriteLocked.gameObject.activeSelf);
             CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.LevelPrepare);
 
-            for (int i = 0; i < 6; i++) PassLevel(i);
+            GameRun.PassUpTo(6);
             GameRun.Wait(0.1f);
             GameRun.ClickLevel(6);
             Assert.False(PropCell(EGamePropType.Prop_addtime).spriteLocked.gameObject.activeSelf);

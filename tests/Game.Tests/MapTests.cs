@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using EvvaRo;
@@ -34,12 +35,8 @@ namespace Game.Tests
                 Assert.True(Open<UITopFrame>() && Open<UICheckIn>());
                 Assert.True(CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle);
 
-                System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
-                System.Action<string> output = Debug.output;
-                Debug.output = s => { if (s.StartsWith("TalkingDataGA.On")) lines.Add(s); output(s); };
-                GameRun.Do("focus off", "focus on");
-                Debug.output = output;
-                Assert.Equal(new[] { "TalkingDataGA.OnEnd", "TalkingDataGA.OnStart YOUR_TALKINGDATA_APP_ID AiYouXi" }, lines);
+                Assert.Equal(new[] { "TalkingDataGA.OnEnd", "TalkingDataGA.OnStart YOUR_TALKINGDATA_APP_ID AiYouXi" },
+                    GameRun.Logged("focus off", "focus on").Where(s => s.StartsWith("TalkingDataGA.On")));
                 Assert.Empty(GameRun.Errors());
             }
         }
@@ -96,14 +93,8 @@ namespace Game.Tests
         public void RegionUnlockPlaysOnce()
         {
             GameRun.Restart();
-            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
-            levels.InitLevelInfo();
-            for (int i = 0; i < 20; i++)
-            {
-                LevelInfocell info = levels.GetLevelInfoByIndex(i);
-                info.levelstar = ELevelEvaluate.EEvaluate_star_1;
-                levels.SaveLvPassInfo(info);
-            }
+            CxSingleton<PlayerLevelInfo>.Instance.InitLevelInfo();
+            GameRun.PassUpTo(20);
             ObscuredPrefs.SetInt("havedoneshowcg", 1);
             Scenes.Start("http://127.0.0.1:9/");
             GameRun.Wait(1.5f);

@@ -30,13 +30,8 @@ namespace Game.Tests
         {
             GameRun.Restart();
             ObscuredPrefs.SetInt("havedoneshowcg", 1);
-            PlayerLevelInfo levels = CxSingleton<PlayerLevelInfo>.Instance;
-            levels.InitLevelInfo();
-            for (int i = 0; i < 3; i++)
-            {
-                levels.GetLevelInfoByIndex(i).levelstar = MelsaNo.ELevelEvaluate.EEvaluate_star_1;
-                levels.SaveLvPassInfo(levels.GetLevelInfoByIndex(i));
-            }
+            CxSingleton<PlayerLevelInfo>.Instance.InitLevelInfo();
+            GameRun.PassUpTo(3);
             Player.AddPlayerDiamonld(10);
             SignIn(server, keepSave: true);
             GameRun.Do("click BtnStart", "wait 0.5");

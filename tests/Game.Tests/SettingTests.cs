@@ -44,12 +44,7 @@ namespace Game.Tests
             GameRun.Do("click UIAboutGame(Clone)/Father/BtnClose", "wait 0.5");
             Assert.Null(GameRun.Find<UIAboutGame>());
 
-            List<string> lines = new List<string>();
-            System.Action<string> output = Debug.output;
-            Debug.output = s => { lines.Add(s); output(s); };
-            GameRun.Do("key Escape");
-            Debug.output = output;
-            Assert.Contains(lines, s => s.Contains("JavaForSDK.AYXExitGame"));
+            Assert.Contains(GameRun.Logged("key Escape"), s => s.Contains("JavaForSDK.AYXExitGame"));
             Assert.False(Engine.bQuitRequested);
 
             GameRun.Do("click BtnSetting", "click Main_GameSetting(Clone)/Father/BtnWatchStory", "wait 0.2");
