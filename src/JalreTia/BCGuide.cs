@@ -72,10 +72,10 @@ namespace JalreTia {
                 this.bSelected_2 = false;
                 if (this.mainpage != null) 
                 {
-                    GameObject mainpageobj_1 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
-                    PublicFunction.SetCellShowInDefault(mainpageobj_1);
-                    GameObject mainpageobj_2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
-                    PublicFunction.SetCellShowInDefault(mainpageobj_2);
+                    GameObject cell_1 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
+                    PublicFunction.SetCellShowInDefault(cell_1);
+                    GameObject cell_2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
+                    PublicFunction.SetCellShowInDefault(cell_2);
                     // Battle goes back to playing only when the main page was found.
                     BattleMgr.Instance.SetGameState(EGameState.EGameState_playing);
                 }
@@ -146,10 +146,10 @@ namespace JalreTia {
                 bSelected_2 = false;
                 if (this.mainpage != null)
                 {
-                    GameObject mainpageobj_1 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
-                    PublicFunction.SetCellShowInDefault(mainpageobj_1);
-                    GameObject mainpageobj_2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
-                    PublicFunction.SetCellShowInDefault(mainpageobj_2);
+                    GameObject cell_1 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
+                    PublicFunction.SetCellShowInDefault(cell_1);
+                    GameObject cell_2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
+                    PublicFunction.SetCellShowInDefault(cell_2);
                     BattleMgr.Instance.SetGameState(EGameState.EGameState_playing);
                 }
             }
