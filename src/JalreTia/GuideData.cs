@@ -273,19 +273,19 @@ namespace JalreTia
         /// </summary>
         public GuideData_TriigerState GetStepState(string name)
         {
-            GuideData_TriigerState gDTS_Unknow = GuideData_TriigerState.GDTS_Unknow;
+            GuideData_TriigerState state = GuideData_TriigerState.GDTS_Unknow;
             if (this.list_info != null)
             {
                 foreach (GuideData_StepInfo info in this.list_info)
                 {
                     if (info.name == name)
                     {
-                        gDTS_Unknow = info.state;
+                        state = info.state;
                         break;
                     }
                 }
             }
-            return gDTS_Unknow;
+            return state;
         }
 
         /// <summary>
@@ -294,19 +294,19 @@ namespace JalreTia
         /// </summary>
         public GuideData_TriigerState GetStepState(GuideData_stepType steptype)
         {
-            GuideData_TriigerState gDTS_Unknow = GuideData_TriigerState.GDTS_Unknow;
+            GuideData_TriigerState state = GuideData_TriigerState.GDTS_Unknow;
             if (this.list_info != null)
             {
                 foreach (GuideData_StepInfo info in this.list_info)
                 {
                     if (info.steptype == steptype)
                     {
-                        gDTS_Unknow = info.state;
+                        state = info.state;
                         break;
                     }
                 }
             }
-            return gDTS_Unknow;
+            return state;
         }
 
         /// <summary>
@@ -363,12 +363,12 @@ namespace JalreTia
                     info.InitCondition();
                 }
             }
-            foreach (GuideData_StepInfo info2 in this.list_info)
+            foreach (GuideData_StepInfo info in this.list_info)
             {
-                if ((info2 != null) && (info2.condition == null))
+                if ((info != null) && (info.condition == null))
                 {
                     Debug.LogError("错误，未初始化");
-                    this.list_info.Remove(info2);
+                    this.list_info.Remove(info);
                 }
             }
         }
