@@ -36,10 +36,10 @@ namespace JalreTia
                 Window LevelShowWin = CxSingleton<WindowManager>.Instance.GetWindow(WindowType.LevelShow);
                 if (LevelShowWin != null)
                 {
-                    LevelShowControl GuildCtr = LevelShowWin.gameObject.GetComponent<LevelShowControl>();
-                    if (GuildCtr != null)
+                    LevelShowControl levelShowCtr = LevelShowWin.gameObject.GetComponent<LevelShowControl>();
+                    if (levelShowCtr != null)
                     {
-                        levelObj = GuildCtr.GetCurrentLevelObj();
+                        levelObj = levelShowCtr.GetCurrentLevelObj();
                     }
                 }
                 // levelObj stays null if the window or its control is missing.
