@@ -225,7 +225,7 @@ namespace JalreTia {
             // First pass is decided from the stored stars before they are overwritten below. After
             // a pass the stored value would no longer be zero.
             bool bFirstPass = false;
-            if ((int)this.infocell.levelstar == 0) 
+            if (this.infocell.levelstar == ELevelEvaluate.EEvaluate_star_0) 
             {
                 bFirstPass = true;
             }
@@ -342,7 +342,7 @@ namespace JalreTia {
         // 修正战局中获得的评价星
         private ELevelEvaluate AdjustLevelStarGot(ELevelEvaluate levelstar) 
         {
-            if ((int)levelstar == 0)
+            if (levelstar == ELevelEvaluate.EEvaluate_star_0)
             {
                 return ELevelEvaluate.EEvaluate_star_1;
             }
