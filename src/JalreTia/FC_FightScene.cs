@@ -656,7 +656,7 @@ namespace JalreTia
 			if(BattleMgr.Instance.GetGameState() != EGameState.EGameState_start && BattleMgr.Instance.GetGameState() != EGameState.EGameState_end)
 			{
 				BattleMgr.Instance.SetGameState(EGameState.EGameState_pause);
-				Window window = WindowManager.Instance.OpenNewWindow(WindowType.Main_GamePause,2);
+				Window window = WindowManager.Instance.OpenNewWindow(WindowType.Main_GamePause,Window.Modal);
 				// Only reached outside the countdown and end states, so the countdown and the
 				// result screen are never interrupted by a pause window.
 				window.style = WindowActionStyle.None;
