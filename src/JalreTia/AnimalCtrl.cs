@@ -200,9 +200,7 @@ namespace JalreTia
 			{
 				if(obj_nihong_pos != null)
 				{
-					EParticleType name = EParticleType.EParticle_null;
-					name = EParticleType.EParticle_nihong_blue;
-					obj_nihong = SingletonMono<StaticParticleMgr>.Instance.PlayParticle(name, obj_nihong_pos.transform.position);
+					obj_nihong = SingletonMono<StaticParticleMgr>.Instance.PlayParticle(EParticleType.EParticle_nihong_blue, obj_nihong_pos.transform.position);
 					obj_nihong.transform.parent = obj_nihong_pos.transform;
 				}
 			}
@@ -272,9 +270,7 @@ namespace JalreTia
 			{
 				if(obj_nihong_pos != null)
 				{
-					EParticleType name = EParticleType.EParticle_null;
-					name = EParticleType.EParticle_nihong_green;
-					obj_nihong = SingletonMono<StaticParticleMgr>.Instance.PlayParticle(name, obj_nihong_pos.transform.position);
+					obj_nihong = SingletonMono<StaticParticleMgr>.Instance.PlayParticle(EParticleType.EParticle_nihong_green, obj_nihong_pos.transform.position);
 					obj_nihong.transform.parent = obj_nihong_pos.transform;
 				}
 			}
@@ -353,9 +349,7 @@ namespace JalreTia
 			{
 				if(obj_nihong_pos != null)
 				{
-					EParticleType name = EParticleType.EParticle_null;
-					name = EParticleType.EParticle_nihong_red;
-					obj_nihong = SingletonMono<StaticParticleMgr>.Instance.PlayParticle(name, obj_nihong_pos.transform.position);
+					obj_nihong = SingletonMono<StaticParticleMgr>.Instance.PlayParticle(EParticleType.EParticle_nihong_red, obj_nihong_pos.transform.position);
 					obj_nihong.transform.parent = obj_nihong_pos.transform;
 				}
 			}
