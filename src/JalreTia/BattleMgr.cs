@@ -216,7 +216,7 @@ namespace JalreTia {
             this.iGotGold = BattleMgr.STARTOSCORE * (int)this.levelstar;
             // The record check must run before iMaxScore is overwritten. A total equal to the old
             // best is not a record.
-            this.bBrokenRecord = this.iTotalScore > this.infocell.iMaxScore ? true : false;
+            this.bBrokenRecord = this.iTotalScore > this.infocell.iMaxScore;
             if (this.bBrokenRecord) 
             {
                 this.infocell.iMaxScore = this.iTotalScore;

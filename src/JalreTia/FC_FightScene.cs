@@ -441,7 +441,7 @@ namespace JalreTia
 		{
 			if(cellinfo != null)
 			{
-				return (cellinfo.cellstate == ECellState.ECell_Selected) ? true : false;
+				return cellinfo.cellstate == ECellState.ECell_Selected;
 			}
 
 			return false;
