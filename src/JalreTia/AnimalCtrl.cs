@@ -189,8 +189,7 @@ namespace JalreTia
 		public override void InitScienceAdd() 
 		{
 			int iAdd = SingletonMono<StaticScience>.Instance.GetScienceFactorByType(EScienceType.Science_Blue);
-			float f = iAdd / 60.0f;
-			fContinueTime += f;
+			fContinueTime += iAdd / 60.0f;
 		}
 		
 		public override void PlayAnimalEffect()
@@ -259,8 +258,7 @@ namespace JalreTia
 		public override void InitScienceAdd() 
 		{
 			int iAdd = SingletonMono<StaticScience>.Instance.GetScienceFactorByType(EScienceType.Science_Green);
-			float f = iAdd / 60.0f;
-			fContinueTime += f;
+			fContinueTime += iAdd / 60.0f;
 		}
 		
 		public override void PlayAnimalEffect()
@@ -338,8 +336,7 @@ namespace JalreTia
 		public override void InitScienceAdd() 
 		{
 			int iAdd = SingletonMono<StaticScience>.Instance.GetScienceFactorByType(EScienceType.Science_Red);
-			float f = iAdd / 60.0f;
-			fContinueTime += f;
+			fContinueTime += iAdd / 60.0f;
 		}
 
 		public override void PlayAnimalEffect()
