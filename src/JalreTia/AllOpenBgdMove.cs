@@ -125,10 +125,10 @@ namespace JalreTia
 				}
 			}
 
-			float f = iAlpha / 255.0f;
-			SetAlpha(spriteRender1, f);
-			SetAlpha(spriteRender2, f);
-			SetAlpha(spriteRender3, f);
+			float fAlpha = iAlpha / 255.0f;
+			SetAlpha(spriteRender1, fAlpha);
+			SetAlpha(spriteRender2, fAlpha);
+			SetAlpha(spriteRender3, fAlpha);
 		}
 
 		public void SetAllOpenAction(bool bOpen)
