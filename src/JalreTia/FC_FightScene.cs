@@ -693,10 +693,10 @@ namespace JalreTia
 				window.style = WindowActionStyle.None;
 				window.Open();
 
-				UIShowTime op = window.gameObject.GetComponent<UIShowTime>();
-				if(op != null)
+				UIShowTime showTime = window.gameObject.GetComponent<UIShowTime>();
+				if(showTime != null)
 				{
-					op.RefreshInfo(mainPageControl,audioControl);
+					showTime.RefreshInfo(mainPageControl,audioControl);
 				}
 			}
 		}
