@@ -32,26 +32,26 @@ namespace JalreTia
         {
             // The main page is looked up by tag every time the guide opens, so the cached
             // reference follows the current scene.
-            GameObject obj2 = GameObject.FindGameObjectWithTag("MainPage");
-            if (obj2 != null)
+            GameObject objMainPage = GameObject.FindGameObjectWithTag("MainPage");
+            if (objMainPage != null)
             {
-                this.mainpage = obj2.GetComponent<MainPageControl>();
+                this.mainpage = objMainPage.GetComponent<MainPageControl>();
             }
             // Cell 0 is set to its default state after being highlighted. Cell 6 is only
             // highlighted.
-            GameObject cellControlByIndex = this.mainpage.GetCellControlByIndex(0);
-            PublicFunction.SetCellShowInGuide(cellControlByIndex);
-            CellControl component = cellControlByIndex.GetComponent<CellControl>();
-            if (component != null)
+            GameObject objCell = this.mainpage.GetCellControlByIndex(0);
+            PublicFunction.SetCellShowInGuide(objCell);
+            CellControl cellCtrl = objCell.GetComponent<CellControl>();
+            if (cellCtrl != null)
             {
-                component.SetLiMianDefault();
+                cellCtrl.SetLiMianDefault();
             }
             this.iIndex_1 = 0;
             // The target indices are copied to PlayerGuide as well as kept locally. Later in this
             // file they are set back to -1 on that object once the step completes.
             SingletonMono<PlayerGuide>.Instance.iIndex_1 = 0;
-            GameObject obj4 = this.mainpage.GetCellControlByIndex(6);
-            PublicFunction.SetCellShowInGuide(obj4);
+            GameObject objCell2 = this.mainpage.GetCellControlByIndex(6);
+            PublicFunction.SetCellShowInGuide(objCell2);
             this.iIndex_2 = 6;
             SingletonMono<PlayerGuide>.Instance.iIndex_2 = 6;
         }
@@ -85,10 +85,10 @@ namespace JalreTia
                     {
                         // The local indices were not cleared, so they still point at cells 0 and 6
                         // when those cells are set back to their default look.
-                        GameObject obj2 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
-                        PublicFunction.SetCellShowInDefault(obj2);
-                        GameObject obj3 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
-                        PublicFunction.SetCellShowInDefault(obj3);
+                        GameObject objCell = this.mainpage.GetCellControlByIndex(this.iIndex_1);
+                        PublicFunction.SetCellShowInDefault(objCell);
+                        GameObject objCell2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
+                        PublicFunction.SetCellShowInDefault(objCell2);
                         // Play resumes only when the main page reference is set. Without it, the
                         // game state stays as it was.
                         CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_playing);

@@ -43,10 +43,10 @@ namespace JalreTia
                     this.bSelected_2 = false;
                     if (this.mainpage != null)
                     {
-                        GameObject obj2 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
-                        PublicFunction.SetCellShowInDefault(obj2);
-                        GameObject obj3 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
-                        PublicFunction.SetCellShowInDefault(obj3);
+                        GameObject objCell = this.mainpage.GetCellControlByIndex(this.iIndex_1);
+                        PublicFunction.SetCellShowInDefault(objCell);
+                        GameObject objCell2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
+                        PublicFunction.SetCellShowInDefault(objCell2);
                         CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_playing);
                     }
                 }
@@ -69,32 +69,32 @@ namespace JalreTia
 
         public override void UIGuideOpen_EventHandler(GuideData_StepInfo step, UIGuide guide)
         {
-            GameObject obj2 = GameObject.FindGameObjectWithTag("MainPage");
-            if (obj2 != null)
+            GameObject objMainPage = GameObject.FindGameObjectWithTag("MainPage");
+            if (objMainPage != null)
             {
-                this.mainpage = obj2.GetComponent<MainPageControl>();
+                this.mainpage = objMainPage.GetComponent<MainPageControl>();
             }
             // Both cells 3 and 5 are highlighted and set to their default state, so each one is
             // ready to be tapped.
-            GameObject cellControlByIndex = this.mainpage.GetCellControlByIndex(3);
-            PublicFunction.SetCellShowInGuide(cellControlByIndex);
+            GameObject objCell = this.mainpage.GetCellControlByIndex(3);
+            PublicFunction.SetCellShowInGuide(objCell);
             this.iIndex_1 = 3;
             // The PlayerGuide copy of each index is set right after the matching local field,
             // keeping the two in step.
             SingletonMono<PlayerGuide>.Instance.iIndex_1 = 3;
-            CellControl component = cellControlByIndex.GetComponent<CellControl>();
-            if (component != null)
+            CellControl cellCtrl = objCell.GetComponent<CellControl>();
+            if (cellCtrl != null)
             {
-                component.SetLiMianDefault();
+                cellCtrl.SetLiMianDefault();
             }
-            GameObject obj4 = this.mainpage.GetCellControlByIndex(5);
-            PublicFunction.SetCellShowInGuide(obj4);
+            GameObject objCell2 = this.mainpage.GetCellControlByIndex(5);
+            PublicFunction.SetCellShowInGuide(objCell2);
             this.iIndex_2 = 5;
             SingletonMono<PlayerGuide>.Instance.iIndex_2 = 5;
-            CellControl control2 = obj4.GetComponent<CellControl>();
-            if (control2 != null)
+            CellControl cellCtrl2 = objCell2.GetComponent<CellControl>();
+            if (cellCtrl2 != null)
             {
-                control2.SetLiMianDefault();
+                cellCtrl2.SetLiMianDefault();
             }
         }
     }

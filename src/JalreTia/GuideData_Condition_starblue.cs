@@ -62,20 +62,20 @@ namespace JalreTia
         {
             // The main page is kept in a local variable here, not a field, so the click handler
             // has no reference to it.
-            MainPageControl component = null;
-            GameObject obj2 = GameObject.FindGameObjectWithTag("MainPage");
-            if (obj2 != null)
+            MainPageControl mainpage = null;
+            GameObject objMainPage = GameObject.FindGameObjectWithTag("MainPage");
+            if (objMainPage != null)
             {
-                component = obj2.GetComponent<MainPageControl>();
+                mainpage = objMainPage.GetComponent<MainPageControl>();
             }
-            GameObject cellControlByIndex = component.GetCellControlByIndex(2);
-            PublicFunction.SetCellShowInGuide(cellControlByIndex);
+            GameObject objCell = mainpage.GetCellControlByIndex(2);
+            PublicFunction.SetCellShowInGuide(objCell);
             this.iIndex_1 = 2;
             // Setting the PlayerGuide indices tells the shared guide which cells are the active
             // targets of this step.
             SingletonMono<PlayerGuide>.Instance.iIndex_1 = 2;
-            GameObject obj4 = component.GetCellControlByIndex(4);
-            PublicFunction.SetCellShowInGuide(obj4);
+            GameObject objCell2 = mainpage.GetCellControlByIndex(4);
+            PublicFunction.SetCellShowInGuide(objCell2);
             this.iIndex_2 = 4;
             SingletonMono<PlayerGuide>.Instance.iIndex_2 = 4;
             // The arrow follows a named animal object while cells 2 and 4 are highlighted.

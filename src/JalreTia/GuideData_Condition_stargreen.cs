@@ -48,10 +48,10 @@ namespace JalreTia
                     {
                         // The local indices still hold 0 and 6 here, so the right cells are set
                         // back to their default look.
-                        GameObject obj2 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
-                        PublicFunction.SetCellShowInDefault(obj2);
-                        GameObject obj3 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
-                        PublicFunction.SetCellShowInDefault(obj3);
+                        GameObject objCell = this.mainpage.GetCellControlByIndex(this.iIndex_1);
+                        PublicFunction.SetCellShowInDefault(objCell);
+                        GameObject objCell2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
+                        PublicFunction.SetCellShowInDefault(objCell2);
                         // Play resumes only if the main page was found when the guide opened.
                         CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_playing);
                     }
@@ -73,19 +73,19 @@ namespace JalreTia
         {
             // The main page is looked up afresh each time the guide opens, and the reference is
             // kept for the click handler.
-            GameObject obj2 = GameObject.FindGameObjectWithTag("MainPage");
-            if (obj2 != null)
+            GameObject objMainPage = GameObject.FindGameObjectWithTag("MainPage");
+            if (objMainPage != null)
             {
-                this.mainpage = obj2.GetComponent<MainPageControl>();
+                this.mainpage = objMainPage.GetComponent<MainPageControl>();
             }
-            GameObject cellControlByIndex = this.mainpage.GetCellControlByIndex(0);
-            PublicFunction.SetCellShowInGuide(cellControlByIndex);
+            GameObject objCell = this.mainpage.GetCellControlByIndex(0);
+            PublicFunction.SetCellShowInGuide(objCell);
             this.iIndex_1 = 0;
             // The local and PlayerGuide indices are written as pairs, so both refer to the same
             // highlighted cells.
             SingletonMono<PlayerGuide>.Instance.iIndex_1 = 0;
-            GameObject obj4 = this.mainpage.GetCellControlByIndex(6);
-            PublicFunction.SetCellShowInGuide(obj4);
+            GameObject objCell2 = this.mainpage.GetCellControlByIndex(6);
+            PublicFunction.SetCellShowInGuide(objCell2);
             this.iIndex_2 = 6;
             SingletonMono<PlayerGuide>.Instance.iIndex_2 = 6;
             // The arrow follows a named animal object while the two cells are highlighted.

@@ -42,10 +42,10 @@ namespace JalreTia
                     {
                         // The local indices still hold 1 and 7 here, because only the PlayerGuide
                         // copies were set back to -1.
-                        GameObject obj2 = this.mainpage.GetCellControlByIndex(this.iIndex_1);
-                        PublicFunction.SetCellShowInDefault(obj2);
-                        GameObject obj3 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
-                        PublicFunction.SetCellShowInDefault(obj3);
+                        GameObject objCell = this.mainpage.GetCellControlByIndex(this.iIndex_1);
+                        PublicFunction.SetCellShowInDefault(objCell);
+                        GameObject objCell2 = this.mainpage.GetCellControlByIndex(this.iIndex_2);
+                        PublicFunction.SetCellShowInDefault(objCell2);
                         // Play resumes only when the main page reference is set.
                         CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_playing);
                     }
@@ -66,19 +66,19 @@ namespace JalreTia
 
         public override void UIGuideOpen_EventHandler(GuideData_StepInfo step, UIGuide guide)
         {
-            GameObject obj2 = GameObject.FindGameObjectWithTag("MainPage");
-            if (obj2 != null)
+            GameObject objMainPage = GameObject.FindGameObjectWithTag("MainPage");
+            if (objMainPage != null)
             {
-                this.mainpage = obj2.GetComponent<MainPageControl>();
+                this.mainpage = objMainPage.GetComponent<MainPageControl>();
             }
             // Cells 1 and 7 are highlighted, and their indices are stored both locally and on
             // PlayerGuide.
-            GameObject cellControlByIndex = this.mainpage.GetCellControlByIndex(1);
-            PublicFunction.SetCellShowInGuide(cellControlByIndex);
+            GameObject objCell = this.mainpage.GetCellControlByIndex(1);
+            PublicFunction.SetCellShowInGuide(objCell);
             this.iIndex_1 = 1;
             SingletonMono<PlayerGuide>.Instance.iIndex_1 = 1;
-            GameObject obj4 = this.mainpage.GetCellControlByIndex(7);
-            PublicFunction.SetCellShowInGuide(obj4);
+            GameObject objCell2 = this.mainpage.GetCellControlByIndex(7);
+            PublicFunction.SetCellShowInGuide(objCell2);
             this.iIndex_2 = 7;
             SingletonMono<PlayerGuide>.Instance.iIndex_2 = 7;
             // The arrow follows a named animal object for this step.
