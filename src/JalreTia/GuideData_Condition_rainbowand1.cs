@@ -4,7 +4,7 @@ namespace JalreTia
     using UnityEngine;
 
     /// <summary>
-    /// A two-cell tutorial step. It opens at the start of level 0x13 and finishes once both guided
+    /// A two-cell tutorial step. It opens at the start of level 19 and finishes once both guided
     /// cells, 0 and 6, are selected at the same time.
     /// </summary>
     public class GuideData_Condition_rainbowand1 : GuideData_Condition
@@ -20,8 +20,7 @@ namespace JalreTia
         private bool bSelected_2;
         public override void BattleStart_EventHandler(GuideData_StepInfo step, int iLevel)
         {
-            // The level is written in hex: 0x13 is level 19.
-            if (iLevel == 0x13)
+            if (iLevel == 19)
             {
                 SingletonMono<PlayerGuide>.Instance.OpenStep(step);
                 CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_guiding);

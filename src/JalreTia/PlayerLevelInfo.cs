@@ -44,7 +44,7 @@ namespace JalreTia {
         int iSpecialStar = ObscuredPrefs.GetInt("lv_star_9999", 0);
         int iSpecialScore = ObscuredPrefs.GetInt("lv_maxscore9999", 0);
         LevelInfocell specialCell = new LevelInfocell();
-        specialCell.iLevel = 0x270f;
+        specialCell.iLevel = 9999;
         specialCell.levelstar = (MelsaNo.ELevelEvaluate) iSpecialStar;
         specialCell.iMaxScore = iSpecialScore;
         this.arrayLevelInfo[iMaxlevel] = specialCell;
@@ -126,7 +126,7 @@ namespace JalreTia {
     {
       this.IfFirstPlayGame();
       // 101 slots: indexes 0 to 99 for normal levels, and slot 100 holds level 9999.
-      this.arrayLevelInfo = new LevelInfocell[0x65];
+      this.arrayLevelInfo = new LevelInfocell[101];
       if (this.bFirstGame)
       {
         this.CreateLevelInfo();
@@ -154,7 +154,7 @@ namespace JalreTia {
     /// </summary>
     public LevelInfocell GetLevelInfoByIndex(int iIndex)
     {
-      if (iIndex == 0x270f)
+      if (iIndex == 9999)
       {
         return this.arrayLevelInfo[iMaxlevel];
       }
