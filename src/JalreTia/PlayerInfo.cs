@@ -67,8 +67,8 @@ namespace JalreTia {
       {
         foreach (EvvaRo.GoodBaseInfo prop in gameProps)
         {
-          ObscuredPrefs.SetInt("Prop_" + prop.type, 0);
-          ObscuredPrefs.SetInt("PropLock_" + prop.type, 0);
+          ObscuredPrefs.SetInt(strHeadProp + prop.type, 0);
+          ObscuredPrefs.SetInt(strHeadPropLock + prop.type, 0);
         }
         Debug.Log("玩家本地信息创建完成!");
       }
@@ -89,9 +89,9 @@ namespace JalreTia {
     private void GetPropInfo(MelsaNo.EGamePropType type)
     {
       this.CheckIfInitPropInfo();
-      int iSender = ObscuredPrefs.GetInt("Prop_" + type, 0);
+      int iSender = ObscuredPrefs.GetInt(strHeadProp + type, 0);
       this.propMap.Add(type, iSender);
-      int iLock = ObscuredPrefs.GetInt("PropLock_" + type, 0);
+      int iLock = ObscuredPrefs.GetInt(strHeadPropLock + type, 0);
       this.propMapLock.Add(type, iLock);
     }
 
@@ -119,7 +119,7 @@ namespace JalreTia {
 
     private void WriteDownPropInfoByType(MelsaNo.EGamePropType type)
     {
-      ObscuredPrefs.SetInt("Prop_" + type, this.propMap[type]);
+      ObscuredPrefs.SetInt(strHeadProp + type, this.propMap[type]);
       if (this.gamePropChgEvent != null)
       {
         this.gamePropChgEvent(type, this.propMap[type]);
@@ -128,7 +128,7 @@ namespace JalreTia {
 
     private void WriteDownPropLockInfo(MelsaNo.EGamePropType type)
     {
-      ObscuredPrefs.SetInt("PropLock_" + type, this.propMapLock[type]);
+      ObscuredPrefs.SetInt(strHeadPropLock + type, this.propMapLock[type]);
     }
 
     /// <summary>

@@ -19,8 +19,8 @@ namespace JalreTia {
     {
       for (int i = 0; i < iMaxlevel; i++)
       {
-        ObscuredPrefs.SetInt("lv_star_" + i, 0);
-        ObscuredPrefs.SetInt("lv_maxscore" + i, 0);
+        ObscuredPrefs.SetInt(strHeadLevel_star + i, 0);
+        ObscuredPrefs.SetInt(strHeadLevel_maxscroe + i, 0);
       }
       ObscuredPrefs.SetInt("lv_star_9999", 0);
       ObscuredPrefs.SetInt("lv_maxscore9999", 0);
@@ -33,8 +33,8 @@ namespace JalreTia {
       {
         for (int i = 0; i < iMaxlevel; i++)
         {
-          int iStar = ObscuredPrefs.GetInt("lv_star_" + i, 0);
-          int iScore = ObscuredPrefs.GetInt("lv_maxscore" + i, 0);
+          int iStar = ObscuredPrefs.GetInt(strHeadLevel_star + i, 0);
+          int iScore = ObscuredPrefs.GetInt(strHeadLevel_maxscroe + i, 0);
           LevelInfocell cell = new LevelInfocell();
           cell.iLevel = i;
           cell.levelstar = (MelsaNo.ELevelEvaluate) iStar;
@@ -111,14 +111,14 @@ namespace JalreTia {
     {
       if (infocell != null)
       {
-        int iStar = ObscuredPrefs.GetInt("lv_star_" + infocell.iLevel, 0);
+        int iStar = ObscuredPrefs.GetInt(strHeadLevel_star + infocell.iLevel, 0);
         // Stars only ever rise, but the score is overwritten each time, so the caller must pass
         // the best score.
         if (iStar < ((int) infocell.levelstar))
         {
-          ObscuredPrefs.SetInt("lv_star_" + infocell.iLevel, (int) infocell.levelstar);
+          ObscuredPrefs.SetInt(strHeadLevel_star + infocell.iLevel, (int) infocell.levelstar);
         }
-        ObscuredPrefs.SetInt("lv_maxscore" + infocell.iLevel, infocell.iMaxScore);
+        ObscuredPrefs.SetInt(strHeadLevel_maxscroe + infocell.iLevel, infocell.iMaxScore);
       }
     }
 
