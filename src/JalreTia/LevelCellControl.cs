@@ -345,7 +345,7 @@ namespace JalreTia
                 //GoTo NextStep
                 SingletonMono<PlayerGuide>.Instance.OnClickFuncBtn(MelsaNo.GuidBtnType.BtnChallengeLevel);
 
-                Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, 2);
+                Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
                 wdMainPage.style = WindowActionStyle.None;
                 wdMainPage.Open();
             }

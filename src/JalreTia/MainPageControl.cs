@@ -1125,7 +1125,7 @@ namespace JalreTia{
 			{
 				
 				//显示成功界面
-				Window battleSettlewindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BattleSettle, 2);
+				Window battleSettlewindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BattleSettle, Window.Modal);
 				battleSettlewindow.style = WindowActionStyle.None;
 				battleSettlewindow.Open();
 
@@ -1133,7 +1133,7 @@ namespace JalreTia{
 			else
 			{
 				//显示失败界面
-				Window battleSettlewindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BattleSettle_failed, 2);
+				Window battleSettlewindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BattleSettle_failed, Window.Modal);
 				battleSettlewindow.style = WindowActionStyle.None;
 				battleSettlewindow.Open();
 			}
