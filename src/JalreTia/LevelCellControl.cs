@@ -345,9 +345,9 @@ namespace JalreTia
                 //GoTo NextStep
                 SingletonMono<PlayerGuide>.Instance.OnClickFuncBtn(MelsaNo.GuidBtnType.BtnChallengeLevel);
 
-                Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
-                wdMainPage.style = WindowActionStyle.None;
-                wdMainPage.Open();
+                Window wdLevelPrepare = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
+                wdLevelPrepare.style = WindowActionStyle.None;
+                wdLevelPrepare.Open();
             }
         }
     }

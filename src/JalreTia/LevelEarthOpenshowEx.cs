@@ -186,9 +186,9 @@ namespace JalreTia
 		
 		private void LockFullScreen()
 		{
-			EvvaRo.Window wdMainPage 	= EvvaRo.CxSingleton<EvvaRo.WindowManager>.Instance.OpenNewWindow(EvvaRo.WindowType.UIEarthOpenMask);
-			wdMainPage.style 			= EvvaRo.WindowActionStyle.None;
-			wdMainPage.Open();
+			EvvaRo.Window wdEarthOpenMask 	= EvvaRo.CxSingleton<EvvaRo.WindowManager>.Instance.OpenNewWindow(EvvaRo.WindowType.UIEarthOpenMask);
+			wdEarthOpenMask.style 			= EvvaRo.WindowActionStyle.None;
+			wdEarthOpenMask.Open();
 		}
 		
 		private void UnlockFullScreen()

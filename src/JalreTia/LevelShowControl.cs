@@ -344,9 +344,9 @@ namespace JalreTia
 				EvvaRo.CxSingleton<BattleMgr>.Instance.iOldChaLevel 	= EvvaRo.CxSingleton<PlayerLevelInfo>.Instance.iMaxLvOpen;			
 				EvvaRo.CxSingleton<BattleMgr>.Instance.bRankBattle	= false;
 
-				Window wdMainPage 						= CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
-				wdMainPage.style 						= WindowActionStyle.None;
-				wdMainPage.Open();
+				Window wdLevelPrepare 						= CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
+				wdLevelPrepare.style 						= WindowActionStyle.None;
+				wdLevelPrepare.Open();
 			}
 		}
 		
@@ -465,9 +465,9 @@ namespace JalreTia
 			// After three consecutive failures the pack window is shown and the counter reset.
 			if(CxSingleton<PlayerInfo>.Instance.iFailedContinute >= 3)
 			{
-				Window wdMainPage					= CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UILibao, (int)UILibao.UIFromWhere.UILevelMap);
-				wdMainPage.style					= WindowActionStyle.None;
-				wdMainPage.Open();
+				Window wdLibao					= CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UILibao, (int)UILibao.UIFromWhere.UILevelMap);
+				wdLibao.style					= WindowActionStyle.None;
+				wdLibao.Open();
 				
 				CxSingleton<PlayerInfo>.Instance.iFailedContinute = 0;
 			}
@@ -476,9 +476,9 @@ namespace JalreTia
 		private IEnumerator ChallengeLevel()
 		{
 			yield return new WaitForSeconds(0.1f);
-			Window wdMainPage					= CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
-			wdMainPage.style					= WindowActionStyle.None;
-			wdMainPage.Open();
+			Window wdLevelPrepare					= CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, (int) UILevelPrepare.UIFromWhere.UILevelMap);
+			wdLevelPrepare.style					= WindowActionStyle.None;
+			wdLevelPrepare.Open();
 		}
 	}
 }
