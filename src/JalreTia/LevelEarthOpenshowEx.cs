@@ -153,7 +153,7 @@ namespace JalreTia
 					{
 						for(int j = 0; j < arraySprites.Length; j++)
 						{
-							TweenColor tc = TweenColor.Begin(arraySprites[j].gameObject, arrayEarthOpen[iCurDone].fEarthHappyTime, new Color(1f, 1f, 1f, 1f));
+							TweenColor.Begin(arraySprites[j].gameObject, arrayEarthOpen[iCurDone].fEarthHappyTime, new Color(1f, 1f, 1f, 1f));
 						}
 					}
 					EvvaRo.SingletonMono<EvvaRo.StaticParticleMgr>.Instance.PlayParticleAsChild(MelsaNo.EParticleType.EParticle_StarDisplay, arrayEarthOpen[iCurDone].objEarth.transform, 5);

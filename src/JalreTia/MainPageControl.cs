@@ -1092,7 +1092,7 @@ namespace JalreTia{
 		
 		public void StartTaskStarBomb(float fDelayTime, CellControl cellSender)
 		{
-			Task task = new Task(new TaskDelegate(TaskCDCallBack));
+			Task task = new Task(TaskCDCallBack);
 			task.param = cellSender;
 			// The delay is used as both the first wait and the interval.
 			task.fCurTime = task.fTimeInterval = fDelayTime;

@@ -452,8 +452,7 @@ namespace JalreTia {
         // progress survives. With 1000 seconds elapsed it is set 100 seconds before timeNet.
         if (iAddHealth >= 1)
         {
-          DateTime newTime = timeNet;
-          newTime = newTime.AddSeconds((double) -(iSeconds % 300));
+          DateTime newTime = timeNet.AddSeconds(-(iSeconds % 300));
           this.SetPlayerAutoHealthTime(newTime);
         }
       }

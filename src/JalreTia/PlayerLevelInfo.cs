@@ -68,8 +68,7 @@ namespace JalreTia {
 
     private int GetMaxLvOpen()
     {
-      int iMaxOpen = ObscuredPrefs.GetInt("maxLvOpen", 0);
-      return iMaxOpen;
+      return ObscuredPrefs.GetInt("maxLvOpen", 0);
     }
 
     /// <summary>
