@@ -17,7 +17,7 @@ namespace JalreTia
 		public GameObject			objProgressIconPrefab			= null;	
 		private GameObject			objProgressIcon					= null;	
 	
-		private TweenScale			tweenPos 						= null;
+		private TweenScale			tweenScale 						= null;
 		public LevelEarthOpenshow	scptEarthOpenShow				= null;
 		
 		const int 					iChapterSize					= 20;
@@ -357,10 +357,10 @@ namespace JalreTia
 			// fails.
 			SingletonMono<StaticParticleMgr>.Instance.PlayParticleAsChild(EParticleType.EParticle_headicon_show, objProgressIcon.transform, 5);
 			SingletonMono<StaticSoundMgr>.Instance.PlaySoundEffect(ESoundType.ESound_headicon_show);
-			tweenPos = objProgressIcon.GetComponent<TweenScale>();
-			if(tweenPos != null)
+			tweenScale = objProgressIcon.GetComponent<TweenScale>();
+			if(tweenScale != null)
 			{
-				tweenPos.PlayForward();	
+				tweenScale.PlayForward();	
 			}
 		}
 		
