@@ -89,8 +89,8 @@ namespace JalreTia{
 		
 		private bool IfEqualCellIndex(int iIndex){
 			bool bSender = false;
-			for(int num = 0; num < starBirthArray.Length; num++){
-				if(starBirthArray[num] == iIndex){
+			for(int i = 0; i < starBirthArray.Length; i++){
+				if(starBirthArray[i] == iIndex){
 					
 					bSender = true;
 					break;
@@ -589,25 +589,25 @@ namespace JalreTia{
 			if(cellOne != null && cellTwo != null)
 			{
 				
-				bool iSenderOne=false;
+				bool bIsOneUpgrade=false;
 				if(cellOne.GetCellAttribute() == ECellAttribute.ECell_Attr_Upgrade)
 				{
 					// cell one is Upgrade.
-					iSenderOne = true;
+					bIsOneUpgrade = true;
 				}
 				
-				bool iSenderTwo = false;
+				bool bIsTwoUpgrade = false;
 				if(cellTwo.GetCellAttribute() == ECellAttribute.ECell_Attr_Upgrade)
 				{
-					iSenderTwo = true;
+					bIsTwoUpgrade = true;
 				}
 				
 				
-				if(!iSenderOne && !iSenderTwo)
+				if(!bIsOneUpgrade && !bIsTwoUpgrade)
 				{
 					return;
 				}
-				else if(iSenderOne && iSenderTwo) 
+				else if(bIsOneUpgrade && bIsTwoUpgrade) 
 				{
 					//判断道具升级效果
 					AttrActionCellUpgade(cellOne, cellTwo, true);
