@@ -613,10 +613,10 @@ namespace JalreTia {
       EvvaRo.Window window = EvvaRo.CxSingleton<EvvaRo.WindowManager>.Instance.GetWindow(EvvaRo.WindowType.Ranklist);
       if (window != null)
       {
-        RankTotalCtrl component = window.gameObject.GetComponent<RankTotalCtrl>();
-        if (component != null)
+        RankTotalCtrl rankCtrl = window.gameObject.GetComponent<RankTotalCtrl>();
+        if (rankCtrl != null)
         {
-          component.RefreshBattleLeftTime(this.iBattleLeftTime);
+          rankCtrl.RefreshBattleLeftTime(this.iBattleLeftTime);
         }
       }
     }
