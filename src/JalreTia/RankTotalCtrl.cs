@@ -578,13 +578,13 @@ namespace JalreTia
 			if (this.bCurLocalShow)
 			{
 				SingletonMono<PlayerGuide>.Instance.OnClickFuncBtn(MelsaNo.GuidBtnType.BtnRankLocalAward);
-				Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankAwardLocalGroup, 2);
+				Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankAwardLocalGroup, Window.Modal);
 				window.style = WindowActionStyle.None;
 				window.Open();
 			}
 			else
 			{
-				Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankAwardGlobleGroup, 2);
+				Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankAwardGlobleGroup, Window.Modal);
 				window2.style = WindowActionStyle.None;
 				window2.Open();
 			}
@@ -593,7 +593,7 @@ namespace JalreTia
 		public void BtnClkBuyProp()
 		{
 			GoodBaseInfo battleFullProp = SingletonMono<StaticMallMgr>.Instance.GetBattleFullProp();
-			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyProp, 2);
+			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyProp, Window.Modal);
 			window.style = WindowActionStyle.None;
 			UIBuyProp component = window.gameObject.GetComponent<UIBuyProp>();
 			if (component != null)
@@ -616,7 +616,7 @@ namespace JalreTia
 				CxSingleton<BattleMgr>.Instance.bRankBattle = true;
 				// 9999 is the level id passed for a ranked round.
 				CxSingleton<BattleMgr>.Instance.iCurChaLevel = 9999;
-				Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, 2);
+				Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, Window.Modal);
 				window.style = WindowActionStyle.None;
 				window.Open();
 			}
@@ -672,7 +672,7 @@ namespace JalreTia
 				RankViewCellInfo playerInfoById = rankTotalCtrl.GetPlayerInfoById(CxSingleton<PlayerInfo>.Instance.strPlayerID);
 				if (playerInfoById != null)
 				{
-					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, 2);
+					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, Window.Modal);
 					if (window2 != null)
 					{
 						window2.style = WindowActionStyle.None;
@@ -709,7 +709,7 @@ namespace JalreTia
 
 		public void BtnClickGameRule()
 		{
-			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIRankRule, 2);
+			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIRankRule, Window.Modal);
 			window.style = WindowActionStyle.None;
 			window.Open();
 		}

@@ -66,7 +66,7 @@ namespace JalreTia
 				RankViewCellInfo playerInfoById = rankTotalCtrl.GetPlayerInfoById(this.cellinfo.strID);
 				if (playerInfoById != null)
 				{
-					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, 2);
+					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, Window.Modal);
 					if (window2 != null)
 					{
 						window2.style = WindowActionStyle.None;

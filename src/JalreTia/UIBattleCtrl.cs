@@ -1102,7 +1102,7 @@ namespace JalreTia
             {
                 CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_pause);
 
-                Window w = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GamePause, 2);
+                Window w = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GamePause, Window.Modal);
                 w.style = WindowActionStyle.None;
                 w.Open();
             }

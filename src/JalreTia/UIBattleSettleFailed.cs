@@ -143,7 +143,7 @@ namespace JalreTia {
 		}
         public void BtnClickOpenScience()
         {
-            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(EvvaRo.WindowType.ScienceShow, 2);
+            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(EvvaRo.WindowType.ScienceShow, Window.Modal);
             window.style = WindowActionStyle.None;
             window.Open();
         }

@@ -128,7 +128,7 @@ namespace JalreTia
                 CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.MallGotGold);
                 // The window is opened with no transition style and then opened explicitly, so
                 // style must be set before Open.
-                Window win_newG = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.MallGotDiamonld, 2);
+                Window win_newG = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.MallGotDiamonld, Window.Modal);
                 win_newG.style = WindowActionStyle.None;
                 win_newG.Open();
             }
