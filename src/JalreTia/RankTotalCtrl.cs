@@ -204,22 +204,16 @@ namespace JalreTia
 		/// </summary>
 		private string TransSecondsToStr(float fTime)
 		{
-			int num = (int)fTime / 3600 / 24;
-			int num2 = (int)fTime % 86400;
-			int iSernder = num2 / 3600;
-			num2 %= 3600;
-			int iSernder2 = num2 / 60;
-			int iSernder3 = num2 % 60;
-			string arg = this.ToolFun1(iSernder);
-			string arg2 = this.ToolFun1(iSernder2);
-			string arg3 = this.ToolFun1(iSernder3);
-			return string.Format("{0}天 - {1}:{2}:{3}", new object[]
-			{
-				num,
-				arg,
-				arg2,
-				arg3
-			});
+			int iDay = (int)fTime / 3600 / 24;
+			int iRestSeconds = (int)fTime % 86400;
+			int iHour = iRestSeconds / 3600;
+			iRestSeconds %= 3600;
+			int iMinute = iRestSeconds / 60;
+			int iSecond = iRestSeconds % 60;
+			string strHour = this.ToolFun1(iHour);
+			string strMinute = this.ToolFun1(iMinute);
+			string strSecond = this.ToolFun1(iSecond);
+			return string.Format("{0}天 - {1}:{2}:{3}", iDay, strHour, strMinute, strSecond);
 		}
 
 		/// <summary>
@@ -227,15 +221,15 @@ namespace JalreTia
 		/// </summary>
 		private string TransSecondsToStr2(float fTime)
 		{
-			int num2 = (int)fTime % 86400;
-			int iSernder = num2 / 3600;
-			num2 %= 3600;
-			int iSernder2 = num2 / 60;
-			int iSernder3 = num2 % 60;
-			string arg = this.ToolFun1(iSernder);
-			string arg2 = this.ToolFun1(iSernder2);
-			string arg3 = this.ToolFun1(iSernder3);
-			return string.Format("{0}:{1}:{2}", arg, arg2, arg3);
+			int iRestSeconds = (int)fTime % 86400;
+			int iHour = iRestSeconds / 3600;
+			iRestSeconds %= 3600;
+			int iMinute = iRestSeconds / 60;
+			int iSecond = iRestSeconds % 60;
+			string strHour = this.ToolFun1(iHour);
+			string strMinute = this.ToolFun1(iMinute);
+			string strSecond = this.ToolFun1(iSecond);
+			return string.Format("{0}:{1}:{2}", strHour, strMinute, strSecond);
 		}
 
 		/// <summary>
