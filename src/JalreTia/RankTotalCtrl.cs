@@ -310,19 +310,19 @@ namespace JalreTia
 				{
 					if (this.listInfosLocal[i] != null)
 					{
-						GameObject gameObject = UnityEngine.Object.Instantiate(this.objCoinItem, base.transform.position, base.transform.rotation) as GameObject;
-						gameObject.transform.parent = this.objWrapContent_local.transform;
-						gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+						GameObject objCell = UnityEngine.Object.Instantiate(this.objCoinItem, base.transform.position, base.transform.rotation) as GameObject;
+						objCell.transform.parent = this.objWrapContent_local.transform;
+						objCell.transform.localScale = new Vector3(1f, 1f, 1f);
 						// Each new cell is offset by its index so instantiation order matches list
 						// order.
-						gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - (float)i, gameObject.transform.localPosition.z);
-						RankViewCell component = gameObject.GetComponent<RankViewCell>();
-						if (component != null)
+						objCell.transform.localPosition = new Vector3(objCell.transform.localPosition.x, objCell.transform.localPosition.y - i, objCell.transform.localPosition.z);
+						RankViewCell cell = objCell.GetComponent<RankViewCell>();
+						if (cell != null)
 						{
 							// Set before RefreshInfo because the cell picks the group or worldwide
 							// award from totaltype.
 							this.listInfosLocal[i].totaltype = MelsaNo.ERankTotalType.Rank_Local;
-							component.RefreshInfo(this.listInfosLocal[i]);
+							cell.RefreshInfo(this.listInfosLocal[i]);
 						}
 					}
 				}
@@ -396,15 +396,15 @@ namespace JalreTia
 				{
 					if (this.listInfosGloble[i] != null)
 					{
-						GameObject gameObject = UnityEngine.Object.Instantiate(this.objCoinItem, base.transform.position, base.transform.rotation) as GameObject;
-						gameObject.transform.parent = this.objWrapContent_globle.transform;
-						gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-						gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - (float)i, gameObject.transform.localPosition.z);
-						RankViewCell component = gameObject.GetComponent<RankViewCell>();
-						if (component != null)
+						GameObject objCell = UnityEngine.Object.Instantiate(this.objCoinItem, base.transform.position, base.transform.rotation) as GameObject;
+						objCell.transform.parent = this.objWrapContent_globle.transform;
+						objCell.transform.localScale = new Vector3(1f, 1f, 1f);
+						objCell.transform.localPosition = new Vector3(objCell.transform.localPosition.x, objCell.transform.localPosition.y - i, objCell.transform.localPosition.z);
+						RankViewCell cell = objCell.GetComponent<RankViewCell>();
+						if (cell != null)
 						{
 							this.listInfosGloble[i].totaltype = MelsaNo.ERankTotalType.Rank_Globle;
-							component.RefreshInfo(this.listInfosGloble[i]);
+							cell.RefreshInfo(this.listInfosGloble[i]);
 						}
 					}
 				}
@@ -578,9 +578,9 @@ namespace JalreTia
 			}
 			else
 			{
-				Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankAwardGlobleGroup, Window.Modal);
-				window2.style = WindowActionStyle.None;
-				window2.Open();
+				Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankAwardGlobleGroup, Window.Modal);
+				window.style = WindowActionStyle.None;
+				window.Open();
 			}
 		}
 
@@ -589,10 +589,10 @@ namespace JalreTia
 			GoodBaseInfo battleFullProp = SingletonMono<StaticMallMgr>.Instance.GetBattleFullProp();
 			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyProp, Window.Modal);
 			window.style = WindowActionStyle.None;
-			UIBuyProp component = window.gameObject.GetComponent<UIBuyProp>();
-			if (component != null)
+			UIBuyProp buyProp = window.gameObject.GetComponent<UIBuyProp>();
+			if (buyProp != null)
 			{
-				component.RefreshInfo(battleFullProp);
+				buyProp.RefreshInfo(battleFullProp);
 			}
 			window.Open();
 		}
@@ -666,15 +666,15 @@ namespace JalreTia
 				RankViewCellInfo playerInfoById = rankTotalCtrl.GetPlayerInfoById(CxSingleton<PlayerInfo>.Instance.strPlayerID);
 				if (playerInfoById != null)
 				{
-					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, Window.Modal);
-					if (window2 != null)
+					Window infoWindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, Window.Modal);
+					if (infoWindow != null)
 					{
-						window2.style = WindowActionStyle.None;
-						window2.Open();
-						RankPlayerInfo component = window2.gameObject.GetComponent<RankPlayerInfo>();
-						if (component != null)
+						infoWindow.style = WindowActionStyle.None;
+						infoWindow.Open();
+						RankPlayerInfo rankPlayerInfo = infoWindow.gameObject.GetComponent<RankPlayerInfo>();
+						if (rankPlayerInfo != null)
 						{
-							component.RefreshInfo(playerInfoById);
+							rankPlayerInfo.RefreshInfo(playerInfoById);
 						}
 					}
 				}

@@ -66,15 +66,15 @@ namespace JalreTia
 				RankViewCellInfo playerInfoById = rankTotalCtrl.GetPlayerInfoById(this.cellinfo.strID);
 				if (playerInfoById != null)
 				{
-					Window window2 = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, Window.Modal);
-					if (window2 != null)
+					Window infoWindow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.RankPlayerInfo, Window.Modal);
+					if (infoWindow != null)
 					{
-						window2.style = WindowActionStyle.None;
-						window2.Open();
-						RankPlayerInfo component = window2.gameObject.GetComponent<RankPlayerInfo>();
-						if (component != null)
+						infoWindow.style = WindowActionStyle.None;
+						infoWindow.Open();
+						RankPlayerInfo rankPlayerInfo = infoWindow.gameObject.GetComponent<RankPlayerInfo>();
+						if (rankPlayerInfo != null)
 						{
-							component.RefreshInfo(playerInfoById);
+							rankPlayerInfo.RefreshInfo(playerInfoById);
 						}
 					}
 				}
