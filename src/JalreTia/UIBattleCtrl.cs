@@ -204,11 +204,11 @@ namespace JalreTia
         {
 			if(mainpage == null)
             {
-                GameObject objTempRoot = GameObject.FindGameObjectWithTag("MainPage");
+                GameObject objMainPage = GameObject.FindGameObjectWithTag("MainPage");
 
-                if (objTempRoot != null)
+                if (objMainPage != null)
                 {
-                    mainpage = objTempRoot.GetComponent<MainPageControl>();
+                    mainpage = objMainPage.GetComponent<MainPageControl>();
 
                     if(mainpage!=null)
                     {
@@ -229,11 +229,11 @@ namespace JalreTia
 
             if(fightScene==null)
             {
-                GameObject objTemp = GameObject.FindGameObjectWithTag("MainCamera");
+                GameObject objMainCamera = GameObject.FindGameObjectWithTag("MainCamera");
 
-                if(objTemp!=null)
+                if(objMainCamera!=null)
                 {
-                    fightScene = objTemp.GetComponent<FightScene>();
+                    fightScene = objMainCamera.GetComponent<FightScene>();
                 }
             }
 
