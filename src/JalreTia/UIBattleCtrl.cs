@@ -615,7 +615,7 @@ namespace JalreTia
                             {
                                 // The combo goal is checked against the combo UI's own score,
                                 // which FuseUpGrade raises only on Combo levels.
-                                bPassLevel = CxSingleton<BattleMgr>.Instance.CheckIfPassLevel_Combo((int)wanfacombo.GetComboScore());
+                                bPassLevel = CxSingleton<BattleMgr>.Instance.CheckIfPassLevel_Combo(wanfacombo.GetComboScore());
                             }
                             break;
                         default:
@@ -768,7 +768,7 @@ namespace JalreTia
             // The combo sounds are assumed to run in order from ESound_cell_fuse_1, which is used for
             // a combo of 2. A combo of 13 (the cap used by FuseUpGrade) maps to ESound_cell_fuse_1 +
             // 11.
-            ESoundType soundtype = (ESoundType)(ESoundType.ESound_cell_fuse_1 + iLianji-2);
+            ESoundType soundtype = ESoundType.ESound_cell_fuse_1 + iLianji-2;
 
             SingletonMono<StaticSoundMgr>.Instance.PlaySoundEffect(soundtype);
         }
@@ -1076,7 +1076,7 @@ namespace JalreTia
 
             if (battleType == EBattleScenePassType.BSPT_Combo)
             {
-                CxSingleton<BattleMgr>.Instance.iComboTotalScore = (int)wanfacombo.GetComboScore();
+                CxSingleton<BattleMgr>.Instance.iComboTotalScore = wanfacombo.GetComboScore();
             }
 
             CxSingleton<BattleMgr>.Instance.SaveCurrentBattleResult();
