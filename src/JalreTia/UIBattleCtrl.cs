@@ -848,9 +848,7 @@ namespace JalreTia
         {
             // Called from Awake, so battleType is set before any Update. If the level has no
             // config, the Classics default stays.
-            int curlevelin = CxSingleton<BattleMgr>.Instance.iCurChaLevel;
-
-            LevelBaseConfig levelConfig = CxSingleton<LevelConfigMgr>.Instance.GetLevelConfigByLevelIndex(curlevelin);
+            LevelBaseConfig levelConfig = CxSingleton<LevelConfigMgr>.Instance.GetLevelConfigByLevelIndex(CxSingleton<BattleMgr>.Instance.iCurChaLevel);
 
             if (levelConfig != null)
             {
