@@ -87,7 +87,7 @@ namespace JalreTia
         /// <summary>
         /// Orders goods by ascending price; null entries compare as equal.
         /// </summary>
-        private int CompareByScore(GoodBaseInfo a, GoodBaseInfo b)
+        private int CompareByPrice(GoodBaseInfo a, GoodBaseInfo b)
         {
             if (a != null && b != null)
             {
