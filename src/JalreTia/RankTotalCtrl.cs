@@ -643,8 +643,8 @@ namespace JalreTia
 		{
 			this.bReceiveAwardTime = true;
 			this.timeStart = Time.time;
-			this.fLeftTime = (float)iLeftTime;
-			this.fLeftTime_day = (float)iLeftTimeDay;
+			this.fLeftTime = iLeftTime;
+			this.fLeftTime_day = iLeftTimeDay;
 		}
 
 		/// <summary>

@@ -45,7 +45,7 @@ namespace JalreTia
 				if (fTimelose < 1.0f) {
 					fTimelose += Time.deltaTime;
 					if (lable_score != null) {
-						lable_score.text = Mathf.Lerp ((float)CxSingleton<BattleMgr>.Instance.iNormalScore, (float)CxSingleton<BattleMgr>.Instance.iTotalScore, fTimelose).ToString ("F0");
+						lable_score.text = Mathf.Lerp (CxSingleton<BattleMgr>.Instance.iNormalScore, CxSingleton<BattleMgr>.Instance.iTotalScore, fTimelose).ToString ("F0");
 					}
 				} else {
 					if (lable_score != null) {
