@@ -262,12 +262,12 @@ namespace JalreTia
 			}
 			for (int j = 0; j < 100; j++)
 			{
-				RankViewCellInfo rankViewCellInfo2 = new RankViewCellInfo();
-				rankViewCellInfo2.iRanking = j + 1;
-				rankViewCellInfo2.strScore = "99998";
-				rankViewCellInfo2.strName = "测试玩家二号";
-				rankViewCellInfo2.headType = MelsaNo.EHeadType.EHeadType_lu;
-				this.listInfosGloble.Add(rankViewCellInfo2);
+				RankViewCellInfo rankViewCellInfo = new RankViewCellInfo();
+				rankViewCellInfo.iRanking = j + 1;
+				rankViewCellInfo.strScore = "99998";
+				rankViewCellInfo.strName = "测试玩家二号";
+				rankViewCellInfo.headType = MelsaNo.EHeadType.EHeadType_lu;
+				this.listInfosGloble.Add(rankViewCellInfo);
 			}
 		}
 
