@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using EvvaRo;
 using UnityEngine;
@@ -364,7 +363,7 @@ namespace JalreTia
 		{
 			if (this.listInfosLocal != null)
 			{
-				this.listInfosLocal.Sort(new Comparison<RankViewCellInfo>(this.CompareByScore));
+				this.listInfosLocal.Sort(this.CompareByScore);
 				for (int i = 0; i < this.listInfosLocal.Count; i++)
 				{
 					this.listInfosLocal[i].iRanking = i + 1;
