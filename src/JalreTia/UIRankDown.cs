@@ -37,11 +37,11 @@ namespace JalreTia
 		/// </summary>
 		public void RefreshInfo(int iOldL, int iNewL, int iOldG, int iNewG)
 		{
-			int num = iNewG - iOldG;
-			int num2 = iNewL - iOldL;
+			int iDownG = iNewG - iOldG;
+			int iDownL = iNewL - iOldL;
 			if (this.lableContext != null && this.lableGloble != null && this.lableGlobleDown != null && this.lableLocal != null && this.lbleLocalDown != null)
 			{
-				if (num <= 0 && num2 <= 0)
+				if (iDownG <= 0 && iDownL <= 0)
 				{
 					this.lableContext.text = "赶快开始竞演，成为世上手速最快的人，钻石金币天天送！";
 				}
@@ -51,20 +51,20 @@ namespace JalreTia
 				}
 				// Drop indicators are hidden when there is no loss; nothing here turns them back
 				// on.
-				if (num <= 0)
+				if (iDownG <= 0)
 				{
 					NGUITools.SetActive(this.objIconG, false);
 					NGUITools.SetActive(this.lableGlobleDown.gameObject, false);
 				}
-				if (num2 <= 0)
+				if (iDownL <= 0)
 				{
 					NGUITools.SetActive(this.objIconL, false);
 					NGUITools.SetActive(this.lbleLocalDown.gameObject, false);
 				}
 				this.lableGloble.text = iNewG.ToString();
 				this.lableLocal.text = iNewL.ToString();
-				this.lableGlobleDown.text = num.ToString();
-				this.lbleLocalDown.text = num2.ToString();
+				this.lableGlobleDown.text = iDownG.ToString();
+				this.lbleLocalDown.text = iDownL.ToString();
 			}
 		}
 
