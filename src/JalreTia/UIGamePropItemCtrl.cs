@@ -135,7 +135,7 @@ namespace JalreTia
         public void BtnClkBuyProp()
         {
             // Style is set before Open and the dialog is filled before it appears.
-            Window win_buy = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyProp, 2);
+            Window win_buy = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyProp, Window.Modal);
             win_buy.style = WindowActionStyle.None;
 
             UIBuyProp ctrl = win_buy.gameObject.GetComponent<UIBuyProp>();

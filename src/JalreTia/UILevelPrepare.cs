@@ -150,7 +150,7 @@ namespace JalreTia
 
         private void OpenHealthBuy()
         {
-            Window w = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyPropLife, 2);
+            Window w = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.BuyPropLife, Window.Modal);
             w.style = WindowActionStyle.None;
             UIBuyLife buylife = w.gameObject.GetComponent<UIBuyLife>();
             if (buylife != null)

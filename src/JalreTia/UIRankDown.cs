@@ -75,7 +75,7 @@ namespace JalreTia
 		public void BtnClickRank()
 		{
 			CxSingleton<WindowManager>.Instance.CloseWindow(WindowType.UIRankDown);
-			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, 2);
+			Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, Window.Modal);
 			window.style = WindowActionStyle.None;
 			window.Open();
 		}

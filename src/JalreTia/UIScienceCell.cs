@@ -161,7 +161,7 @@ namespace JalreTia
             // Not enough gold opens the gold shop and shows a toast; the upgrade is not made.
             if (CxSingleton<PlayerInfo>.Instance.GetPlayerGoldNumber() < (int)iteminfo.scienceNextLvNeedGold)
             {
-                Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.MallGotGold, 2);
+                Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.MallGotGold, Window.Modal);
                 window.style = WindowActionStyle.None;
                 window.Open();
                 CxSingleton<WindowManager>.Instance.ShowToast("金币不足");

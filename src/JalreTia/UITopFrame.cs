@@ -275,7 +275,7 @@ namespace JalreTia
         /// </summary>
         public void BtnClickOpenMallGold()
         {
-            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.MallGotGold, 2);
+            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.MallGotGold, Window.Modal);
             w.style = WindowActionStyle.None;
             w.Open();
         }
@@ -284,7 +284,7 @@ namespace JalreTia
         /// </summary>
         public void BtnClickOpenMallDiamonld()
         {
-            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.MallGotDiamonld, 2);
+            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.MallGotDiamonld, Window.Modal);
             w.style = WindowActionStyle.None;
             w.Open();
         }
@@ -293,7 +293,7 @@ namespace JalreTia
         /// </summary>
         public void BtnClickOpenHealthBuy()
         {
-            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.BuyPropLife, 2);
+            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.BuyPropLife, Window.Modal);
             w.style = WindowActionStyle.None;
             // Without good info the window is created but never opened.
             EvvaRo.GoodBaseInfo goodinfo = StaticMallMgr.Instance.GetHealthProp();
@@ -313,13 +313,13 @@ namespace JalreTia
         /// </summary>
         public void BtnClickOpenLibao()
         {
-            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.UILibao, 2);
+            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.UILibao, Window.Modal);
             w.style = WindowActionStyle.None;
             w.Open();
         }
         public void BtnClickOpenLibaoNew()
         {
-            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.UILibaoNew, 2);
+            EvvaRo.Window w = WindowManager.Instance.OpenNewWindow(WindowType.UILibaoNew, Window.Modal);
             w.style = WindowActionStyle.None;
             w.Open();
         }
