@@ -119,7 +119,7 @@ namespace JalreTia
                 RefreshGuideArrow();
             }
 
-            ((JalreTia.PlayerGuide)JalreTia.PlayerGuide.Instance).OnOpenGuideWindow();
+            JalreTia.PlayerGuide.Instance.OnOpenGuideWindow();
         }
 
         void RefreshGuideArrow()
@@ -157,7 +157,7 @@ namespace JalreTia
                     return;
                 }
 
-                GameObject objnew = Instantiate(prefabsArrow) as GameObject;
+                GameObject objnew = Instantiate(prefabsArrow);
                 objnew.transform.parent = this.gameObject.transform;
 
                 objArrow = objnew;
@@ -249,7 +249,7 @@ namespace JalreTia
 
         public void ClickButton()
         {
-            ((JalreTia.PlayerGuide)JalreTia.PlayerGuide.Instance).OnClickButton();
+            JalreTia.PlayerGuide.Instance.OnClickButton();
         }
 
         #endregion
@@ -558,7 +558,7 @@ namespace JalreTia
         {
             SetUIGuideLightVisiable(true,vec3Pos);
 
-            GameObject objnew = Instantiate(gameObj) as GameObject;
+            GameObject objnew = Instantiate(gameObj);
             if (objnew == null)
             {
                 return;
@@ -581,7 +581,7 @@ namespace JalreTia
 
         private void CloneObjOnly(GameObject gameObj, Vector3 vec3Pos)
         {
-            GameObject objnew = Instantiate(gameObj) as GameObject;
+            GameObject objnew = Instantiate(gameObj);
             if (objnew == null)
             {
                 return;
@@ -603,7 +603,7 @@ namespace JalreTia
         {
             SetUIGuideLightVisiable(true, vec3Pos);
 
-            GameObject objnew = Instantiate(gameObj) as GameObject;
+            GameObject objnew = Instantiate(gameObj);
             if (objnew == null)
             {
                 return;
