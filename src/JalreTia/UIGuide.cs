@@ -95,8 +95,7 @@ namespace JalreTia
             // Each step's display settings come from a JSON text asset under Resources named after
             // the step. If the asset is missing, the window is shown with nothing refreshed and
             // the open event is not raised.
-            UnityEngine.Object obj = Resources.Load("Data/Json/" + info.name);
-            TextAsset jsontext = obj as TextAsset;
+            TextAsset jsontext = Resources.Load("Data/Json/" + info.name) as TextAsset;
             if (jsontext == null)
             {
                 return;
