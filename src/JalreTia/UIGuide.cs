@@ -408,19 +408,19 @@ namespace JalreTia
                 Vector3 vec3 = SetArrowPosition(tranLevelItem);
 
                 //拷贝原始对象 放到Arrow的下方
-                List<GameObject> teamPropCell = ClnSreObjAndRetDes(tranLevelItem.gameObject, vec3);
+                List<GameObject> copyList = ClnSreObjAndRetDes(tranLevelItem.gameObject, vec3);
 
                 //设置模拟物品单元格显示
-                if (teamPropCell != null && teamPropCell[teamPropCell.Count - 1] != null)
+                if (copyList != null && copyList[copyList.Count - 1] != null)
                 {
                     LevelCellControl levelCellCtrl = tranLevelItem.gameObject.GetComponent<LevelCellControl>();
-                    LevelCellControl guidePropCellCtrl = teamPropCell[teamPropCell.Count - 1].GetComponent<LevelCellControl>();
+                    LevelCellControl guideLevelCellCtrl = copyList[copyList.Count - 1].GetComponent<LevelCellControl>();
                     if (levelCellCtrl != null)
                     {
                         LevelInfocell levelInfoCell = levelCellCtrl.infocell;
                         // The clone is given the original's level data so it shows the same cell
                         // content.
-                        guidePropCellCtrl.infocell = levelInfoCell;
+                        guideLevelCellCtrl.infocell = levelInfoCell;
                     }
                 }
 
@@ -428,21 +428,21 @@ namespace JalreTia
             }
         }
 
-        public void ArrowFollowPropCell(Transform tranRuneItem)
+        public void ArrowFollowPropCell(Transform tranPropCell)
         {
-            if (tranRuneItem != null)
+            if (tranPropCell != null)
             {
                 //获取被操作对象的坐标相对自己父节点的相对坐标
-                Vector3 vec3 = SetArrowPosition(tranRuneItem);
+                Vector3 vec3 = SetArrowPosition(tranPropCell);
 
                 //拷贝原始对象 放到Arrow的下方
-                List<GameObject> teamPropCell = ClnSreObjAndRetDes(tranRuneItem.gameObject, vec3);
+                List<GameObject> copyList = ClnSreObjAndRetDes(tranPropCell.gameObject, vec3);
 
                 //设置模拟物品单元格显示
-                if (teamPropCell != null && teamPropCell[teamPropCell.Count - 1] != null)
+                if (copyList != null && copyList[copyList.Count - 1] != null)
                 {
-                    UIGamePropItemCtrl guidePropCellCtrl = teamPropCell[teamPropCell.Count - 1].GetComponent<UIGamePropItemCtrl>();
-                    UIGamePropItemCtrl propCellCtrl = tranRuneItem.gameObject.GetComponent<UIGamePropItemCtrl>();
+                    UIGamePropItemCtrl guidePropCellCtrl = copyList[copyList.Count - 1].GetComponent<UIGamePropItemCtrl>();
+                    UIGamePropItemCtrl propCellCtrl = tranPropCell.gameObject.GetComponent<UIGamePropItemCtrl>();
                     if (guidePropCellCtrl != null && propCellCtrl != null)
                     {
                         // Prop data is copied from the original so the clone shows the same item
@@ -454,15 +454,15 @@ namespace JalreTia
             }
         }
 
-        public void ArrowFollowScienceCell(Transform tranRuneItem)
+        public void ArrowFollowScienceCell(Transform tranScienceCell)
         {
-            if (tranRuneItem != null)
+            if (tranScienceCell != null)
             {
                 //获取被操作对象的坐标相对自己父节点的相对坐标
-                Vector3 vec3 = SetArrowPosition(tranRuneItem);
+                Vector3 vec3 = SetArrowPosition(tranScienceCell);
 
                 //拷贝原始对象 放到Arrow的下方
-                CloneGameObject(tranRuneItem.gameObject, vec3);
+                CloneGameObject(tranScienceCell.gameObject, vec3);
             }
         }
 
