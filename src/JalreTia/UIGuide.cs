@@ -417,10 +417,9 @@ namespace JalreTia
                     LevelCellControl guideLevelCellCtrl = copyList[copyList.Count - 1].GetComponent<LevelCellControl>();
                     if (levelCellCtrl != null)
                     {
-                        LevelInfocell levelInfoCell = levelCellCtrl.infocell;
                         // The clone is given the original's level data so it shows the same cell
                         // content.
-                        guideLevelCellCtrl.infocell = levelInfoCell;
+                        guideLevelCellCtrl.infocell = levelCellCtrl.infocell;
                     }
                 }
 
