@@ -10,10 +10,8 @@ namespace JalreTia
 
         private void Start()
         {
-            foreach (UIViewParticleCtrlHelper tmp in needPlayParticle)
+            foreach (UIViewParticleCtrlHelper helper in needPlayParticle)
             {
-                // Local copy so each delegate keeps its own helper.
-                UIViewParticleCtrlHelper helper = tmp;
                 Task taskEnd = new Task(delegate(Object obj, int nLoop)
                 {
                     SingletonMono<StaticParticleMgr>.Instance.PlayParticleAsChild(helper.particleType, helper.transPos, helper.fTimeDelay);

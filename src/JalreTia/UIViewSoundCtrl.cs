@@ -10,10 +10,8 @@ namespace JalreTia
 
         private void Start()
         {
-            foreach (UIViewSoundCtrlHelper tmp in needPlayParticle)
+            foreach (UIViewSoundCtrlHelper helper in needPlayParticle)
             {
-                // Local copy so each delegate keeps its own helper.
-                UIViewSoundCtrlHelper helper = tmp;
                 EvvaRo.Task taskEnd = new EvvaRo.Task(delegate(UnityEngine.Object obj, int nLoop)
                 {
                     EvvaRo.SingletonMono<EvvaRo.StaticSoundMgr>.Instance.PlaySoundEffect(helper.particleType);
