@@ -24,13 +24,13 @@ namespace JalreTia
 
 		}
 		/// <summary>
-		/// The parameter is compared as a score despite its name. bPassLevle is never set, so the
-		/// check runs on every call; turning on an active object again does nothing.
+		/// bPassLevle is never set, so the check runs on every call; turning on an active object
+		/// again does nothing.
 		/// </summary>
-		public void CurScore (int iCurLevel)
+		public void CurScore (int iCurScore)
 		{
 			if (!bPassLevle) {
-				if (iCurLevel >= iNeedScore) {
+				if (iCurScore >= iNeedScore) {
 					NGUITools.SetActive (objPerfect, true);
 				}		
 			}
