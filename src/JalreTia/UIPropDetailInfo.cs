@@ -54,7 +54,7 @@ namespace JalreTia
             UIRewardItem item = obj.GetComponent<UIRewardItem>();
             if (item != null)
             {
-                item.RefreshInfo(GetContextByIndex(awardType));
+                item.RefreshInfo(GetContextByType(awardType));
                 // objReward is set only when the clone has a UIRewardItem.
                 objReward = obj;
             }
@@ -63,7 +63,7 @@ namespace JalreTia
         /// <summary>
         /// Returns null for the null type and for unknown types, which leaves the tip label empty.
         /// </summary>
-        string GetContextByIndex(PassLevelAwardType awardtype)
+        string GetContextByType(PassLevelAwardType awardtype)
         {
             string strrRet = null;
             switch (awardtype)
