@@ -83,7 +83,7 @@ namespace JalreTia
         public void RefreshInfo()
         {
             // Does nothing until all views and the good are set.
-            if (objCanUse != null && objNeedBuy != null && lableHaveNo != null && spriteSelected != null && lableHaveNo!=null && spriteProp!=null && goodBaseInfo != null)
+            if (objCanUse != null && objNeedBuy != null && lableHaveNo != null && spriteSelected != null && spriteProp!=null && goodBaseInfo != null)
             {
                 // The lock sprite is only ever hidden here, never shown again, so an item cannot
                 // go back from unlocked to locked on screen.
