@@ -91,10 +91,10 @@ namespace EvvaRo
         }
 
         /// <summary>
-        /// Uses the default flag 0x10 (16), the same default as OpenNewWindow and ShowToast.
+        /// Uses the default flag Window.AutoDepth (0x10), the same default as OpenNewWindow and ShowToast.
         /// </summary>
         public Window OpenWindow(WindowType eType) =>
-            this.OpenWindow(eType, 0x10);
+            this.OpenWindow(eType, Window.AutoDepth);
 
         /// <summary>
         /// If the window is already tracked it is returned unchanged, and Open is not called again.
@@ -157,7 +157,7 @@ namespace EvvaRo
         }
 
         public Window OpenNewWindow(WindowType eType) =>
-            this.OpenNewWindow(eType, 0x10);
+            this.OpenNewWindow(eType, Window.AutoDepth);
 
         public Window OpenNewWindow(WindowType eType, int flag)
         {
@@ -248,7 +248,7 @@ namespace EvvaRo
         /// </summary>
         public void ShowToast(string title, string msg)
         {
-            Window window = this.InitializeNewWindowByType(WindowType.UIToast, 0x10);
+            Window window = this.InitializeNewWindowByType(WindowType.UIToast, Window.AutoDepth);
             if (window != null)
             {
                 Toast component = window.GetComponent<Toast>(null);
