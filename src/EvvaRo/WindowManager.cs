@@ -45,7 +45,7 @@ namespace EvvaRo
         /// Fills the prefab cache from the UI asset bundle. Types whose asset is missing are logged
         /// and left to the Resources path at open time.
         /// </summary>
-        private void InitAudioClipFromAssetBundle()
+        private void InitUIPrefabFromAssetBundle()
         {
             AssetBundle assetBundleByType = SingletonMono<StaticAssetBundleMgr>.Instance.GetAssetBundleByType(EAssetBundleType.AB_UIPrefab);
             if (assetBundleByType != null)
@@ -55,7 +55,7 @@ namespace EvvaRo
                     while (enumerator.MoveNext())
                     {
                         KeyValuePair<WindowType, string> current = enumerator.Current;
-                        string name = this.GetAudioClipName(current.Value);
+                        string name = this.GetUIPrefabName(current.Value);
                         if (assetBundleByType.Contains(name))
                         {
                             this.prefebMap.Add(current.Key, assetBundleByType.Load(name) as GameObject);
@@ -77,7 +77,7 @@ namespace EvvaRo
         /// Drops the first 10 characters of the configured path to get the asset name. Paths
         /// shorter than 10 characters cannot be used here.
         /// </summary>
-        private string GetAudioClipName(string strFilePath) =>
+        private string GetUIPrefabName(string strFilePath) =>
             strFilePath.Substring(10);
 
         /// <summary>
