@@ -47,29 +47,25 @@ namespace EvvaRo
         /// </summary>
         private void InitUIPrefabFromAssetBundle()
         {
-            AssetBundle assetBundleByType = SingletonMono<StaticAssetBundleMgr>.Instance.GetAssetBundleByType(EAssetBundleType.AB_UIPrefab);
-            if (assetBundleByType != null)
+            AssetBundle assetBundle = SingletonMono<StaticAssetBundleMgr>.Instance.GetAssetBundleByType(EAssetBundleType.AB_UIPrefab);
+            if (assetBundle != null)
             {
-                using (Dictionary<WindowType, string>.Enumerator enumerator = this.prefabStringMap.GetEnumerator())
+                foreach (KeyValuePair<WindowType, string> current in this.prefabStringMap)
                 {
-                    while (enumerator.MoveNext())
+                    string name = this.GetUIPrefabName(current.Value);
+                    if (assetBundle.Contains(name))
                     {
-                        KeyValuePair<WindowType, string> current = enumerator.Current;
-                        string name = this.GetUIPrefabName(current.Value);
-                        if (assetBundleByType.Contains(name))
-                        {
-                            this.prefebMap.Add(current.Key, assetBundleByType.Load(name) as GameObject);
-                            Debug.Log("Succed load UIprefab from ad! name =" + name);
-                        }
-                        else
-                        {
-                            Debug.Log("Get UIprefab from AssetBundle Error! name = " + current.Value);
-                        }
+                        this.prefebMap.Add(current.Key, assetBundle.Load(name) as GameObject);
+                        Debug.Log("Succed load UIprefab from ad! name =" + name);
+                    }
+                    else
+                    {
+                        Debug.Log("Get UIprefab from AssetBundle Error! name = " + current.Value);
                     }
                 }
                 // Passing false unloads the bundle data but keeps the prefabs already loaded into
                 // the cache usable.
-                assetBundleByType.Unload(false);
+                assetBundle.Unload(false);
             }
         }
 
