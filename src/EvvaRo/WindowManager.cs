@@ -180,12 +180,12 @@ namespace EvvaRo
 
         private Window InitializeNewWindowByType(WindowType eType, int flag)
         {
-            GameObject orLoadPrefabByType = this.GetOrLoadPrefabByType(eType);
-            if (orLoadPrefabByType != null)
+            GameObject prefab = this.GetOrLoadPrefabByType(eType);
+            if (prefab != null)
             {
                 // A null parent adds the instance at the scene root.
-                GameObject obj2 = NGUITools.AddChild(null, orLoadPrefabByType);
-                return new Window(eType, obj2, flag);
+                GameObject go = NGUITools.AddChild(null, prefab);
+                return new Window(eType, go, flag);
             }
             Debug.LogWarning("intend to create window from unkown type:" + eType);
             return null;
@@ -197,24 +197,24 @@ namespace EvvaRo
         /// </summary>
         private GameObject GetOrLoadPrefabByType(WindowType eType)
         {
-            GameObject obj2 = null;
+            GameObject prefab = null;
             if (this.prefebMap.ContainsKey(eType))
             {
-                this.prefebMap.TryGetValue(eType, out obj2);
-                return obj2;
+                this.prefebMap.TryGetValue(eType, out prefab);
+                return prefab;
             }
-            string str = string.Empty;
-            if (this.prefabStringMap.TryGetValue(eType, out str))
+            string path = string.Empty;
+            if (this.prefabStringMap.TryGetValue(eType, out path))
             {
-                obj2 = Resources.Load(str) as GameObject;
-                if (obj2 == null)
+                prefab = Resources.Load(path) as GameObject;
+                if (prefab == null)
                 {
-                    Debug.LogWarning("加载UI预制失败 路径:" + str);
+                    Debug.LogWarning("加载UI预制失败 路径:" + path);
                     return null;
                 }
-                this.prefebMap.Add(eType, obj2);
+                this.prefebMap.Add(eType, prefab);
             }
-            return obj2;
+            return prefab;
         }
 
         public static void ForceDestoryWindow(GameObject window)
@@ -247,11 +247,11 @@ namespace EvvaRo
             Window window = this.InitializeNewWindowByType(WindowType.UIToast, Window.AutoDepth);
             if (window != null)
             {
-                Toast component = window.GetComponent<Toast>(null);
-                if (component != null)
+                Toast toast = window.GetComponent<Toast>(null);
+                if (toast != null)
                 {
-                    component.label.text = msg;
-                    component.window = window;
+                    toast.label.text = msg;
+                    toast.window = window;
                     // The toast is shown without the window's open animation style.
                     window.style = WindowActionStyle.None;
                     window.Open();
