@@ -139,13 +139,12 @@ namespace EvvaRo
 
         public bool CloseWindow(WindowType nType)
         {
-            WindowType key = nType;
             Window window;
-            if (this.windows.ContainsKey(key) && this.windows.TryGetValue(key, out window))
+            if (this.windows.ContainsKey(nType) && this.windows.TryGetValue(nType, out window))
             {
                 // The window is removed from the map before Close runs, so code reached from Close
                 // already sees it as closed.
-                this.windows.Remove(key);
+                this.windows.Remove(nType);
                 window.Close();
                 return true;
             }
