@@ -178,8 +178,7 @@ namespace EvvaRo
                         goClone.transform.parent = _gameObject.transform;
                         goClone.transform.localScale = new Vector3(1, 1, 1);
                     }
-                    var button = goClone.GetComponentInChildren<UIButton>();
-                    _shieldButton = button;
+                    _shieldButton = goClone.GetComponentInChildren<UIButton>();
                     UIEventListener.Get(_shieldButton.gameObject).onClick = DefaultShieldButtonClickCallBack;
                     var blackSprite = goClone.GetComponentInChildren<UISprite>();
                     if ((Window.NoBackground & _Flag) != 0)
