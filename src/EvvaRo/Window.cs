@@ -226,22 +226,22 @@ namespace EvvaRo
             }
         }
 
-        public void ArreaSortCamera(Camera[] panels)
+        public void ArreaSortCamera(Camera[] cameras)
         {
             int minNumIndex = 0;
-            for (int i = 0; i < panels.Length; i++)
+            for (int i = 0; i < cameras.Length; i++)
             {
                 minNumIndex = i;
-                for (int j = i + 1; j < panels.Length; j++)
+                for (int j = i + 1; j < cameras.Length; j++)
                 {
-                    if (panels[j].depth < panels[minNumIndex].depth)
+                    if (cameras[j].depth < cameras[minNumIndex].depth)
                     {
                         minNumIndex = j;
                     }
                 }
-                Camera temp = panels[minNumIndex];
-                panels[minNumIndex] = panels[i];
-                panels[i] = temp;
+                Camera temp = cameras[minNumIndex];
+                cameras[minNumIndex] = cameras[i];
+                cameras[i] = temp;
             }
         }
 
