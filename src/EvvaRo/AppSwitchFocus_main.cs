@@ -95,7 +95,7 @@ namespace EvvaRo
 			if(CxSingleton<BattleMgr>.Instance.GetGameState()==MelsaNo.EGameState.EGameState_playing)
 			{
 				CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_pause);
-				Window tmpgwTip=CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GamePause,2);
+				Window tmpgwTip=CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GamePause,Window.Modal);
 				tmpgwTip.style=WindowActionStyle.None;
 				tmpgwTip.Open();
 			}
