@@ -77,9 +77,9 @@ namespace EvvaRo
 			if(CxSingleton<BattleMgr>.Instance.GetGameState()==MelsaNo.EGameState.EGameState_playing)
 			{
 				CxSingleton<BattleMgr>.Instance.SetGameState(MelsaNo.EGameState.EGameState_pause);
-				Window tmpgwTip=CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GamePause,Window.Modal);
-				tmpgwTip.style=WindowActionStyle.None;
-				tmpgwTip.Open();
+				Window pauseWindow=CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GamePause,Window.Modal);
+				pauseWindow.style=WindowActionStyle.None;
+				pauseWindow.Open();
 			}
 		}
 	}
