@@ -16,7 +16,7 @@ namespace EvvaRo
             for (int i = 0; i < instances.Count; i++)
             {
                 Type t = instances[i];
-                System.Reflection.MethodInfo methodDestroyInstance = (System.Reflection.MethodInfo)t.GetMethod("DestroyInstance", 
+                System.Reflection.MethodInfo methodDestroyInstance = t.GetMethod("DestroyInstance", 
                     System.Reflection.BindingFlags.Static 
                     | System.Reflection.BindingFlags.Public
                     | System.Reflection.BindingFlags.FlattenHierarchy);
