@@ -99,7 +99,7 @@ namespace EvvaRo
 			// bNoSound only stops new one-shot effects; sounds already playing keep going.
 			if(!bNoSound)
             {
-                InitializeNewParticleByType(type);
+                InitializeNewSoundByType(type);
             }
         }
 
@@ -164,7 +164,7 @@ namespace EvvaRo
             }
         }
 
-        void InitializeNewParticleByType(ESoundType eType)
+        void InitializeNewSoundByType(ESoundType eType)
         {
             AudioClip clip = GetOrLoadPrefabByType(eType);
             if(clip != null)
