@@ -48,14 +48,14 @@ namespace EvvaRo
             {
                 foreach (var kvi in prefabStringMap)
                 {
-                    string result = GetAudioClipName(kvi.Value);
-                    if (ab.Contains(result))
+                    string clipName = GetAudioClipName(kvi.Value);
+                    if (ab.Contains(clipName))
                     {
-                        AudioClip go = ab.Load(result) as AudioClip;
+                        AudioClip clip = ab.Load(clipName) as AudioClip;
                         // Throws if the type was already loaded, so this must run before any clip
                         // is cached.
-                        prefabMap.Add(kvi.Key, go);
-                        Debug.Log("Succed load audioclip from ad! name =" + result);
+                        prefabMap.Add(kvi.Key, clip);
+                        Debug.Log("Succed load audioclip from ad! name =" + clipName);
                     }
                     else
                     {
