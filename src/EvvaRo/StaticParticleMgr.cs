@@ -75,16 +75,16 @@ namespace EvvaRo
 			}
 		}
 
-		GameObject InitializeNewParticleByTypeAsChild(EParticleType eType, Transform montehr, float fTime)
+		GameObject InitializeNewParticleByTypeAsChild(EParticleType eType, Transform monther, float fTime)
 		{
 			GameObject BasePrefab = GetOrLoadPrefabByType(eType);
-			if (BasePrefab != null && montehr != null)
+			if (BasePrefab != null && monther != null)
 			{
-				GameObject newParticle = GameObject.Instantiate(BasePrefab, montehr.localPosition, montehr.rotation) as GameObject;
+				GameObject newParticle = GameObject.Instantiate(BasePrefab, monther.localPosition, monther.rotation) as GameObject;
 				
 				if (newParticle != null)
 				{
-					newParticle.transform.parent = montehr;
+					newParticle.transform.parent = monther;
 					newParticle.transform.localPosition = new Vector3(0, 0, 0);
 					newParticle.transform.localScale = new Vector3(1, 1, 1);
 					ParticleCell cell = new ParticleCell();
