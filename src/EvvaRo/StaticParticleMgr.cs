@@ -153,8 +153,7 @@ namespace EvvaRo
             {
                 InitPrefebTypes(items);
             }
-            GameObject objIns = InitializeNewParticleByType(type, vecPos, MAXPARTICLELIFETIME);
-			return objIns;
+            return InitializeNewParticleByType(type, vecPos, MAXPARTICLELIFETIME);
         }
 	}
 	
