@@ -106,19 +106,19 @@ namespace EvvaRo
 
 		public void ArreaSort(ref List<GoodBaseInfo> listInfo)
 		{
-			int a = 0;
+			int minNumIndex = 0;
 			for(int i = 0; i < listInfo.Count; i ++)
 			{
-				a = i;
+				minNumIndex = i;
 				for (int j = (i + 1); j < listInfo.Count; j ++)
 				{
-					if (listInfo[j].fPrice < listInfo[a].fPrice)
+					if (listInfo[j].fPrice < listInfo[minNumIndex].fPrice)
 					{
-						a = j;
+						minNumIndex = j;
 					}
 				}
-				GoodBaseInfo temp = listInfo[a];
-				listInfo[a] = listInfo[i];
+				GoodBaseInfo temp = listInfo[minNumIndex];
+				listInfo[minNumIndex] = listInfo[i];
 				listInfo[i] = temp;
 			}
 		}
