@@ -218,9 +218,9 @@ namespace EvvaRo.Share
 		{
 			//wait next frame
 			yield return 1;
-			Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, (int)WindowLayer.RankList);
-			wdMainPage.style = WindowActionStyle.None;
-			wdMainPage.Open();
+			Window wdRanklist = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, (int)WindowLayer.RankList);
+			wdRanklist.style = WindowActionStyle.None;
+			wdRanklist.Open();
 		}
 
 		#region share
