@@ -79,9 +79,9 @@ namespace EvvaRo.Share
 				if (ret < 0)
 				{
 					//share
-					string strNewTime = string.Format("{0:yyyyMMdd}", oldDT);
+					string strOldDay = string.Format("{0:yyyyMMdd}", oldDT);
 					string strNowTime = string.Format("{0:yyyyMMdd}", DateTime.Now);
-					if (!strNewTime.Equals(strNowTime))
+					if (!strOldDay.Equals(strNowTime))
 					{
 						bShareFist = true;
 					}
