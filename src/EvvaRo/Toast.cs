@@ -21,9 +21,9 @@ namespace EvvaRo
                     newPos.y = height;
                     image.transform.localPosition = newPos;
 
-                    TweenPosition t = image.GetComponent<TweenPosition>();
-                    t.from = newPos;
-                    t.to.y += newPos.y;
+                    TweenPosition tween = image.GetComponent<TweenPosition>();
+                    tween.from = newPos;
+                    tween.to.y += newPos.y;
                 }
             }
 
