@@ -46,38 +46,38 @@ namespace EvvaRo
 
 		private void CreateFile(string path, string name, byte[] info, int length)
 		{
-			Stream sw;
-			FileInfo t = new FileInfo (path + "//" + name);
+			Stream stream;
+			FileInfo file = new FileInfo (path + "//" + name);
 			Debug.Log ("CreateFile() filepth:" + path + "//" + name);
-			if (!t.Exists) {
-				sw = t.Create ();
+			if (!file.Exists) {
+				stream = file.Create ();
 			} else {
-				t.Delete();
-				sw = t.Create ();
+				file.Delete();
+				stream = file.Create ();
 			}
 			try {
-				sw.Write (info, 0, length);
+				stream.Write (info, 0, length);
 			} finally {
-				sw.Close ();
-				sw.Dispose ();
+				stream.Close ();
+				stream.Dispose ();
 			}
 		}
 
 		private bool CheckIfAssetExist(string strFileName, bool bDelete)
 		{
             bool bRet = false;
-			FileInfo t = new FileInfo(Application.persistentDataPath + "//" + strFileName);
-			if (t.Exists) {
+			FileInfo file = new FileInfo(Application.persistentDataPath + "//" + strFileName);
+			if (file.Exists) {
 				if (bDelete) {
-                    t.Delete();
-                    Debug.LogWarning("Delete file! filename = " + t.Name);
+                    file.Delete();
+                    Debug.LogWarning("Delete file! filename = " + file.Name);
 					bRet = false;
                     return bRet;
                 }
 				bRet = true;
 				return bRet;
 			} else {
-				return t.Exists;
+				return file.Exists;
 			}
 		}
 
