@@ -11,7 +11,7 @@ namespace EvvaRo
 		public GoodBaseInfo[] items;
 		private bool bInit = false;
 
-		Dictionary<EGamePropType, GoodBaseInfo> prefabStringMap = new Dictionary<EGamePropType, GoodBaseInfo>();
+		Dictionary<EGamePropType, GoodBaseInfo> goodInfoMap = new Dictionary<EGamePropType, GoodBaseInfo>();
 
 		List<GoodBaseInfo> listGameProp = new List<GoodBaseInfo>();
 		List<GoodBaseInfo> listPropRMB = new List<GoodBaseInfo>();
@@ -23,8 +23,8 @@ namespace EvvaRo
 
 			foreach (GoodBaseInfo type in types)
 			{
-				if (prefabStringMap.ContainsKey(type.type)) { Debug.Log("重复的类型。。。"); continue; }
-				prefabStringMap.Add(type.type, type);
+				if (goodInfoMap.ContainsKey(type.type)) { Debug.Log("重复的类型。。。"); continue; }
+				goodInfoMap.Add(type.type, type);
 			}
 			bInit = true;
 		}
@@ -42,7 +42,7 @@ namespace EvvaRo
 		{
 			if (listGameProp.Count > 0) { return listGameProp; }
 
-			foreach (GoodBaseInfo pGoodBaseInfo in prefabStringMap.Values)
+			foreach (GoodBaseInfo pGoodBaseInfo in goodInfoMap.Values)
 			{
 				if (pGoodBaseInfo.bGameProp && pGoodBaseInfo.payType == EPaymentType.Payment_Diamond)
 				{
@@ -56,7 +56,7 @@ namespace EvvaRo
 		{
 			if (listPropRMB.Count > 0) { return listPropRMB; }
 
-			foreach (GoodBaseInfo pGoodBaseInfo in prefabStringMap.Values)
+			foreach (GoodBaseInfo pGoodBaseInfo in goodInfoMap.Values)
 			{
 				if (pGoodBaseInfo.payType == EPaymentType.Payment_RMB)
 				{
@@ -68,7 +68,7 @@ namespace EvvaRo
 
 		public GoodBaseInfo GetBattleFullProp()
 		{
-			foreach (GoodBaseInfo pGoodBaseInfo in prefabStringMap.Values)
+			foreach (GoodBaseInfo pGoodBaseInfo in goodInfoMap.Values)
 			{
 				if (pGoodBaseInfo.type == EGamePropType.Prop_battle_full)
 				{
@@ -82,7 +82,7 @@ namespace EvvaRo
 		{
 			if (listPropDiamonld.Count > 0) { return listPropDiamonld; }
 
-			foreach (GoodBaseInfo pGoodBaseInfo in prefabStringMap.Values)
+			foreach (GoodBaseInfo pGoodBaseInfo in goodInfoMap.Values)
 			{
 				if (pGoodBaseInfo.payType == EPaymentType.Payment_Diamond && !pGoodBaseInfo.bGameProp && pGoodBaseInfo.bShow)
 				{
@@ -94,7 +94,7 @@ namespace EvvaRo
 
 		public GoodBaseInfo GetHealthProp()
 		{
-			foreach (GoodBaseInfo pGoodBaseInfo in prefabStringMap.Values)
+			foreach (GoodBaseInfo pGoodBaseInfo in goodInfoMap.Values)
 			{
 				if (pGoodBaseInfo.type == EGamePropType.Prop_tili)
 				{
