@@ -36,7 +36,7 @@ a=1.65131,b=198.349 三色
         private float other_b = 197.406f;
         private float fA = 1.65131f;
         private float fB = 198.349f;
-        private Dictionary<EScienceType, ScienceItemInfo> prefabStringMap = new Dictionary<EScienceType, ScienceItemInfo>();    
+        private Dictionary<EScienceType, ScienceItemInfo> scienceMap = new Dictionary<EScienceType, ScienceItemInfo>();    
 
         private void InitBaseInfo(ScienceItemInfo[] types)
         {
@@ -49,12 +49,12 @@ a=1.65131,b=198.349 三色
             foreach (var type in types)
             {
                 // A duplicate type is logged and skipped; the first entry of a type is kept.
-                if (prefabStringMap.ContainsKey(type.sciencetype))
+                if (scienceMap.ContainsKey(type.sciencetype))
                 {
                     Debug.Log("重复的类型。。。");
                     continue;
                 }
-                prefabStringMap.Add(type.sciencetype, type);
+                scienceMap.Add(type.sciencetype, type);
             }
             bInit = true;
         }
@@ -66,17 +66,17 @@ a=1.65131,b=198.349 三色
             if (!ObscuredPrefs.HasKey("ScienceInit"))
             {
                 ObscuredPrefs.SetInt("ScienceInit", 1);
-                foreach (var iter in prefabStringMap.Keys)
+                foreach (var iter in scienceMap.Keys)
                 {                    
                     // Saved key is the prefix plus the enum name, so renaming an enum member loses
                     // that item's saved level.
-                    ObscuredPrefs.SetInt(strScienceHead + prefabStringMap[iter].sciencetype, 0);
+                    ObscuredPrefs.SetInt(strScienceHead + scienceMap[iter].sciencetype, 0);
                 }
             }
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {                
-                int level = ObscuredPrefs.GetInt(strScienceHead + prefabStringMap[iter].sciencetype, 0);
-                prefabStringMap[iter].scienceCurLevel = level;
+                int level = ObscuredPrefs.GetInt(strScienceHead + scienceMap[iter].sciencetype, 0);
+                scienceMap[iter].scienceCurLevel = level;
             }
             // Costs depend on the levels just loaded, so this has to run after them.
             CalulateNextLvNeedGold();
@@ -84,10 +84,10 @@ a=1.65131,b=198.349 三色
 
         private void CalulateNextLvNeedGold()
         {
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
                 int iNeedGold = 0;
-                switch (prefabStringMap[iter].sciencetype)
+                switch (scienceMap[iter].sciencetype)
                 {
                     case EScienceType.Science_Red:
                     case EScienceType.Science_Blue:
@@ -96,12 +96,12 @@ a=1.65131,b=198.349 三色
                     case EScienceType.Science_50PerGot:
                         // Costs are priced for the level being bought, one above the current
                         // level.
-                        iNeedGold = CalulateNeedGold3((int)prefabStringMap[iter].scienceCurLevel + 1);
+                        iNeedGold = CalulateNeedGold3((int)scienceMap[iter].scienceCurLevel + 1);
                         break;
                     default:
                         break;
                 }
-                prefabStringMap[iter].scienceNextLvNeedGold = iNeedGold;
+                scienceMap[iter].scienceNextLvNeedGold = iNeedGold;
             }
         }
 
@@ -204,11 +204,11 @@ a=1.65131,b=198.349 三色
 
         public ScienceItemInfo GetScienceInfoByType(EScienceType type)
         {
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
-                if (prefabStringMap[iter].sciencetype == type)
+                if (scienceMap[iter].sciencetype == type)
                 {
-                    return prefabStringMap[iter];
+                    return scienceMap[iter];
                 }
             }
             return null;
@@ -217,9 +217,9 @@ a=1.65131,b=198.349 三色
         public List<ScienceItemInfo> GetScienceInfo()
         {
             List<ScienceItemInfo> listScience = new List<ScienceItemInfo>();
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
-                listScience.Add(prefabStringMap[iter]);
+                listScience.Add(scienceMap[iter]);
             }
             return listScience;
         }
@@ -230,19 +230,19 @@ a=1.65131,b=198.349 三色
         /// </summary>
         public void UpgradeScience(EScienceType type,bool bNeedGold)
         {
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
-                if (prefabStringMap[iter].sciencetype == type)
+                if (scienceMap[iter].sciencetype == type)
                 {
                     if (bNeedGold)
                     {
-                        CxSingleton<PlayerInfo>.Instance.AddPlayerGoldNumber(-1 * ((int)prefabStringMap[iter].scienceNextLvNeedGold));
+                        CxSingleton<PlayerInfo>.Instance.AddPlayerGoldNumber(-1 * ((int)scienceMap[iter].scienceNextLvNeedGold));
                     }
                     
-                    prefabStringMap[iter].scienceCurLevel++;
-                    if ((int)prefabStringMap[iter].scienceCurLevel > prefabStringMap[iter].scienceMaxLevel)
+                    scienceMap[iter].scienceCurLevel++;
+                    if ((int)scienceMap[iter].scienceCurLevel > scienceMap[iter].scienceMaxLevel)
                     {
-                        prefabStringMap[iter].scienceCurLevel = prefabStringMap[iter].scienceMaxLevel;
+                        scienceMap[iter].scienceCurLevel = scienceMap[iter].scienceMaxLevel;
                     }
                 }
             }
@@ -253,9 +253,9 @@ a=1.65131,b=198.349 三色
 
         private void SaveScienceInfo(EScienceType type)
         {
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
-                ObscuredPrefs.SetInt(strScienceHead + prefabStringMap[iter].sciencetype, (int)prefabStringMap[iter].scienceCurLevel);
+                ObscuredPrefs.SetInt(strScienceHead + scienceMap[iter].sciencetype, (int)scienceMap[iter].scienceCurLevel);
             }
         }
 
@@ -266,30 +266,30 @@ a=1.65131,b=198.349 三色
         public int GetScienceFactorByType(EScienceType type)
         {
             int iFactor = 0;
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
-                if(prefabStringMap[iter].sciencetype == type)
+                if(scienceMap[iter].sciencetype == type)
                 {
-                    if(type == EScienceType.Science_ThreeOpend && (int)prefabStringMap[iter].scienceCurLevel > 0)
+                    if(type == EScienceType.Science_ThreeOpend && (int)scienceMap[iter].scienceCurLevel > 0)
                     {
-                        if ((int)prefabStringMap[iter].scienceCurLevel > prefabStringMap[iter].scienceMaxLevel)
+                        if ((int)scienceMap[iter].scienceCurLevel > scienceMap[iter].scienceMaxLevel)
                         {
-                            iFactor = 500 + (prefabStringMap[iter].scienceMaxLevel * prefabStringMap[iter].leveladdvalue);
+                            iFactor = 500 + (scienceMap[iter].scienceMaxLevel * scienceMap[iter].leveladdvalue);
                         }
                         else
                         {
-                            iFactor = 500 + ((int)prefabStringMap[iter].scienceCurLevel * prefabStringMap[iter].leveladdvalue);
+                            iFactor = 500 + ((int)scienceMap[iter].scienceCurLevel * scienceMap[iter].leveladdvalue);
                         }
                     }
                     else
                     {
-                        if ((int)prefabStringMap[iter].scienceCurLevel > prefabStringMap[iter].scienceMaxLevel)
+                        if ((int)scienceMap[iter].scienceCurLevel > scienceMap[iter].scienceMaxLevel)
                         {
-                            iFactor = 500 + (prefabStringMap[iter].scienceMaxLevel * prefabStringMap[iter].leveladdvalue);
+                            iFactor = 500 + (scienceMap[iter].scienceMaxLevel * scienceMap[iter].leveladdvalue);
                         }
                         else
                         {
-                            iFactor = (int)prefabStringMap[iter].scienceCurLevel * prefabStringMap[iter].leveladdvalue;
+                            iFactor = (int)scienceMap[iter].scienceCurLevel * scienceMap[iter].leveladdvalue;
                         }
                     }                    
                 }
@@ -304,18 +304,18 @@ a=1.65131,b=198.349 三色
         public bool IfEnoughGoldUpgrade()
         {
             bool bEnoughGold = false;
-            foreach (var iter in prefabStringMap.Keys)
+            foreach (var iter in scienceMap.Keys)
             {
-                if(prefabStringMap[iter].sciencetype != EScienceType.Science_ThreeOpend
-                    && prefabStringMap[iter].sciencetype != EScienceType.Science_50PerGot)
+                if(scienceMap[iter].sciencetype != EScienceType.Science_ThreeOpend
+                    && scienceMap[iter].sciencetype != EScienceType.Science_50PerGot)
                 {
-                    if ((int)prefabStringMap[iter].scienceCurLevel >= prefabStringMap[iter].scienceMaxLevel)
+                    if ((int)scienceMap[iter].scienceCurLevel >= scienceMap[iter].scienceMaxLevel)
                     {
                         bEnoughGold = false;
                     }
                     else
                     {
-                        if (CxSingleton<PlayerInfo>.Instance.GetPlayerGoldNumber() >= (int)prefabStringMap[iter].scienceNextLvNeedGold)
+                        if (CxSingleton<PlayerInfo>.Instance.GetPlayerGoldNumber() >= (int)scienceMap[iter].scienceNextLvNeedGold)
                         {
                             bEnoughGold = true;
                             break;
