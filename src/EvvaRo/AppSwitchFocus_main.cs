@@ -79,9 +79,9 @@ namespace EvvaRo
 			// The top window may not be open, and then there is nothing to refresh.
 			if(top != null)
 			{
-				UITopFrame ut = top.gameObject.GetComponent<UITopFrame>();
-				if(ut != null)
-					ut.RefreshTili();
+				UITopFrame topFrame = top.gameObject.GetComponent<UITopFrame>();
+				if(topFrame != null)
+					topFrame.RefreshTili();
 			}
 		}
 		
