@@ -445,11 +445,11 @@ namespace EvvaRo
             }
         }
 
-        public void SetActive(bool p)
+        public void SetActive(bool bActive)
         {
             if (gameObject != null)
             {
-                gameObject.SetActive(p);
+                gameObject.SetActive(bActive);
             }
         }
     }
