@@ -224,8 +224,8 @@ namespace EvvaRo
             }
         }
 
-        public static GameObject ForceOpenWindow(GameObject paraent, GameObject prefeb) =>
-            NGUITools.AddChild(paraent, prefeb);
+        public static GameObject ForceOpenWindow(GameObject parent, GameObject prefeb) =>
+            NGUITools.AddChild(parent, prefeb);
 
         public static void Toast(string msg)
         {
