@@ -123,7 +123,7 @@ public class InitLevelShowScene : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare,2);
+        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, Window.Modal);
         wdMainPage.style = WindowActionStyle.None;
         wdMainPage.Open();
     }
@@ -132,7 +132,7 @@ public class InitLevelShowScene : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, 2);
+        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, Window.Modal);
         wdMainPage.style = WindowActionStyle.None;
         wdMainPage.Open();
     }
@@ -141,7 +141,7 @@ public class InitLevelShowScene : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIRankShare, 2);
+        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIRankShare, Window.Modal);
         wdMainPage.style = WindowActionStyle.None;
         wdMainPage.Open();
     }

@@ -605,7 +605,7 @@ namespace BCNet
 
         Window OpenModalWindow(WindowType type)
         {
-            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(type, 2);
+            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(type, Window.Modal);
             if (window != null)
             {
                 window.style = WindowActionStyle.None;

@@ -239,7 +239,7 @@ namespace UIControl
                 return;
             }
 
-            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.ScienceShow, 2);
+            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.ScienceShow, Window.Modal);
             window.style = WindowActionStyle.None;
             window.Open();
             // The guide step waits 0.7 seconds so that the upgrade window is open when the guide
@@ -254,7 +254,7 @@ namespace UIControl
 
         public void BtnClickOpenSettingView()
         {
-            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GameSetting, 2);
+            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Main_GameSetting, Window.Modal);
             window.style = WindowActionStyle.None;
             window.Open();
         }
@@ -265,7 +265,7 @@ namespace UIControl
             SingletonMono<PlayerGuide>.Instance.OnClickFuncBtn(GuidBtnType.BtnRankTotal);
             if (beHaveDoneSetName())
             {
-                Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.SetName, 2);
+                Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.SetName, Window.Modal);
                 window.style = WindowActionStyle.None;
                 window.Open();
             }
@@ -317,7 +317,7 @@ namespace UIControl
 
         public void BtnClickAboutGame()
         {
-            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIAboutGame, 2);
+            Window window = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIAboutGame, Window.Modal);
             window.style = WindowActionStyle.None;
             window.Open();
         }
