@@ -27,9 +27,9 @@ public class InitLevelShowScene : MonoBehaviour
         }
 
         //background and mask
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelShow);
-        wdMainPage.style = WindowActionStyle.None;
-        wdMainPage.Open();
+        Window wdLevelShow = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelShow);
+        wdLevelShow.style = WindowActionStyle.None;
+        wdLevelShow.Open();
 
         //用户等级!玩家段位
         if (CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle)
@@ -123,26 +123,26 @@ public class InitLevelShowScene : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, Window.Modal);
-        wdMainPage.style = WindowActionStyle.None;
-        wdMainPage.Open();
+        Window wdPrepare = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.LevelPrepare, Window.Modal);
+        wdPrepare.style = WindowActionStyle.None;
+        wdPrepare.Open();
     }
 
     IEnumerator ChallengeRankView()
     {
         yield return new WaitForSeconds(0.1f);
 
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, Window.Modal);
-        wdMainPage.style = WindowActionStyle.None;
-        wdMainPage.Open();
+        Window wdRanklist = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.Ranklist, Window.Modal);
+        wdRanklist.style = WindowActionStyle.None;
+        wdRanklist.Open();
     }
 
     IEnumerator ChallengeRankShare()
     {
         yield return new WaitForSeconds(0.1f);
 
-        Window wdMainPage = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIRankShare, Window.Modal);
-        wdMainPage.style = WindowActionStyle.None;
-        wdMainPage.Open();
+        Window wdRankShare = CxSingleton<WindowManager>.Instance.OpenNewWindow(WindowType.UIRankShare, Window.Modal);
+        wdRankShare.style = WindowActionStyle.None;
+        wdRankShare.Open();
     }
 }
