@@ -22,8 +22,7 @@ public class InitLevelShowScene : MonoBehaviour
         //showtitle
         if (!CxSingleton<PlayerInfo>.Instance.bDoneShowGameTitle)
         {
-            BCGameHttp request = SingletonMono<BCGameHttp>.Instance;
-            request.RequestSingIn();
+            SingletonMono<BCGameHttp>.Instance.RequestSingIn();
         }
 
         //background and mask
@@ -98,8 +97,7 @@ public class InitLevelShowScene : MonoBehaviour
         }
 
         //初始化关卡信息
-        PlayerLevelInfo levelInfo = CxSingleton<PlayerLevelInfo>.Instance;
-        levelInfo.InitLevelInfo();
+        CxSingleton<PlayerLevelInfo>.Instance.InitLevelInfo();
 
         //初始化第三方支付
         SingletonMono<BridavexLocalPayCtrl>.Instance.InitData();
