@@ -11,15 +11,15 @@ public class UICloud : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        UISprite[] s = this.GetComponentsInChildren<UISprite>();
-        float d = (float)Screen.height / (float)Screen.width;
-        foreach (var ss in s)
+        UISprite[] sprites = this.GetComponentsInChildren<UISprite>();
+        float aspect = (float)Screen.height / (float)Screen.width;
+        foreach (var sprite in sprites)
         {
             // At a 4:3 portrait ratio (1.333) there is no shift; at 16:9 portrait (1.778) with
             // offset 360 the top moves up by about 160 units.
-            ss.topAnchor.absolute = (int)ss.topAnchor.absolute + (int)((d - 1.333) * offset);
+            sprite.topAnchor.absolute = sprite.topAnchor.absolute + (int)((aspect - 1.333) * offset);
             // The bottom anchor is recomputed from the new top so each sprite keeps its height.
-            ss.bottomAnchor.absolute = ss.topAnchor.absolute - ss.height;
+            sprite.bottomAnchor.absolute = sprite.topAnchor.absolute - sprite.height;
         }
     }
 }
