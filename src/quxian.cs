@@ -42,8 +42,7 @@ public class quxian : MonoBehaviour
 
 		if(iOld != iCellIndex && mainpage != null)
 		{
-			Transform posTransform = null;
-			posTransform = mainpage.GetCellPosByIndex( iCellIndex );
+			Transform posTransform = mainpage.GetCellPosByIndex( iCellIndex );
 			if(null != objStart)
 			{
 				iOld = iCellIndex;
