@@ -135,9 +135,7 @@ public class testsavefile : MonoBehaviour
 	/// <param name="name">Name.</param>
 	private IEnumerator LoadModelFromLocal(string path, string name)
 	{
-		string loadpath = null;
-
-		loadpath = "file://" + path + "/" + name;
+		string loadpath = "file://" + path + "/" + name;
 
 		Debug.Log("LoadModelFromLocal() filepath:" + loadpath);
 
