@@ -43,19 +43,19 @@ public class testsavefile : MonoBehaviour
 	{
 		//文件流信息
 		Stream sw;
-		FileInfo t = new FileInfo(path + "//" + name);
+		FileInfo fileInfo = new FileInfo(path + "//" + name);
 
 		Debug.Log("CreateModelFile() filepth:" + path + "//" + name);
-		if(!t.Exists)
+		if(!fileInfo.Exists)
 		{
 			//如果此文件不存在则创建
-			sw = t.Create();
+			sw = fileInfo.Create();
 		}
 		else
 		{
 			//如果此文件存在则删除后重新创建
-			t.Delete();
-			sw = t.Create();
+			fileInfo.Delete();
+			sw = fileInfo.Create();
 		}
 
 		try
@@ -75,17 +75,17 @@ public class testsavefile : MonoBehaviour
 	{
 		//文件流信息
 		StreamWriter sw;
-		FileInfo t = new FileInfo(path + "//" + name);
+		FileInfo fileInfo = new FileInfo(path + "//" + name);
 
-		if(!t.Exists)
+		if(!fileInfo.Exists)
 		{
 			//如果此文件不存在则创建
-			sw = t.CreateText();
+			sw = fileInfo.CreateText();
 		}
 		else
 		{
 			//如果此文件存在则打开
-			sw = t.AppendText();
+			sw = fileInfo.AppendText();
 		}
 
 		//以行的形式写入信息
