@@ -196,22 +196,22 @@ namespace UIControl
             GameObject objShieldPrefab = UnityEngine.Resources.Load("Prefab/UI/Shield_Sprite") as GameObject;
             if (objShieldPrefab != null)
             {
-                GameObject obj = GameObject.Instantiate(objShieldPrefab, base.gameObject.transform.position, base.gameObject.transform.rotation) as GameObject;
-                if (obj != null)
+                GameObject objShield = GameObject.Instantiate(objShieldPrefab, base.gameObject.transform.position, base.gameObject.transform.rotation) as GameObject;
+                if (objShield != null)
                 {
-                    obj.transform.parent = objFather.transform;
-                    obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    objShield.transform.parent = objFather.transform;
+                    objShield.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                 }
 
-                // obj is used here without a null check, so the shield prefab must hold a UIButton
-                // and a UISprite.
-                UIButton buttonShield = obj.GetComponentInChildren<UIButton>();
+                // objShield is used here without a null check, so the shield prefab must hold a
+                // UIButton and a UISprite.
+                UIButton buttonShield = objShield.GetComponentInChildren<UIButton>();
                 _shieldButton = buttonShield;
                 UIEventListener.Get(buttonShield.gameObject).onClick = DefaultShieldButtonClickCallBack;
 
-                UISprite sprite = obj.GetComponentInChildren<UISprite>();
+                UISprite sprite = objShield.GetComponentInChildren<UISprite>();
                 sprite.gameObject.SetActive(bBack);
-                objBackground = obj;
+                objBackground = objShield;
             }
         }
 
