@@ -31,15 +31,15 @@ public class InputTouchParticle : MonoBehaviour
         if (Input.GetMouseButtonDown(0))//当有触摸的时候执行
         {
 
-            Vector3 v3 = Input.mousePosition;
+            Vector3 touchPos = Input.mousePosition;
 
             // This uses the main camera, so the effect is placed in that camera's world space.
-            v3 = Camera.main.ScreenToWorldPoint(v3);
+            touchPos = Camera.main.ScreenToWorldPoint(touchPos);
 
             if (objTouchParticle == null)
             {
                 //创建一个特效对象
-                objTouchParticle = EvvaRo.SingletonMono<StaticParticleMgr>.Instance.PlayParticle(MelsaNo.EParticleType.EParticle_mouseclick, v3);
+                objTouchParticle = EvvaRo.SingletonMono<StaticParticleMgr>.Instance.PlayParticle(MelsaNo.EParticleType.EParticle_mouseclick, touchPos);
                 particleSystem = null;
             }
             else
@@ -50,7 +50,7 @@ public class InputTouchParticle : MonoBehaviour
                     // objTouchParticle is destroyed and a tap recreates it.
                     particleSystem = objTouchParticle.GetComponentsInChildren<ParticleSystem>();
                 }
-                objTouchParticle.transform.position = v3;
+                objTouchParticle.transform.position = touchPos;
                 foreach (ParticleSystem ps in particleSystem)
                 {
                     ps.Play(true);
