@@ -15,7 +15,7 @@ namespace BCStory
 
         //播放第一个情节
         private Task task;
-        private Task task2;
+        private Task taskToBlack;
 
         private int iCurShow = -1;
 
@@ -63,13 +63,13 @@ namespace BCStory
                 SingletonMono<TaskExecutor>.Instance.ScheduleTask(task);
 
                 //让遮罩显示
-                task2 = null;
-                task2 = new Task(ChangeToBlack);
+                taskToBlack = null;
+                taskToBlack = new Task(ChangeToBlack);
                 // The fade to black starts 1.5 seconds before the switch, matching the one second
                 // tween plus a short hold. For a 5 second item it starts at 3.5 seconds. A
                 // duration under 1.5 gives a negative delay.
-                task2.fCurTime = task2.fTimeInterval = storyarray[iCurShow].fDuration - 1.5f;
-                SingletonMono<TaskExecutor>.Instance.ScheduleTask(task2);
+                taskToBlack.fCurTime = taskToBlack.fTimeInterval = storyarray[iCurShow].fDuration - 1.5f;
+                SingletonMono<TaskExecutor>.Instance.ScheduleTask(taskToBlack);
             }
         }
 
@@ -99,9 +99,9 @@ namespace BCStory
                 SingletonMono<TaskExecutor>.Instance.StopTask(task);
             }
 
-            if (task2 != null)
+            if (taskToBlack != null)
             {
-                SingletonMono<TaskExecutor>.Instance.StopTask(task2);
+                SingletonMono<TaskExecutor>.Instance.StopTask(taskToBlack);
             }
 
             // Goes to black at once even if no task was scheduled yet.
