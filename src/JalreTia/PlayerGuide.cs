@@ -244,19 +244,19 @@ namespace JalreTia
             }
         }
 
-        public void ArrowFollowPropCell(Transform tranRuneItem)
+        public void ArrowFollowPropCell(Transform tranPropCell)
         {
             if (scptUIGuide != null)
             {
-                scptUIGuide.ArrowFollowPropCell(tranRuneItem);
+                scptUIGuide.ArrowFollowPropCell(tranPropCell);
             }
         }
 
-        public void ArrowFollowScienceCell(Transform tranRuneItem)
+        public void ArrowFollowScienceCell(Transform tranScienceCell)
         {
             if (scptUIGuide != null)
             {
-                scptUIGuide.ArrowFollowScienceCell(tranRuneItem);
+                scptUIGuide.ArrowFollowScienceCell(tranScienceCell);
             }
         }
 
