@@ -622,12 +622,12 @@ namespace JalreTia {
     }
 
     /// <summary>
-    /// The result window is opened at layer 2 before both purchase windows are closed, so one of
-    /// the three windows is always visible.
+    /// The result window is opened as a modal window before both purchase windows are closed, so
+    /// one of the three windows is always visible.
     /// </summary>
     private void ShowResult(EvvaRo.GoodBaseInfo info, bool bResult)
     {
-      EvvaRo.Window window = EvvaRo.CxSingleton<EvvaRo.WindowManager>.Instance.OpenNewWindow(EvvaRo.WindowType.BuyPropResult, 2);
+      EvvaRo.Window window = EvvaRo.CxSingleton<EvvaRo.WindowManager>.Instance.OpenNewWindow(EvvaRo.WindowType.BuyPropResult, EvvaRo.Window.Modal);
       window.style = EvvaRo.WindowActionStyle.None;
       UIBuyPropResult component = window.gameObject.GetComponent<UIBuyPropResult>();
       if (component != null)
