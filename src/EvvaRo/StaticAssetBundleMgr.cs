@@ -46,38 +46,38 @@ namespace EvvaRo
 
 		private void CreateFile(string path, string name, byte[] info, int length)
 		{
-			Stream stream;
-			FileInfo file = new FileInfo (path + "//" + name);
+			Stream sw;
+			FileInfo fileInfo = new FileInfo (path + "//" + name);
 			Debug.Log ("CreateFile() filepth:" + path + "//" + name);
-			if (!file.Exists) {
-				stream = file.Create ();
+			if (!fileInfo.Exists) {
+				sw = fileInfo.Create ();
 			} else {
-				file.Delete();
-				stream = file.Create ();
+				fileInfo.Delete();
+				sw = fileInfo.Create ();
 			}
 			try {
-				stream.Write (info, 0, length);
+				sw.Write (info, 0, length);
 			} finally {
-				stream.Close ();
-				stream.Dispose ();
+				sw.Close ();
+				sw.Dispose ();
 			}
 		}
 
 		private bool CheckIfAssetExist(string strFileName, bool bDelete)
 		{
             bool bRet = false;
-			FileInfo file = new FileInfo(Application.persistentDataPath + "//" + strFileName);
-			if (file.Exists) {
+			FileInfo fileInfo = new FileInfo(Application.persistentDataPath + "//" + strFileName);
+			if (fileInfo.Exists) {
 				if (bDelete) {
-                    file.Delete();
-                    Debug.LogWarning("Delete file! filename = " + file.Name);
+                    fileInfo.Delete();
+                    Debug.LogWarning("Delete file! filename = " + fileInfo.Name);
 					bRet = false;
                     return bRet;
                 }
 				bRet = true;
 				return bRet;
 			} else {
-				return file.Exists;
+				return fileInfo.Exists;
 			}
 		}
 
