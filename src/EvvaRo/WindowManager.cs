@@ -87,7 +87,8 @@ namespace EvvaRo
         }
 
         /// <summary>
-        /// Uses the default flag Window.AutoDepth (0x10), the same default as OpenNewWindow and ShowToast.
+        /// Uses the default flag Window.AutoDepth (0x10), the same default as OpenNewWindow and
+        /// ShowToast.
         /// </summary>
         public Window OpenWindow(WindowType eType) =>
             this.OpenWindow(eType, Window.AutoDepth);
