@@ -98,7 +98,7 @@ namespace BCConfig
         {
             if (levletype == EBattleScenePassType.BSPT_Classics)
             {
-                return (iScore >= iClassics_passscore) ? true : false;
+                return iScore >= iClassics_passscore;
             }
 
             return false;
